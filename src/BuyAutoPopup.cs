@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BuyAutoPopup : WindowPanel
+{
+    System.Action action;
+
+    public void SetData(int idx, System.Action act = null)
+    {
+        action = act;
+
+        //Info_current
+        Text text = Util.Find_N_Get<Text>(TR, "Info/Info_current");
+        GameScene.Instance.SetText(text, idx);
+
+        text = Util.Find_N_Get<Text>(TR, "Info/Button/Text");
+        if (text != null)
+        {
+            int value = Table.Data_Quest_Tab[idx].Auto_Gem;
+            Util.SetText(text, value.ToString());
+        }
+    }
+
+    public void BuyGem()
+    {
+        if (action != null)
+        {
+            action();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EscapeData
+{
+    public int touch = 0;
+
+    public enum TYPE
+    {
+        Interstitial_ad = 0,
+    }
+}
