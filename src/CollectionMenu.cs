@@ -202,8 +202,8 @@ public class CollectionMenu : MonoBehaviour
 		{
 			component.Play("Collection");
 		}
-		UIControlManager.Instance.ShowNote(act: false);
-		UIControlManager.Instance.ShowRightFolder(act: false);
+		UIControlManager.Instance.ShowNote(show: false);
+		UIControlManager.Instance.ShowRightFolder(show: false);
 		UIControlManager.Instance.UpdateActiveTutorial();
 	}
 

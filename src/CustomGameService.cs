@@ -134,7 +134,7 @@ public class CustomGameService
 		{
 			// load
 			GameDataManager.GET.DoLoad(data);
-			SuperManager.ins.CustomCloudLoad();
+			SuperManager.ins.CustomCloudLoad(0f);
 		});
 	}
 

@@ -75,11 +75,11 @@ public class DataManager : Updater
     {
         if (IsIntroView())
         {
-            SuperManager.ins.CustomIntro();
+            SuperManager.ins.CustomIntro(0f);
         }
         else
         {
-            SuperManager.ins.CustomTitle();
+            SuperManager.ins.CustomTitle(0f);
         }
     }
 }

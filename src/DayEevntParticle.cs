@@ -14,7 +14,7 @@ public class DayEevntParticle : MonoBehaviour
     [Serializable]
     public class DayEventTexture
     {
-        public Public_Argument.eEVENT event_Type = Public_Argument.eEVENT.NONE;
+        public Public_Argument.eEVENT event_Type = Public_Argument.eEVENT.None;
         public Texture event_texture = null;
     }
 

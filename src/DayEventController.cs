@@ -18,14 +18,14 @@ public class DayEventController : MonoBehaviour
     [Serializable]
     public class DayEventData
     {
-        public Public_Argument.eEVENT event_Type = Public_Argument.eEVENT.NONE;
+        public Public_Argument.eEVENT event_Type = Public_Argument.eEVENT.None;
         public GameObject event_object = null;
     }
 
     [Serializable]
     public class DayEventDataUI
     {
-        public Public_Argument.eEVENT event_Type = Public_Argument.eEVENT.NONE;
+        public Public_Argument.eEVENT event_Type = Public_Argument.eEVENT.None;
         public Sprite event_ui = null;
         public int check_value = 0;
 

@@ -12,6 +12,7 @@ public class ExpProgress
 		Progressing	= 2,
 		Complete	= 3,
 		Fail		= 4,
+		Finish		= Fail,
 	}
 
 	ExploreData data;

@@ -64,7 +64,11 @@ public enum QuestTabIndex
     Quest9,
     Quest10,
 
-    Max
+    Max,
+
+    FIRST_INDEX = Quest1,
+    SECOND_INDEX = Max,
+    END_INDEX = Max
 };
 
 
@@ -340,7 +344,8 @@ public enum MISSION_TYPE
 {
     Guide = 0,   // 가이드
 	Daily,       // 일일
-	Count
+	Count,
+	Beginner = Guide
 }
 
 public enum ButtonTypes

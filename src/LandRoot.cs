@@ -194,7 +194,7 @@ public class LandRoot : MonoBehaviour
             if (v < 0.1f)
                 v = 0f;
 
-            loaders[i].SetScale(s: 1f + v, scale: scaled_Scale[i], i: 1);
+            loaders[i].SetScale(time: 1f + v, scaled: scaled_Scale[i], dance_value: 1);
         }
     }
 
@@ -203,6 +203,6 @@ public class LandRoot : MonoBehaviour
         if (dancing != 2 || loaders == null || loaders.Length <= 0)
             return;
         index = (index + UnityEngine.Random.Range(1, loaders.Length - 1)) % loaders.Length;
-        loaders[index].SetScale(s: 2f, scale: scaled_Scale[index], i: 2);
+        loaders[index].SetScale(time: 2f, scaled: scaled_Scale[index], dance_value: 2);
     }
 }

@@ -58,11 +58,12 @@ public static class Logger
         TAP_DIALOG_AD = 45,
         TAP_DIALOG_MUSIC = 46,
         NOTICE = 47,
+        STAY = NONE,
     }
 
     public static event TypeEvent type_events;
 
-    public static void Log(EVENT_TYPE type, int value, BigInteger value2 = null)
+    public static void Log(EVENT_TYPE type, int value = 0, BigInteger value2 = null)
     {
         if (type_events == null)
             return;

@@ -476,7 +476,7 @@ public class UIControlManager : Updater
 	{
 		if (POPUP_ROOT != null)
 		{
-			WindowPanel.CloseAll(show_start_title: false);
+			WindowPanel.CloseAll(absolute: false);
 		}
 		if (STATIC_ROOT != null)
 		{
@@ -627,7 +627,7 @@ public class UIControlManager : Updater
 		{
 			SwtichCover(opt: false);
 		};
-		ExpProgress.Clear(flag_on: false);
+		ExpProgress.Clear(bReset: false);
 		main_coll_btn = Util.Find_N_Get<Button>(TR, "StaticPanel/RightFolder/IconButton_Collection");
 		panel_menu = Util.Find_N_Get<PanelMenu>(TR, "StaticPanel/Left/Panel_Menu");
 		coll_menu = Util.Find_N_Get<CollectionMenu>(TR, "StaticPanel/Right/Panel_Collection");
@@ -1612,7 +1612,7 @@ public class UIControlManager : Updater
 		}
 	}
 
-	public T ShowChild<T>(string child, System.Action<WindowPanel> openAction, bool show = true, bool dont_cover = false, bool checkHold = true) where T : MonoBehaviour
+	public T ShowChild<T>(string child, System.Action<WindowPanel> openAction = null, bool show = true, bool dont_cover = false, bool checkHold = true) where T : MonoBehaviour
 	{
 		int priority = WindowPanel.GetPriority(child);
 		if (show && HOLD_POPUP == HOLD_TYPE.Stack && checkHold && priority != 0)
@@ -1665,7 +1665,7 @@ public class UIControlManager : Updater
 			panel_menu.ResetData();
 		}
 		ShowMenu(show: false);
-		ExpProgress.Clear(flag_on: false);
+		ExpProgress.Clear(bReset: false);
 		ShowSkillChild("Skill1", show: false);
 		ShowSkillChild("Skill2", show: false);
 		ShowSkillChild("Skill3", show: false);
@@ -1878,7 +1878,7 @@ public class UIControlManager : Updater
 		explore_Slider_Set.gameObject.SetActive(CalcSystem.Instance.m_ExploreSave[zeroIndex].Goal != 0);
 		if (!explore_Slider_Set.gameObject.activeSelf)
 		{
-			ExpProgress.Clear(flag_on: false);
+			ExpProgress.Clear(bReset: false);
 			return;
 		}
 		int num = 0;
@@ -1903,18 +1903,18 @@ public class UIControlManager : Updater
 			{
 				EndExploer(num >= 100);
 			}
-			SetExploreSliderText(Public_Argument.GetBigIntStr(CalcSystem.Instance.m_ExploreSave[zeroIndex].Exvalue, format: false), Public_Argument.GetBigIntStr(CalcSystem.Instance.m_ExploreSave[zeroIndex].Goal, format: false));
+			SetExploreSliderText(Public_Argument.GetBigIntStr(CalcSystem.Instance.m_ExploreSave[zeroIndex].Exvalue, small: false), Public_Argument.GetBigIntStr(CalcSystem.Instance.m_ExploreSave[zeroIndex].Goal, small: false));
 		}
 		else
 		{
-			Util.SetText(explore_Goal_Start, Public_Argument.GetBigIntStr(CalcSystem.Instance.m_ExploreSave[zeroIndex].Exvalue, format: false));
+			Util.SetText(explore_Goal_Start, Public_Argument.GetBigIntStr(CalcSystem.Instance.m_ExploreSave[zeroIndex].Exvalue, small: false));
 		}
 	}
 
 	public void StartExploer(int idx)
 	{
 		ExpProgress.Set(idx);
-		SetExploreSliderText(Public_Argument.GetBigIntStr(CalcSystem.Instance.m_ExploreSave[idx - 300].Exvalue, format: false), Public_Argument.GetBigIntStr(CalcSystem.Instance.GetExploreGoal(idx), format: false));
+		SetExploreSliderText(Public_Argument.GetBigIntStr(CalcSystem.Instance.m_ExploreSave[idx - 300].Exvalue, small: false), Public_Argument.GetBigIntStr(CalcSystem.Instance.GetExploreGoal(idx), small: false));
 		ShowChild<WindowPanel>("Panel_Explore", delegate(WindowPanel w)
 		{
 			WindowPanel windowPanel = w;
@@ -1979,7 +1979,7 @@ public class UIControlManager : Updater
 		{
 			explore_Slider_Set.gameObject.SetActive(value: false);
 		}
-		WindowPanel.CloseAll(show_start_title: false);
+		WindowPanel.CloseAll(absolute: false);
 		GameScene.Instance.ACH_EXPLORE++;
 		for (int i = 725; i <= 729; i++)
 		{
@@ -2004,7 +2004,7 @@ public class UIControlManager : Updater
 		{
 			(w as Explore_Popup)?.SetData(money, piece, index, per);
 		});
-		ExpProgress.Clear(flag_on: false);
+		ExpProgress.Clear(bReset: false);
 		g_IsExploerCoolTime = false;
 		CheckBtnInteractable();
 		SaveData.saveAchivement(string.Empty);
@@ -2123,7 +2123,7 @@ public class UIControlManager : Updater
 	{
 		if (!(active_tutorial == null))
 		{
-			active_tutorial.UpdateProgress(tip: false, tri, value);
+			active_tutorial.UpdateProgress(init: false, tri, value);
 		}
 	}
 
@@ -2182,7 +2182,7 @@ public class UIControlManager : Updater
 		ShowCenterMessage(EditText.Text(100087));
 	}
 
-	public static void SetPriceIcon(Image image, PRICE_TYPE type, int value, bool big = false)
+	public static void SetPriceIcon(Image image, PRICE_TYPE type, int value = 0, bool big = false)
 	{
 		if (image == null)
 		{

@@ -1,0 +1,4 @@
+// Imported by Public_Argument; nothing in it is used.
+namespace DyingAI
+{
+}

@@ -1,0 +1,4 @@
+// Imported by Table; the table types themselves are in the global namespace.
+namespace RenlaVo.Oasis
+{
+}

@@ -1,0 +1,4 @@
+// Imported by GameDataManager; nothing in it is used.
+namespace ServerDatabase.Items
+{
+}
