@@ -3,9 +3,9 @@ using UnityEngine;
 /// <summary>
 /// The event bubble ("Event" child) over an object or animal of the land: a dialog bubble, or a
 /// music bubble when MUSIC_CODE_ID names a music code. The bubble is shown while its object is
-/// active.
-///  - Its picture comes from the prefab "EventImage" (children "Dialog" and "Music"). A bubble
-///    that has to load it (one added at runtime) starts hidden until an event is put on it.
+/// active, and starts hidden until an event is put on it (MUSIC_CODE_ID set).
+///  - Its picture comes from the prefab "EventImage" (children "Dialog" and "Music"), loaded when
+///    the object does not carry one.
 ///  - It keeps the same size in the world whatever its parent's scale.
 /// </summary>
 public class EventImageController : MonoBehaviour
@@ -17,6 +17,7 @@ public class EventImageController : MonoBehaviour
     public int indirect_dilog;
 
     private int music_code_id = 0;
+    private bool has_event = false;
     private GameObject img_dialog;
     private GameObject img_music;
 
@@ -38,13 +39,13 @@ public class EventImageController : MonoBehaviour
         set
         {
             music_code_id = value;
+            has_event = true;
             ShowImage();
         }
     }
 
     void Awake()
     {
-        bool loaded = false;
         if (TR.Find(IMAGE_NAME) == null)
         {
             GameObject image = ResourceManager.Clone(IMAGE_NAME);
@@ -53,13 +54,12 @@ public class EventImageController : MonoBehaviour
                 Util.AttachNInit(TR, image.transform);
                 image.SetActive(true);
             }
-            loaded = true;
         }
 
         img_dialog = Util.Find_N_ChildGameObj(TR, IMAGE_NAME + "/Dialog");
         img_music = Util.Find_N_ChildGameObj(TR, IMAGE_NAME + "/Music");
 
-        if (loaded)
+        if (!has_event)
             gameObject.SetActive(false);
     }
 

@@ -386,10 +386,6 @@ public partial class GameScene
         }
         Heart.SeedValue = ApplyHeartRate(value);
 
-        if (CalcSystem.Instance != null)
-        {
-            CalcSystem.Instance.ShowSeed();
-        }
         UIControlManager.Instance.UpdatePanelMenuByTab(MenuIndex.Oasis);
     }
 

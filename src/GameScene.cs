@@ -96,18 +96,6 @@ public partial class GameScene : Updater
         CWebManager.Instance.TimeServer();
     }
 
-    public override void CustomTitle(float delta)
-    {
-        LoadOption();
-        base.CustomTitle(delta);
-    }
-
-    public override void CustomIntro(float delta)
-    {
-        LoadOption();
-        base.CustomIntro(delta);
-    }
-
     public override void CustomLoadData(float delta)
     {
         base.CustomLoadData(delta);
@@ -156,10 +144,6 @@ public partial class GameScene : Updater
 
         // The save file was replaced: everything is loaded again through Init and LoadData.
         is_loading = false;
-        if (LOADING_FLAG < LOADING_STATE.LOAD_LAND)
-        {
-            LOADING_FLAG = LOADING_STATE.LOAD_LAND;
-        }
         UIControlManager.Instance.ShowMenu(false);
         ExpProgress.Clear();
         LoadOption();

@@ -22,6 +22,7 @@ namespace UnityStub
             string file = Path.Combine(Application.dataPath, "Resources", viewPath + ".prefab");
             if (!File.Exists(file)) throw new FileNotFoundException("no view file " + file, file);
             ViewLoader.LoadScene(file);
+            UnityEngine.SceneManagement.SceneManager.StartSceneLoaded(Path.GetFileNameWithoutExtension(viewPath), viewPath);
         }
 
         // One frame: clocks, pending Start, Update, Invoke, coroutines, end-of-frame destruction, input reset.
