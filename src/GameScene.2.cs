@@ -3,8 +3,8 @@
  * artifacts, money and the rebirth. Levels are the fields of LvSaveData. A value grows linearly
  * with its level (InitValue + HeartIncrease × (level − 1)) and is multiplied by Increase/100 at
  * every threshold of its up table that the level has reached, the same thresholds the panels show
- * as boosts. Then the artifact and collection percentages and the heart boosters apply. Prices
- * compound by CostIncrease percent per level, as QuestPanel and ArtifactPanel do.
+ * as boosts. Then the artifact and collection percentages and the heart boosters apply. Oasis
+ * and seed prices compound by CostIncrease percent per level.
  */
 using System;
 using System.Collections.Generic;
@@ -27,11 +27,6 @@ public partial class GameScene
     private BigInteger[] quest_heart = new BigInteger[0];
     private float[] quest_sec = new float[0];
     private bool quest_dirty = true;
-
-    private int oasis_cost_lv = -1;
-    private BigInteger oasis_cost = 0;
-    private int seed_cost_lv = -1;
-    private BigInteger seed_cost = 0;
 
     private float auto_touch_next = 0f;
 
@@ -238,47 +233,49 @@ public partial class GameScene
     #region Costs and scope
 
     /// <summary>
-    /// Price of the next single level: CostH compounded by CostIncrease percent per level above 1.
+    /// Price of the next single level: CostH × (1 + CostIncrease/100)^(level − 1), rounded down.
     /// </summary>
     public BigInteger OASIS_COST
     {
-        get
-        {
-            if (oasis_cost_lv != OASIS_LV)
-            {
-                oasis_cost_lv = OASIS_LV;
-                oasis_cost = CompoundCost(100, OASIS_LV);
-            }
-            return oasis_cost;
-        }
+        get { return oasis_cost.Get(100, OASIS_LV); }
     }
 
     public BigInteger SEED_COST
     {
-        get
-        {
-            if (seed_cost_lv != SEED_LV)
-            {
-                seed_cost_lv = SEED_LV;
-                seed_cost = CompoundCost(101, SEED_LV);
-            }
-            return seed_cost;
-        }
+        get { return seed_cost.Get(101, SEED_LV); }
     }
 
-    static BigInteger CompoundCost(int num, int level)
+    private LevelCost oasis_cost = new LevelCost();
+    private LevelCost seed_cost = new LevelCost();
+
+    /// <summary>
+    /// The compounding is kept with six extra digits, so that small prices grow too, and goes on
+    /// from the last level asked.
+    /// </summary>
+    private class LevelCost
     {
-        if (!Table.Data_Oasis_Tab.ContainsKey(num))
+        static readonly BigInteger SCALE = 1000000;
+        int level = 0;
+        BigInteger scaled = 0;
+
+        public BigInteger Get(int num, int lv)
         {
-            return 0;
+            if (!Table.Data_Oasis_Tab.ContainsKey(num))
+            {
+                return 0;
+            }
+            Oasis_Tab tab = Table.Data_Oasis_Tab[num];
+            if (level < 1 || lv < level)
+            {
+                level = 1;
+                scaled = (BigInteger)tab.CostH * SCALE;
+            }
+            for (; level < lv; level++)
+            {
+                scaled += scaled * tab.CostIncrease / 100;
+            }
+            return scaled / SCALE;
         }
-        Oasis_Tab tab = Table.Data_Oasis_Tab[num];
-        BigInteger cost = tab.CostH;
-        for (int i = 1; i < level; i++)
-        {
-            cost += cost * tab.CostIncrease / 100;
-        }
-        return cost;
     }
 
     public int Scope

@@ -325,6 +325,7 @@ public partial class GameScene : Updater
         CalcSystem.Instance.ShowMoney();
         CalcSystem.Instance.ShowGem();
         CalcSystem.Instance.ShowPiece();
+        CalcSystem.Instance.ShowSeed();
         CalcSystem.Instance.LoadData();
 
         UIControlManager.Instance.LoadData();

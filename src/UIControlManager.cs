@@ -1856,7 +1856,7 @@ public class UIControlManager : Updater
 			}
 		}
 		GameScene.Instance.SetText(explore_TimeInfo, 100073, "00:00");
-		ExpProgress.STATUS = ((!end) ? ExpProgress.eSTATUS.Finish : ExpProgress.eSTATUS.Ready);
+		ExpProgress.STATUS = ((!end) ? ExpProgress.eSTATUS.Finish : ExpProgress.eSTATUS.Complete);
 		UpdatePoint.SetPointReady(UpdatePointType.Menu, 3, index, true);
 		CheckBtnInteractable();
 	}

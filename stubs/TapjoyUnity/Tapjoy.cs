@@ -18,7 +18,9 @@ namespace TapjoyUnity
         public static event Action<string, int> OnGetCurrencyBalanceResponse;
         public static event Action<string> OnGetCurrencyBalanceResponseFailure;
 
-        public static bool IsConnected { get { return connected; } }
+        // The connection lives with the SDK's callback object, that is for the whole run (it is kept on scene loads);
+        // a player reset drops it, as a new start of the app would.
+        public static bool IsConnected { get { return connected && pump != null; } }
 
         public static void Connect()
         {
@@ -57,14 +59,16 @@ namespace TapjoyUnity
 
         internal static void Post(Action callback)
         {
-            pending.Enqueue(callback);
-
             if (pump == null)
             {
+                // A new start: callbacks left from a dropped run are not delivered.
+                pending.Clear();
                 GameObject go = new GameObject("TapjoyEvents");
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 pump = go.AddComponent<Pump>();
             }
+
+            pending.Enqueue(callback);
         }
 
         sealed class Pump : MonoBehaviour
