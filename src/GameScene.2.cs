@@ -361,7 +361,8 @@ public partial class GameScene
     }
 
     /// <summary>
-    /// Hearts per seed tick. Wind is added on top by CalcSystem.SEED_HEART.
+    /// Hearts per seed tick. Wind is added on top by CalcSystem.SEED_HEART. The menu is not
+    /// refreshed here: the seed row raises SEED_LV before it pays, and pays the price it showed.
     /// </summary>
     public void RefreshSeed()
     {
@@ -382,8 +383,6 @@ public partial class GameScene
             value = AddPercent(value, (int)m_ArtifactData.Artifact4Effect);
         }
         Heart.SeedValue = ApplyHeartRate(value);
-
-        UIControlManager.Instance.UpdatePanelMenuByTab(MenuIndex.Oasis);
     }
 
     public void RefreshQuestHeart()

@@ -30,6 +30,7 @@ public static class GameHarness
     public static void Start(string saveDir = null)
     {
         Player.Reset();
+        WindowPanel.list_modaless.Clear(); // a static of the game: a new process would start with it empty
         Application.persistentDataPath = saveDir ?? SaveDir;
         Player.LoadScene(StartScene);
     }

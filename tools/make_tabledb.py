@@ -88,14 +88,14 @@ T = {}
 T["PR"] = ("iss", [(1, "Version", "1"), (2, "Tables", "28"), (3, "Rows", "3117")])
 
 # Oasis_Tab 100-105: Oasis, Seed, then skills Cloud (auto taps/s), Waterhole (tap-heart multiplier),
-# Rain (% tap hearts), Wind (% seed hearts).
+# Rain (% tap hearts), Wind (% seed hearts). Skill times are short (seconds: the skill clock is the wall clock).
 OASIS = [  # name, info (1 arg), init, inc, maxLv, costH, costG, costInc%, cool, oasisLv, run
     ("Oasis", "Hearts per tap +{0}", 1, 1, 9999, 10, 0, 7, 0, 1, 0),
     ("Seed", "Hearts per seed +{0}", 2, 2, 9999, 20, 0, 8, 0, 1, 0),
-    ("Cloud", "Taps the oasis {0} times a second", 5, 1, 10, 0, 10, 0, 30, 5, 10),
-    ("Waterhole", "Gives {0} taps of hearts at once", 10, 5, 10, 0, 10, 0, 30, 10, 1),
-    ("Rain", "Hearts per tap +{0}% while it rains", 50, 10, 10, 0, 10, 0, 30, 15, 15),
-    ("Wind", "Hearts per seed +{0}% while it blows", 50, 10, 10, 0, 10, 0, 30, 20, 15),
+    ("Cloud", "Taps the oasis {0} times a second", 5, 1, 10, 0, 10, 0, 5, 5, 3),
+    ("Waterhole", "Gives {0} taps of hearts at once", 10, 5, 10, 0, 10, 0, 5, 10, 1),
+    ("Rain", "Hearts per tap +{0}% while it rains", 50, 10, 10, 0, 10, 0, 5, 15, 3),
+    ("Wind", "Hearts per seed +{0}% while it blows", 50, 10, 10, 0, 10, 0, 5, 20, 3),
 ]
 T["Oasis_Tab"] = ("isiiiiiiiiiiiiiii", [
     (100 + k, "ui/oasis_%d" % (100 + k), text(10000 + k, info), 0, 0, 0, init, inc, maxlv,
@@ -131,7 +131,7 @@ T["Quest_All"] = ("iiiii", [(2100 + i, 10 * (i + 1), 2, 0, 200) for i in range(1
 
 # Explore 300-303. Option: which heart sources fill the goal (6 taps, 9 quests, 7 all but quests, 8 all).
 EXPLORE = [  # name, goal, reward pieces, run s, cool s, unlock oasis Lv, option, condition
-    ("Dune Walk", 30, 5, 30, 10, 1, 6, "Hearts from taps"),
+    ("Dune Walk", 30, 5, 10, 5, 1, 6, "Hearts from taps"),
     ("Canyon Trail", 100, 10, 45, 15, 5, 9, "Hearts from quests"),
     ("Lost Ruins", 500, 15, 60, 20, 10, 7, "Hearts from anything but quests"),
     ("Star Valley", 2000, 20, 90, 30, 20, 8, "Hearts from anything"),
@@ -143,8 +143,8 @@ T["Explore"] = ("issiiiiiiiiiii", [
 for k, e in enumerate(EXPLORE):
     text(300 + k, e[0])
 
-# Artifact 400-419: effect = 5 + 1 per level (percent), paid in pieces. Unlock: Logger event type
-# reaching a count. 415-419 are hidden by the menu.
+# Artifact 400-419: effect = 5 + 1 per level (percent), paid in pieces (the first level 5, one
+# expedition's pieces). Unlock: Logger event type reaching a count. 415-419 are hidden by the menu.
 ARTIFACTS = [  # name, effect (1 arg), unlock event type, count
     ("Sun Stone", "Oasis level-up cost -{0}%", 1, 2), ("Dew Drop", "Hearts per tap +{0}%", 2, 30),
     ("Old Spade", "Seed level-up cost -{0}%", 3, 3), ("Green Sprout", "Hearts per seed +{0}%", 4, 1),
@@ -163,7 +163,7 @@ UNLOCK = {1: "Reach oasis Lv {0}", 2: "Tap the oasis {0} times", 3: "Reach seed 
           9: "Finish {0} expeditions", 10: "Play {0} notes", 11: "Tap {0} dialogs",
           12: "Collect {0} bonuses", 13: "Own {0} artifacts", 14: "Rebirth {0} times"}
 T["Artifact"] = ("isiiffiiiiiiii", [
-    (400 + k, "ui/artifact_%d" % (k + 1), text(10400 + k, info), 0, 5.0, 1.0, 20, 10, 10, 10, count,
+    (400 + k, "ui/artifact_%d" % (k + 1), text(10400 + k, info), 0, 5.0, 1.0, 20, 10, 10, 5, count,
      text(40030 + k, UNLOCK[etype] + " ({1}/{2})"), 0, etype)
     for k, (name, info, etype, count) in enumerate(ARTIFACTS)])
 for k, a in enumerate(ARTIFACTS):
@@ -174,7 +174,7 @@ HEART_SHOP = [  # name, info, price type (0 ad, 2 gem), gem price, option
     ("Free Hearts", "Watch a video for free hearts.", 0, 0, 0),
     ("Music Helper", "Music events come back sooner.", 2, 20, 10),
     ("Cool Pack", "Skill cool times are shorter.", 2, 20, 50),
-    ("Heart Booster", "Hearts x2 for a while.", 2, 30, 2),
+    ("Heart Booster", "Hearts x2 for a while.", 2, 10, 2),  # one video's gems (AD_GEM)
     ("Small Sandglass", "Time goes by 20% faster.", 2, 10, 20),
     ("Big Sandglass", "Time goes by 70% faster.", 2, 40, 70),
     ("Reward Reset", "Resets the quest rewards.", 2, 20, 0),

@@ -28,8 +28,26 @@ namespace UnityStub
         // One frame: clocks, pending Start, Update, Invoke, coroutines, end-of-frame destruction, input reset.
         public static void Step(float deltaSeconds) => Engine.Frame(deltaSeconds);
 
-        // The scene object at PATH (first segment: a root's name), or null.
-        public static GameObject Find(string path) => Engine.FindPath(path)?.go;
+        // The scene object at PATH (first segment: a root's name), or null. A segment NAME#N is the N-th child
+        // (from 1) of that name, for list rows that share one name.
+        public static GameObject Find(string path)
+        {
+            if (path.IndexOf('#') < 0) return Engine.FindPath(path)?.go;
+            string[] parts = path.Split('/');
+            Transform t = Engine.FindPath(parts[0]);
+            for (int i = 1; i < parts.Length && t is not null; i++) t = Child(t, parts[i]);
+            return t?.go;
+        }
+
+        static Transform Child(Transform t, string part)
+        {
+            int hash = part.IndexOf('#');
+            string name = hash < 0 ? part : part.Substring(0, hash);
+            int n = hash < 0 ? 1 : int.TryParse(part.Substring(hash + 1), out int k) ? k : 0;
+            foreach (Transform c in t.go.rectTransform.children)
+                if (c.go.name == name && --n == 0) return c;
+            return null;
+        }
 
         // Clicks the Button at PATH. Null when onClick ran, else why not.
         public static string Click(string path)
