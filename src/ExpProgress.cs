@@ -38,6 +38,7 @@ public class ExpProgress
 		{
 			// 진행중
 			status = eSTATUS.Progressing;
+			end_time = data.ProgressTime;
 		}
 		else
 		{

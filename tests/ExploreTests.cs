@@ -105,6 +105,24 @@ public class ExploreTests : IDisposable
         Assert.Empty(Player.Errors);
     }
 
+    [Fact]
+    public void AnExpeditionRunningAtQuitStillRunsAfterTheNextStart()
+    {
+        OpenExploreTab();
+        Assert.Null(Player.Click(Row + "/Btn"));
+        Assert.Null(Player.Click("Canvas/PopupPanel/Panel_Explore/Button"));
+        GameHarness.Steps(0.5f);
+        Assert.True(ExpProgress.ON);
+        Player.Quit();
+
+        GameHarness.Start();
+        Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
+        GameHarness.Steps(1f);
+        Assert.True(ExpProgress.ON);
+        Assert.StartsWith("Time left 00:0", Text(Slider + "/TimeInfo"));
+        Assert.Empty(Player.Errors);
+    }
+
     static void OpenExploreTab()
     {
         Assert.Null(Player.Click("Canvas/StaticPanel/Left/Buttons/IconButton_Menu"));

@@ -30,7 +30,9 @@ public static class GameHarness
     public static void Start(string saveDir = null)
     {
         Player.Reset();
-        WindowPanel.list_modaless.Clear(); // a static of the game: a new process would start with it empty
+        // The game's statics that a new process would start empty.
+        WindowPanel.list_modaless.Clear();
+        PurchaseDataList.map_data.Clear();
         Application.persistentDataPath = saveDir ?? SaveDir;
         Player.LoadScene(StartScene);
     }
