@@ -305,7 +305,7 @@ public class CollectionDetail : WindowPanel
 			Util.Find_N_Active(t, "Info/Btn_Off", false);
             Util.Find_N_Active(t, "Info/Btn_Buy", false);
 
-            btn = Util.Find_N_Get<Button>(t, "Info/Btn_Ok");
+            btn = Util.Find_N_Get<Button>(t, "Info/Btn_Ok", true);
 			if (btn != null)
 			{
 				btn.onClick.RemoveAllListeners();
@@ -424,7 +424,7 @@ public class CollectionDetail : WindowPanel
 					Util.Find_N_Active(t, "Info/Btn_Buy", false);
 					Util.Find_N_Active(t, "Info/Btn_On", false);
 
-					btn = Util.Find_N_Get<Button>(t, "Info/Btn_Off");
+					btn = Util.Find_N_Get<Button>(t, "Info/Btn_Off", true);
 					Util.Find_N_Active(t, "Info/Btn_Ok", false);
 
 					if (btn != null)
@@ -452,7 +452,7 @@ public class CollectionDetail : WindowPanel
 				{
 					Util.Find_N_Active(t, "Info/Btn_Buy", false);
 
-					btn = Util.Find_N_Get<Button>(t, "Info/Btn_On");
+					btn = Util.Find_N_Get<Button>(t, "Info/Btn_On", true);
 					Util.Find_N_Active(t, "Info/Btn_Off", false);
 					Util.Find_N_Active(t, "Info/Btn_Ok", false);
 

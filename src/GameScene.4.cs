@@ -207,6 +207,12 @@ public partial class GameScene
                 {
                     BigInteger price = Login_Popup.PRICE;
                     AddMoney(Login_Popup.TYPE, price, BigInteger.ToInt32(price), 0, true);
+                    // The bonus is paid once: the fortune popup that offered it closes.
+                    Popup_Fortune fortune = UIControlManager.Instance.GetPopup<Popup_Fortune>("Popup_Fortune", true);
+                    if (fortune != null)
+                    {
+                        fortune.Close(false);
+                    }
                 }
                 break;
             case ADManager.eAD_TYPE.RestReward:

@@ -3,9 +3,11 @@ using UnityEngine;
 
 /// <summary>
 /// The UI language. LANG follows the language columns of the Multilingual table; the language
-/// shown is the device language, and English for any language the table does not carry.
+/// shown is the one the player chose on Panel_Lang (kept in PlayerPrefs "Language"), else the
+/// device language, and English for any language the table does not carry.
+/// As the component of Panel_Lang, its buttons call SetLanguage with their LANG value.
 /// </summary>
-public static class LanguageSetting
+public class LanguageSetting : MonoBehaviour
 {
     public enum LANG
     {
@@ -27,6 +29,7 @@ public static class LanguageSetting
     }
 
     const string FONT_PATH = "Fonts/";
+    const string PREF_KEY = "Language";
 
     private static Dictionary<int, Font> map_font = new Dictionary<int, Font>();
 
@@ -37,6 +40,12 @@ public static class LanguageSetting
 
     public static int GetLang()
     {
+        int chosen = PlayerPrefs.GetInt(PREF_KEY, -1);
+        if (chosen >= (int)LANG.KR && chosen <= (int)LANG.VN)
+        {
+            return chosen;
+        }
+
         switch (GetSystemLang())
         {
             case SystemLanguage.Korean: return (int)LANG.KR;
@@ -73,5 +82,25 @@ public static class LanguageSetting
         }
 
         return font;
+    }
+
+    /// <summary>
+    /// A language button: keeps the choice and tells every Updater (ChangeLanguage), which
+    /// re-applies the texts shown.
+    /// </summary>
+    public void SetLanguage(int lang)
+    {
+        if (lang < (int)LANG.KR || lang > (int)LANG.VN)
+        {
+            return;
+        }
+
+        SoundManager.PlayBtnSound();
+        if (lang != GetLang())
+        {
+            PlayerPrefs.SetInt(PREF_KEY, lang);
+            PlayerPrefs.Save();
+            SuperManager.ins.CustomChangeLanguage(0f);
+        }
     }
 }

@@ -1,6 +1,7 @@
 // Shared by the tests: starts the game as the host does (the start scene, saves in a folder of the test run) and steps frames.
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityStub;
@@ -33,6 +34,8 @@ public static class GameHarness
         // The game's statics that a new process would start empty.
         WindowPanel.list_modaless.Clear();
         PurchaseDataList.map_data.Clear();
+        typeof(Logger).GetField("type_events", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(Popup_Event).GetField("rebuild", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
         Application.persistentDataPath = saveDir ?? SaveDir;
         Player.LoadScene(StartScene);
     }

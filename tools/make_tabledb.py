@@ -51,7 +51,10 @@ TEXT = {
     400010: "FREE", 501008: "Day {0}", 700002: "Next reward in {0}", 700003: "{0} days in a row",
     700007: "{0} days", 700008: "{0} hours", 700009: "{0} minutes",
     1: "Oasis", 2: "Quest", 3: "Explore", 4: "Artifact", 5: "Heart Shop", 6: "Gem Shop",
+    100295: "Options", 100296: "Language",
 }
+# The few texts given in other languages too (Multilingual column: 0 KR, 2 JP), to see a language change.
+LOCAL = {100295: {0: "옵션", 2: "オプション"}, 100296: {0: "언어", 2: "言語"}}
 # Picture-guide pages (TutorialManager), in page order.
 GUIDE = [100164, 100165, 100166, 100168, 100169, 100170, 100172, 100174, 100176, 100178, 100180,
          100182, 100183, 100184, 100186, 100187, 100188, 100190, 100191, 100192, 100193, 100194,
@@ -226,10 +229,11 @@ T["Achieve"] = ("isiiii", [(700 + i, "ui/achieve_%d" % (i // 5 + 1), 0, 0,
 
 # Music_Lv: oasis levels that open notes 4..8 and the weathers.
 T["Music_Lv"] = ("iii", [(7000 + i, max(1, 10 * i), i) for i in range(6)])
-# BGM: Num 0 is the tune a new game starts with (BG_MUSIC defaults to 0), then 801-809.
+# BGM 800-809, each titled by its own text id (Popup_MusicList); a new game plays the first row
+# (BG_MUSIC gives the first row for the 0 it starts with).
 T["BGM"] = ("issiis", [(n, "Sound/bgm%d" % (n % 800), "Oasis Tune %d" % (n % 800 + 1), 0, 0, "")
-                       for n in [0] + list(range(801, 810))])
-for n in range(801, 810):
+                       for n in range(800, 810)])
+for n in range(800, 810):
     text(n, "Oasis Tune %d" % (n - 799))
 # MusicCode 8000-8184: note letters; the first ten use only the three notes open from the start.
 T["MusicCode"] = ("isi", [(8000 + i, "".join("CDEFGAB"[(i + j) % (3 if i < 10 else 7)]
@@ -240,12 +244,13 @@ T["Dialog_Ad"] = ("ii", [(9100 + i, text(16300 + i, "Watch a video for a gift %d
 
 # Tutorial 100001-100020, one step after another. Triggers (ActTutoMgr.eTRIGGER): 1 oasis level,
 # 3 hearts held, 4 quest level, 5 quest reward, 8 seconds, 9 seed use, 12/13 buy/place animal,
-# 15/16 open/close missions. Texts of triggers 1, 3 and 4 take two arguments.
-TUTORIAL = [  # trigger, value, shown goal, quest level, reward gems, focus, text
+# 15/16 open/close missions. Texts of triggers 1, 3 and 4 take two arguments. A reward is gems, or
+# (price type, value): (8, 611) is the auto-tap contract of gem shop row 611, shown in Popup_Login2.
+TUTORIAL = [  # trigger, value, shown goal, quest level, reward, focus, text
     (3, 10, 0, 0, 0, "", "Tap the oasis to gather hearts. {0}/{1}"),
     (1, 2, 0, 0, 0, "", "Level up the oasis to Lv {0}. (now Lv {1})"),
     (3, 30, 0, 0, 0, "", "Gather more hearts. {0}/{1}"),
-    (1, 3, 0, 0, 5, "", "Level up the oasis to Lv {0}. (now Lv {1})"),
+    (1, 3, 0, 0, (8, 611), "", "Level up the oasis to Lv {0}. (now Lv {1})"),
     (4, 200, 10, 1, 0, "", "Start the first quest. Hearts {0}/{1}"),
     (5, 200, 0, 0, 0, "", "Collect the quest reward."),
     (8, 3, 0, 0, 0, "StaticPanel/RightFolder/Seed", "Seeds drop while you tap."),
@@ -265,7 +270,7 @@ TUTORIAL = [  # trigger, value, shown goal, quest level, reward gems, focus, tex
 ]
 T["Tutorial"] = ("iiiiiiiiiiiiis", [
     (100001 + i, 100002 + i if i < 19 else 0, 0, 0, 0, 0, tri, val, shown, qlv, text(13001 + i, msg),
-     2 if gems else 0, gems, focus)
+     *(gems if isinstance(gems, tuple) else (2 if gems else 0, gems)), focus)
     for i, (tri, val, shown, qlv, gems, focus, msg) in enumerate(TUTORIAL)])
 
 # Land 900-903. Service: 1 offered, 2 coming later, 0 hidden (903 is only ever given).
@@ -279,6 +284,7 @@ T["Oasis_Up1"] = ("iiiis", up_table(160, 20, 5))
 # Animal 1001-1048: 24 land (TypeID 0) then 24 air (TypeID 1), six groups of four each.
 # Price by position in the group: hearts, pieces, gems, hearts. Group 1 is open from the start;
 # the others open on a Logger event count (group 6: heart boosters on land, buying Rose Oasis in the air).
+# All land animals share one model (Prefabs/Animals/LandAnimal), all air animals another.
 ANIMALS = ["Fox", "Camel", "Lizard", "Gazelle", "Hare", "Hedgehog", "Tortoise", "Meerkat",
            "Jackal", "Oryx", "Lynx", "Scorpion"]
 OPEN = [(0, 0), (1, 5), (2, 50), (3, 5), (9, 1), (22, 1)]  # event type, value step
@@ -298,7 +304,7 @@ for i in range(48):
     opened = "Heart boosters brought a new animal!{0}" if etype == 22 else "A new animal has joined your oasis."
     animal_rows.append((1001 + i, tab, group + 1, pos + 1, ptype, str(price), etype, value, 0, 0,
                         text(11001 + i, hint), text(11100 + (etype == 22), opened), 100 * (group + 1),
-                        1.0, "Animals/Animal%d" % (1001 + i), "ui/animal_%d" % (1001 + i)))
+                        1.0, "Animals/%sAnimal" % ["Land", "Air"][tab], "ui/animal_%d" % (1001 + i)))
     text(1001 + i, "%s %s" % (["Sand", "Sky"][tab], ANIMALS[k % 12]) + ("" if k < 12 else " II"))
 T["Animal"] = ("iiiiisiiiiiiifss", animal_rows)
 
@@ -359,7 +365,8 @@ T["Fortune"] = ("iiiii", [(1, 14100, 0, 14101, 14100 + lines)])
 
 for tid, s in TEXT.items():
     assert not re.sub(r"\{\d\}", "", s).count("{") and "}" not in re.sub(r"\{\d\}", "", s), tid
-T["Multilingual"] = ("i" + "s" * 15, [(tid,) + (TEXT[tid],) * 15 for tid in sorted(TEXT)])
+T["Multilingual"] = ("i" + "s" * 15, [(tid,) + tuple(LOCAL.get(tid, {}).get(c, TEXT[tid]) for c in range(15))
+                                      for tid in sorted(TEXT)])
 
 # ---------------------------------------------------------------- write
 ORDER = [("PR", 3), ("Multilingual", 1086), ("Oasis_Tab", 6), ("Oasis_Up", 201), ("Seed_Up", 200),

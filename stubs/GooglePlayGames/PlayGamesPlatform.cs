@@ -1,4 +1,5 @@
 // Stand-in for Google Play Games (no Google services here): a local player signs in, achievements are recorded in memory, and the achievement and leaderboard screens are printed.
+// The environment variable UNITY_STUB_NO_GOOGLE_ACCOUNT, when set, plays a device without a Google account: every sign-in fails.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -55,10 +56,10 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = true;
-            Console.WriteLine("Play Games: signed in as the local player");
+            authenticated = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_STUB_NO_GOOGLE_ACCOUNT"));
+            Console.WriteLine(authenticated ? "Play Games: signed in as the local player" : "Play Games: sign-in failed, no Google account");
             if (callback != null)
-                callback(true);
+                callback(authenticated);
         }
 
         public void SignOut()

@@ -7,9 +7,10 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
+        Return = 13,
         Escape = 27,
-        A = 97,
-        S = 115,
+        Space = 32,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
     }
 
     public enum TouchPhase
@@ -56,6 +57,21 @@ namespace UnityEngine
 
         public static bool GetKeyDown(string name) =>
             Enum.TryParse(name.Replace(" ", ""), true, out KeyCode key) && frameKeys.Contains(key);
+
+        // The characters typed this frame: the letter and space keys fed for it, unshifted.
+        public static string inputString
+        {
+            get
+            {
+                var typed = new System.Text.StringBuilder();
+                foreach (KeyCode key in frameKeys)
+                {
+                    if (key >= KeyCode.A && key <= KeyCode.Z) typed.Append((char)key);
+                    else if (key == KeyCode.Space) typed.Append(' ');
+                }
+                return typed.ToString();
+            }
+        }
 
         public static bool GetMouseButtonDown(int button) => button == 0 && frameMouseDown;
 

@@ -1,7 +1,9 @@
-// Stand-in for Unity UI's InputField (no Unity here, there is no on-screen keyboard): the text, and the event fired when editing ends.
+// Stand-in for Unity UI's InputField (no Unity here, there is no on-screen keyboard): a tap focuses it, the keys typed while it has the focus add to the text, and Return ends the edit.
+using UnityEngine.EventSystems;
+
 namespace UnityEngine.UI
 {
-    public class InputField : Selectable
+    public class InputField : Selectable, IPointerClickHandler
     {
         public class SubmitEvent : UnityEngine.Events.UnityEvent<string>
         {
@@ -10,7 +12,9 @@ namespace UnityEngine.UI
         public string text = "";
         public SubmitEvent onEndEdit = new SubmitEvent();
 
-        // The caret and keyboard focus have nothing to act on here.
+        public bool isFocused { get; private set; }
+
+        // The caret has nothing to act on here.
         public int selectionFocusPosition
         {
             set { }
@@ -18,6 +22,31 @@ namespace UnityEngine.UI
 
         public void ActivateInputField()
         {
+            isFocused = true;
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsClickable())
+                ActivateInputField();
+        }
+
+        void Update()
+        {
+            if (!isFocused || !interactable)
+                return;
+
+            text += Input.inputString;
+            if (Input.GetKeyDown(KeyCode.Return))
+            {
+                isFocused = false;
+                onEndEdit.Invoke(text);
+            }
+        }
+
+        void OnDisable()
+        {
+            isFocused = false;
         }
     }
 }

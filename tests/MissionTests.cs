@@ -1,0 +1,276 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using ScottGarland;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStub;
+using Xunit;
+
+// Missions, the daily login reward, the notice board and the reward popups, driven through the start scene.
+public class MissionTests
+{
+    const string Mission = "Canvas/PopupPanel/Popup_Mission";
+    const string FirstSlot = Mission + "/Info/Scroll View/Viewport/Content/MissionSlot";
+    const string Daily = "Canvas/PopupPanel/Popup_DailyLoopReward";
+    const string Form = Daily + "/Info/Form";
+    const string LoginButton = "Canvas/StaticPanel/Right/Buttons/IconButton_Login";
+    const string Board = "Canvas/PopupPanel/Popup_Event";
+    const string Notice = "Canvas/PopupPanel/Popup_Notice";
+
+    // The video needs the time synced: a local server answers the time requests with its Date header.
+    static readonly Lazy<string> TimeServer = new Lazy<string>(() =>
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        new Thread(() =>
+        {
+            while (true)
+            {
+                using TcpClient client = listener.AcceptTcpClient();
+                NetworkStream stream = client.GetStream();
+                var reader = new StreamReader(stream, Encoding.ASCII);
+                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("R") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                stream.Write(answer, 0, answer.Length);
+            }
+        }) { IsBackground = true }.Start();
+        return "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+    });
+
+    static void Play(Action test, bool online = false)
+    {
+        string web = Environment.GetEnvironmentVariable("UNITY_STUB_WEB_BASE");
+        if (online) Environment.SetEnvironmentVariable("UNITY_STUB_WEB_BASE", TimeServer.Value);
+        GameHarness.DeleteSaves();
+        try
+        {
+            Start(online);
+            test();
+            Assert.Empty(Player.Errors);
+        }
+        finally
+        {
+            Player.Reset();
+            GameHarness.DeleteSaves();
+            Environment.SetEnvironmentVariable("UNITY_STUB_WEB_BASE", web);
+        }
+    }
+
+    static void Start(bool online = false)
+    {
+        GameHarness.Start();
+        Assert.True(GameHarness.StepUntil(() =>
+        {
+            if (online) Thread.Sleep(2);
+            return GameHarness.Playing && (!online || CWebManager.Instance.CompleteLoad());
+        }), GameHarness.Errors);
+        GameHarness.Steps(0.5f);
+    }
+
+    // Skips the guided tutorial as the player does (asked first when online); the login reward then opens by itself.
+    static void SkipTutorial()
+    {
+        Assert.Null(Player.Click("Canvas/StaticPanel/RightFolder/SkipTutorial"));
+        if (CWebManager.Instance.CompleteLoad()) Assert.Null(Player.Click("Canvas/PopupPanel/Popup_Quit/Info/Button_Yes"));
+        GameHarness.Steps(0.2f);
+    }
+
+    static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
+    static bool On(string path) => Player.Find(path)?.activeInHierarchy ?? false;
+    static bool Interactable(string path) => Player.Find(path).GetComponent<Button>().interactable;
+    static DailyEventSaveData DailySave(int type) => ES2.Load<DailyEventSaveData>(ES2EX.GetTag("DailyEvent" + type));
+
+    [Fact]
+    public void AFinishedGuideMissionPaysItsGemsAndTheNextOneOpens()
+    {
+        Play(() =>
+        {
+            Assert.Null(Player.Click("Canvas/StaticPanel/Left/Buttons/Mission"));
+            Assert.Null(Player.Click(Mission + "/Tabs/Tab2"));
+            Assert.Equal("Reach oasis Lv 5", Text(FirstSlot + "/Contents/Purpose"));
+            Assert.Equal("1/5", Text(FirstSlot + "/Contents/Gauge/Text"));
+            Assert.Equal("5", Text(FirstSlot + "/GetBtn/Text"));
+            Assert.False(Interactable(FirstSlot + "/GetBtn"));
+
+            GameScene.Instance.OASIS_LV = 5;
+            Assert.Equal("5/5", Text(FirstSlot + "/Contents/Gauge/Text"));
+            Assert.Null(Player.Click(FirstSlot + "/GetBtn"));
+            Assert.Equal((BigInteger)5, CalcSystem.Instance.SAVE_GEM);
+            Assert.Equal("You got 5 gems!", Text("Canvas/CenterMessage/Text"));
+            Assert.Equal("Reach oasis Lv 10", Text(FirstSlot + "/Contents/Purpose"));
+            Assert.Equal("5/10", Text(FirstSlot + "/Contents/Gauge/Text"));
+            Assert.False(Interactable(FirstSlot + "/GetBtn"));
+
+            Dictionary<int, int> saved = ES2.LoadDictionary<int, int>(ES2EX.GetTag("missionG"));
+            Assert.Equal(5, saved[6102]);
+            Assert.False(saved.ContainsKey(6101));
+        });
+    }
+
+    [Fact]
+    public void ANewDayPaysTheFinishedDailyMissionsAndDealsNewOnes()
+    {
+        Play(() =>
+        {
+            Assert.Null(Player.Click("Canvas/StaticPanel/Left/Buttons/Mission"));
+            MissionContainer daily = MissionManager.GET.GetMissionContainer(MISSION_TYPE.Daily);
+            MissionCommon mission = daily.GetMissionList().First(m => m.GetGroupID() != 1);
+            string slot = FirstSlot + "(Clone)#" + daily.GetMissionList().Count(m => m.GetGroupID() < mission.GetGroupID());
+            for (int i = 0; i < mission.GetPurposeValue(); i++) Logger.Log(mission.GetEventType(), 1);
+            Assert.True(mission.IsComplate());
+            Assert.True(Interactable(slot + "/GetBtn"));
+            Assert.Equal(1, daily.GetMissionList().First(m => m.GetGroupID() == 1).GetProgress());
+            int gems = daily.GetMissionList().Where(m => m.IsComplate() && m.GetPriceType() == PRICE_TYPE.eGEM).Sum(m => m.GetRewardValue());
+
+            MissionManager.GET.SetMissionDate(CWebManager.Instance.CLIENT_T.AddDays(-1));
+            GameScene.Instance.InitCheckTime(0f);
+            GameHarness.Steps(0.1f);
+            Assert.Equal((BigInteger)gems, CalcSystem.Instance.SAVE_GEM);
+            Assert.Equal(Util.GetDateZeroTime(CWebManager.Instance.CLIENT_T), MissionManager.GET.MISSION_DATE);
+            Assert.All(daily.GetMissionList(), m => Assert.Equal(0, m.GetProgress()));
+            Assert.StartsWith("0/", Text(slot + "/Contents/Gauge/Text"));
+            Assert.False(Interactable(slot + "/GetBtn"));
+            Assert.Equal(MissionManager.GET.MISSION_DATE, ES2.Load<DateTime>(ES2EX.GetTag("missionDT")));
+        });
+    }
+
+    [Fact]
+    public void TodaysLoginRewardIsPaidOnceAndMarkedTaken()
+    {
+        Play(() =>
+        {
+            Assert.False(On(LoginButton));
+            SkipTutorial();
+            Assert.True(On(Daily));
+            Assert.True(On(LoginButton + "/New"));
+            Assert.False(On(Form + "/Loop1/Disable"));
+            Assert.True(On(Form + "/Loop2/Disable"));
+            Assert.Equal("10", Text(Form + "/Loop1/Value"));
+            Assert.Equal("100", Text(Form + "/D1/Value"));
+            Assert.Matches("^Next reward in [0-2][0-9]:[0-5][0-9]$", Text(Daily + "/Info/Txt_Info1"));
+
+            Assert.Null(Player.Click(Form + "/Btn_Get"));
+            Assert.Equal((BigInteger)10, CalcSystem.Instance.SAVE_GEM);
+            Assert.Equal((BigInteger)100, CalcSystem.Instance.SAVE_HEART);
+            Assert.True(On(Form + "/Loop1/Check"));
+            Assert.True(On(Form + "/D1/Check"));
+            Assert.Equal("100", Text("Canvas/PopupPanel/Popup_Fortune/Info/Price"));
+            Assert.False(On(LoginButton + "/New"));
+            Assert.Equal(1, DailySave(1).loginCount);
+            Assert.Equal(1, DailySave(2).loginCount);
+
+            // The same day the reward stays taken, after a restart too.
+            Assert.Equal("not interactable: " + Form + "/Btn_Get", Player.Click(Form + "/Btn_Get"));
+            Player.Quit();
+            Start();
+            Assert.False(On(Daily));
+            Assert.Null(Player.Click(LoginButton));
+            Assert.True(On(Form + "/Loop1/Check"));
+            Assert.False(Interactable(Form + "/Btn_Get"));
+            Assert.Equal((BigInteger)10, CalcSystem.Instance.SAVE_GEM);
+        });
+    }
+
+    [Fact]
+    public void TheFortuneVideoPaysTheLoginRewardOnceMore()
+    {
+        Play(() =>
+        {
+            SkipTutorial();
+            Assert.Null(Player.Click(Form + "/Btn_Get"));
+            Assert.Equal((BigInteger)100, CalcSystem.Instance.SAVE_HEART);
+            Assert.Null(Player.Click("Canvas/PopupPanel/Popup_Fortune/Btn_Ads"));
+            Assert.True(GameHarness.StepUntil(() => CalcSystem.Instance.SAVE_HEART > 100, 30));
+            GameHarness.Steps(0.2f);
+            Assert.Equal((BigInteger)200, CalcSystem.Instance.SAVE_HEART);
+            Assert.False(On("Canvas/PopupPanel/Popup_Fortune"));
+        }, online: true);
+    }
+
+    [Fact]
+    public void TheSeventhDayGivesItsAnimalInTheLoginPopup()
+    {
+        Play(() =>
+        {
+            SkipTutorial();
+            Assert.Null(Player.Click(Daily + "/Btn_Close"));
+            DateTime yesterday = CWebManager.Instance.UTC_T.AddDays(-1);
+            GameScene.Instance.GetDailyEventData(1).LoadData(new DailyEventSaveData { loginDate = yesterday, loginCount = 6 });
+            GameScene.Instance.GetDailyEventData(2).LoadData(new DailyEventSaveData { loginDate = yesterday, loginCount = 6 });
+
+            Assert.Null(Player.Click(LoginButton));
+            Assert.False(On(Form + "/Loop7/Disable"));
+            Assert.Equal("7 days in a row", Text(Daily + "/Info/Txt_Info2"));
+            Assert.Null(Player.Click(Form + "/Btn_Get"));
+            Assert.True(GameScene.Instance.IsHaveCollection(Table.Data_Animal[1012]));
+            Assert.Equal((BigInteger)50, CalcSystem.Instance.SAVE_GEM);
+            Assert.Equal("Day 7 reward", Text("Canvas/PopupPanel/Popup_Login2/Title/Txt_Login_Title"));
+            Assert.Null(Player.Click("Canvas/PopupPanel/Popup_Login2/Info/Btn_ok"));
+            Assert.False(On("Canvas/PopupPanel/Popup_Login2"));
+        });
+    }
+
+    [Fact]
+    public void TheGiftNoticePaysItsGemsOnceAndOtherNoticesLeadToTheirMenu()
+    {
+        Play(() =>
+        {
+            Assert.Null(Player.Click("Canvas/StaticPanel/Right/Buttons/IconButton_Event"));
+            Assert.Equal("Gift", Text(Board + "/Tabs/Tab2/Btn_Text"));
+            Assert.Null(Player.Click(Board + "/Tabs/Tab2"));
+            string gift = Board + "/Info/Contents/Notice500002(Clone)/Buttons/Btn_ok";
+            Assert.Equal("GET", Text(gift + "/Btn_Text"));
+            Assert.Null(Player.Click(gift));
+            Assert.Equal((BigInteger)50, CalcSystem.Instance.SAVE_GEM);
+            Assert.False(On(gift));
+            Assert.Equal("50", Text(Notice + "/Info/Text_Name"));
+            Assert.Null(Player.Click(Notice + "/Info/Btn_Notice_ok"));
+            Assert.False(On(Notice));
+            Assert.Equal(new[] { 500002 }, ES2.LoadList<int>(ES2EX.GetTag("rwd_notice")).ToArray());
+
+            Assert.Null(Player.Click(Board + "/Tabs/Tab3"));
+            Assert.Null(Player.Click(Board + "/Info/Contents/Notice500003(Clone)/Buttons/Btn_ok"));
+            Assert.False(On(Board));
+            Assert.True(UIControlManager.Instance.IS_MENU);
+            Assert.Equal(MenuIndex.Quest, PanelMenu.CUR_TAB);
+
+            Player.Quit();
+            Start();
+            Assert.Null(Player.Click("Canvas/StaticPanel/Right/Buttons/IconButton_Event"));
+            Assert.Null(Player.Click(Board + "/Tabs/Tab2"));
+            Assert.NotNull(Player.Find(gift));
+            Assert.False(On(gift));
+            Assert.Equal((BigInteger)50, CalcSystem.Instance.SAVE_GEM);
+        });
+    }
+
+    [Fact]
+    public void QuestsAutomatedWhileAwayArePaidInTheBonusPopupAtStart()
+    {
+        Play(() =>
+        {
+            GameScene.Instance.LevelUpQuest(200);
+            GameScene.Instance.SetQuestAuto(200);
+            QuestSaveDataEx quest = GameScene.Instance.GetQuestData(0);
+            DateTime now = CWebManager.Instance.CLIENT_T;
+            quest.EndTime = now.AddMinutes(-10);
+            Player.Quit();
+            ES2.Save(now.AddMinutes(-10), ES2EX.GetTag("connectDate"));
+
+            Start();
+            BigInteger bonus = GameScene.Instance.g_TotalBonus;
+            Assert.True(bonus > 0);
+            Assert.Equal(bonus, CalcSystem.Instance.SAVE_HEART);
+            Assert.Equal("+" + Public_Argument.GetBigIntStr(bonus, false), Text("Canvas/PopupPanel/Popup_Bonus/Info/Txt_Gem"));
+            Assert.Null(Player.Click("Canvas/PopupPanel/Popup_Bonus/Title/Btn_ok"));
+            Assert.False(On("Canvas/PopupPanel/Popup_Bonus"));
+            Assert.Equal(bonus, CalcSystem.Instance.SAVE_HEART);
+        });
+    }
+}
