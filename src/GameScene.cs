@@ -423,7 +423,7 @@ public partial class GameScene : Updater
             {
                 SuperManager.ins.ChangeEvironment(weather_saved, false, false, 0f);
             }
-            OptionPanel.ApplyShadow();
+            OptionPanel.ApplyOptions();
         }
     }
 

@@ -76,7 +76,7 @@ public class OptionPanel : WindowPanel
             return;
         }
         GameScene.Instance.m_Option.IsShadowOn = on;
-        ApplyShadow();
+        ApplyOptions();
         SaveData.saveOption();
     }
 
@@ -91,11 +91,14 @@ public class OptionPanel : WindowPanel
     }
 
     /// <summary>
-    /// The land's lights cast shadows when the option is on; called again when a land is loaded.
+    /// The land's lights cast shadows, and the sounds of the land's objects play, when their
+    /// options are on; called again when a land is loaded.
     /// </summary>
-    public static void ApplyShadow()
+    public static void ApplyOptions()
     {
-        SuperManager.ins.LightSetting(GameScene.Instance.m_Option.IsShadowOn ? LightShadows.Soft : LightShadows.None);
+        OptionDataEX option = GameScene.Instance.m_Option;
+        SuperManager.ins.LightSetting(option.IsShadowOn ? LightShadows.Soft : LightShadows.None);
+        AudioOptionPlayer.SOUND = option.IsEffectOn;
     }
 
     public void OpenLang()

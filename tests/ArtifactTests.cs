@@ -115,7 +115,7 @@ public class ArtifactTests
 
             CalcSystem.Instance.AddHeart(100);
             OpenMenuTab(1);
-            Assert.Null(Player.Click(Rows + "/Panel#1/Btn"));
+            Assert.Null(Player.Click(Rows + "/Panel#1/Button"));
             Assert.Equal(2, GameScene.Instance.OASIS_LV);
             GameHarness.Steps(0.2f);
             Assert.True(Player.Find(Notice).activeSelf);

@@ -29,7 +29,6 @@ public class CloudTests
     static void Finish()
     {
         Environment.SetEnvironmentVariable(NoAccount, null);
-        AudioOptionPlayer.SOUND = true;
         Player.Reset();
         GameHarness.DeleteSaves();
     }
@@ -180,6 +179,7 @@ public class CloudTests
             Assert.Equal((int)LanguageSetting.LANG.KR, LanguageSetting.GetLang());
             Assert.False(Bgm.isPlaying);
             Assert.Equal(0f, SoundManager.Instance.m_EffectVolume);
+            Assert.False(AudioOptionPlayer.SOUND);
             Assert.Equal(LightShadows.None, Player.Find("Land900/LightSet/Directional light_day").GetComponent<Light>().shadows);
             OpenOptions();
             Assert.Equal("옵션", Text(Option + "/Title/Text"));

@@ -1,8 +1,12 @@
 // Shared by the tests: starts the game as the host does (the start scene, saves in a folder of the test run) and steps frames.
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityStub;
 using Xunit;
@@ -34,10 +38,62 @@ public static class GameHarness
         // The game's statics that a new process would start empty.
         WindowPanel.list_modaless.Clear();
         PurchaseDataList.map_data.Clear();
+        AudioOptionPlayer.SOUND = true;
         typeof(Logger).GetField("type_events", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         typeof(Popup_Event).GetField("rebuild", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
         Application.persistentDataPath = saveDir ?? SaveDir;
         Player.LoadScene(StartScene);
+    }
+
+    // A local server that answers every request with its Date header, for the game's time sync; started on first use.
+    static readonly Lazy<string> timeServer = new Lazy<string>(() =>
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        new Thread(() =>
+        {
+            while (true)
+            {
+                using TcpClient client = listener.AcceptTcpClient();
+                NetworkStream stream = client.GetStream();
+                var reader = new StreamReader(stream, Encoding.ASCII);
+                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("R") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                stream.Write(answer, 0, answer.Length);
+            }
+        }) { IsBackground = true }.Start();
+        return "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+    });
+
+    public static string TimeServer => timeServer.Value;
+
+    // Points the game's web requests at the time server (when online) until disposed, then puts the old address back.
+    public static IDisposable Online(bool online = true)
+    {
+        string web = Environment.GetEnvironmentVariable(WebBase);
+        if (online) Environment.SetEnvironmentVariable(WebBase, TimeServer);
+        return new Restore(() => Environment.SetEnvironmentVariable(WebBase, web));
+    }
+
+    const string WebBase = "UNITY_STUB_WEB_BASE";
+
+    sealed class Restore : IDisposable
+    {
+        readonly Action undo;
+        public Restore(Action undo) { this.undo = undo; }
+        public void Dispose() => undo();
+    }
+
+    // Steps frames until play and, online, until the time is synced. Frames run faster than the clock here, so while the
+    // time request is out each frame waits some real time: the request gets the seconds it needs before the game gives up.
+    public static bool StepUntilPlaying(bool online)
+    {
+        return StepUntil(() =>
+        {
+            bool synced = CWebManager.Instance.CompleteLoad();
+            if (online && !synced) System.Threading.Thread.Sleep(10);
+            return Playing && (!online || synced);
+        });
     }
 
     // Steps frames until the condition holds; false when it still does not after maxFrames.

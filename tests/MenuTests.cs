@@ -100,9 +100,9 @@ public class MenuTests
         {
             CalcSystem.Instance.AddHeart(100);
             Assert.Equal("Lv 1 Oasis", Text(Oasis + "/Nametxt"));
-            long price = long.Parse(Text(Oasis + "/Btn/BtnTxt"));
+            long price = long.Parse(Text(Oasis + "/Button/BtnTxt"));
 
-            Assert.Null(Player.Click(Oasis + "/Btn"));
+            Assert.Null(Player.Click(Oasis + "/Button"));
             Assert.Equal(100 - price, Long(CalcSystem.Instance.SAVE_HEART));
             Assert.Equal(2, GameScene.Instance.OASIS_LV);
             Assert.Equal("Lv 2 Oasis", Text(Oasis + "/Nametxt"));
@@ -122,9 +122,9 @@ public class MenuTests
             CalcSystem.Instance.AddHeart(100);
             Assert.Equal("Lv 1 Seed", Text(Seed + "/Nametxt"));
             Assert.Equal("2 per seed", Text(Seed + "/Infotxt"));
-            long price = long.Parse(Text(Seed + "/Btn/BtnTxt"));
+            long price = long.Parse(Text(Seed + "/Button/BtnTxt"));
 
-            Assert.Null(Player.Click(Seed + "/Btn"));
+            Assert.Null(Player.Click(Seed + "/Button"));
             Assert.Equal(100 - price, Long(CalcSystem.Instance.SAVE_HEART));
             Assert.Equal(2, GameScene.Instance.SEED_LV);
             Assert.Equal("Lv 2 Seed", Text(Seed + "/Nametxt"));
@@ -141,11 +141,11 @@ public class MenuTests
         try
         {
             CalcSystem.Instance.AddHeart(15);
-            Assert.True(On(Oasis + "/Btn"));
-            Assert.False(On(Seed + "/Btn")); // costs 20
+            Assert.True(On(Oasis + "/Button"));
+            Assert.False(On(Seed + "/Button")); // costs 20
 
-            Assert.Null(Player.Click(Oasis + "/Btn"));
-            Assert.False(On(Oasis + "/Btn")); // 5 left, the next costs 10
+            Assert.Null(Player.Click(Oasis + "/Button"));
+            Assert.False(On(Oasis + "/Button")); // 5 left, the next costs 10
             foreach (string row in new[] { Oasis, Seed })
                 Player.Find(row).GetComponent<PanelController>().ClickeventOasis();
             Assert.Equal(5, Long(CalcSystem.Instance.SAVE_HEART));
@@ -165,9 +165,9 @@ public class MenuTests
             GameScene.Instance.OASIS_LV = 5;
             UIControlManager.Instance.ShowSkillButton(102, false);
             Assert.Equal("Lv 1 Cloud", Text(Cloud + "/Nametxt"));
-            Assert.Equal("10", Text(Cloud + "/Btn/BtnTxt"));
+            Assert.Equal("10", Text(Cloud + "/Button/BtnTxt"));
 
-            Assert.Null(Player.Click(Cloud + "/Btn"));
+            Assert.Null(Player.Click(Cloud + "/Button"));
             const string Popup = "Canvas/PopupPanel/Popup_Buy";
             Assert.True(Player.Find(Popup).activeSelf);
             Assert.Equal("Lv 1 Cloud", Text(Popup + "/Info/Name"));
@@ -190,13 +190,13 @@ public class MenuTests
         try
         {
             CalcSystem.Instance.SAVE_GEM = 9;
-            Assert.False(On(Cloud + "/Btn"));
+            Assert.False(On(Cloud + "/Button"));
             Assert.True(Player.Find(Cloud + "/Disable").activeSelf);
             Assert.Equal("Requires Lv 5", Text(Cloud + "/Disable/RequiredTxt"));
 
             GameScene.Instance.OASIS_LV = 5; // refreshes the tab
             Assert.False(Player.Find(Cloud + "/Disable").activeSelf);
-            Assert.False(On(Cloud + "/Btn")); // the price is 10 gems
+            Assert.False(On(Cloud + "/Button")); // the price is 10 gems
 
             // The popup's own button is off too.
             Player.Find(Cloud).GetComponent<PanelController>().ClickeventOasis();
@@ -208,8 +208,8 @@ public class MenuTests
             CalcSystem.Instance.SAVE_GEM = 100;
             GameScene.Instance.m_LvSave.CloudLv = Table.Data_Oasis_Tab[102].MaxLv;
             UIControlManager.Instance.UpdatePanelMenu();
-            Assert.False(On(Cloud + "/Btn"));
-            Assert.Equal("MAX", Text(Cloud + "/Btn/BtnTxt"));
+            Assert.False(On(Cloud + "/Button"));
+            Assert.Equal("MAX", Text(Cloud + "/Button/BtnTxt"));
         }
         finally { Finish(); }
     }
@@ -222,23 +222,23 @@ public class MenuTests
         {
             const string Unit = Menu + "/Panel_SubInfo/Unit_btn";
             Assert.Equal("x1", Text(Unit + "/Btn_Text"));
-            Assert.Equal("10", Text(Oasis + "/Btn/BtnTxt"));
-            Assert.Equal("20", Text(Seed + "/Btn/BtnTxt"));
+            Assert.Equal("10", Text(Oasis + "/Button/BtnTxt"));
+            Assert.Equal("20", Text(Seed + "/Button/BtnTxt"));
 
             Assert.Null(Player.Click(Unit));
             Assert.Equal("x10", Text(Unit + "/Btn_Text"));
-            Assert.Equal("100", Text(Oasis + "/Btn/BtnTxt"));
-            Assert.Equal("255", Text(Seed + "/Btn/BtnTxt")); // 20, 21, 22, ... 33: +8 % a level, rounded down
+            Assert.Equal("100", Text(Oasis + "/Button/BtnTxt"));
+            Assert.Equal("255", Text(Seed + "/Button/BtnTxt")); // 20, 21, 22, ... 33: +8 % a level, rounded down
 
             CalcSystem.Instance.AddHeart(100);
-            Assert.Null(Player.Click(Oasis + "/Btn"));
+            Assert.Null(Player.Click(Oasis + "/Button"));
             Assert.Equal(11, GameScene.Instance.OASIS_LV);
 
             Assert.Null(Player.Click(Unit));
             Assert.Equal("x100", Text(Unit + "/Btn_Text"));
             Assert.Null(Player.Click(Unit));
             Assert.Equal("x1", Text(Unit + "/Btn_Text"));
-            Assert.Equal("20", Text(Seed + "/Btn/BtnTxt"));
+            Assert.Equal("20", Text(Seed + "/Button/BtnTxt"));
         }
         finally { Finish(); }
     }

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using ScottGarland;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,30 +19,10 @@ public class MissionTests
     const string Board = "Canvas/PopupPanel/Popup_Event";
     const string Notice = "Canvas/PopupPanel/Popup_Notice";
 
-    // The video needs the time synced: a local server answers the time requests with its Date header.
-    static readonly Lazy<string> TimeServer = new Lazy<string>(() =>
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        new Thread(() =>
-        {
-            while (true)
-            {
-                using TcpClient client = listener.AcceptTcpClient();
-                NetworkStream stream = client.GetStream();
-                var reader = new StreamReader(stream, Encoding.ASCII);
-                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("R") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
-                stream.Write(answer, 0, answer.Length);
-            }
-        }) { IsBackground = true }.Start();
-        return "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-    });
-
     static void Play(Action test, bool online = false)
     {
-        string web = Environment.GetEnvironmentVariable("UNITY_STUB_WEB_BASE");
-        if (online) Environment.SetEnvironmentVariable("UNITY_STUB_WEB_BASE", TimeServer.Value);
+        // The video needs the time synced.
+        using IDisposable web = GameHarness.Online(online);
         GameHarness.DeleteSaves();
         try
         {
@@ -58,18 +34,13 @@ public class MissionTests
         {
             Player.Reset();
             GameHarness.DeleteSaves();
-            Environment.SetEnvironmentVariable("UNITY_STUB_WEB_BASE", web);
         }
     }
 
     static void Start(bool online = false)
     {
         GameHarness.Start();
-        Assert.True(GameHarness.StepUntil(() =>
-        {
-            if (online) Thread.Sleep(2);
-            return GameHarness.Playing && (!online || CWebManager.Instance.CompleteLoad());
-        }), GameHarness.Errors);
+        Assert.True(GameHarness.StepUntilPlaying(online), GameHarness.Errors);
         GameHarness.Steps(0.5f);
     }
 

@@ -33,23 +33,23 @@ public class QuestTests : IDisposable
         for (int i = 0; i < 12; i++) Assert.Null(Player.Tap("Canvas/Touch"));
         OpenQuestTab();
         Assert.Equal("Lv 0 Gather Dew", Text(Row + "/Nametxt"));
-        Assert.Equal("10", Text(Row + "/Btn/BtnTxt"));
+        Assert.Equal("10", Text(Row + "/Button/BtnTxt"));
 
-        Assert.Null(Player.Click(Row + "/Btn"));
+        Assert.Null(Player.Click(Row + "/Button"));
         Assert.Equal("Lv 1 Gather Dew", Text(Row + "/Nametxt"));
         Assert.Equal("+5", Text(Row + "/Infotxt"));
         Assert.Equal("2", Money());
-        Assert.False(Player.Find(Row + "/RewardBtn").activeSelf);
+        Assert.False(Player.Find(Row + "/ButtonIcon").activeSelf);
 
         // The 3 s cycle runs on the clock; then the reward waits for a tap with the full bar.
-        Assert.True(RunUntil(() => Player.Find(Row + "/RewardBtn").activeSelf, 5f));
+        Assert.True(RunUntil(() => Player.Find(Row + "/ButtonIcon").activeSelf, 5f));
         Assert.Equal("00:00:03", Text(Row + "/Slider/Timetxt"));
         Assert.Equal(1f, Player.Find(Row + "/Slider/Fill").GetComponent<Image>().fillAmount);
 
-        Assert.Null(Player.Click(Row + "/RewardBtn"));
+        Assert.Null(Player.Click(Row + "/ButtonIcon"));
         GameHarness.Steps(0.1f);
         Assert.Equal("7", Money());
-        Assert.False(Player.Find(Row + "/RewardBtn").activeSelf);
+        Assert.False(Player.Find(Row + "/ButtonIcon").activeSelf);
         Assert.Equal("00:00:02", Text(Row + "/Slider/Timetxt"));
         Assert.Empty(Player.Errors);
     }
@@ -59,7 +59,7 @@ public class QuestTests : IDisposable
     {
         OpenQuestTab();
         QuestPanel row = Row200();
-        Assert.StartsWith("not interactable", Player.Click(Row + "/Btn"));
+        Assert.StartsWith("not interactable", Player.Click(Row + "/Button"));
         row.ClickeventQuest(); // the handler itself checks the hearts too
         Assert.Equal(0, GameScene.Instance.GetLevel(200));
         Assert.Equal((BigInteger)0, CalcSystem.Instance.SAVE_HEART);
@@ -67,16 +67,16 @@ public class QuestTests : IDisposable
         CalcSystem.Instance.AddHeart(1000);
         Assert.Null(Player.Click(Menu + "/Panel_SubInfo/Unit_btn"));
         Assert.Equal("x10", Text(Menu + "/Panel_SubInfo/Unit_btn/Btn_Text"));
-        BigInteger full = new BigInteger(Text(Row + "/Btn/BtnTxt"));
+        BigInteger full = new BigInteger(Text(Row + "/Button/BtnTxt"));
 
         GameScene.Instance.SetArtifactLevel(ArtifactTabIndex2.Artifact07, 1, true);
         UIControlManager.Instance.UpdatePanelMenu();
-        BigInteger price = new BigInteger(Text(Row + "/Btn/BtnTxt"));
+        BigInteger price = new BigInteger(Text(Row + "/Button/BtnTxt"));
         int discount = (int)GameScene.Instance.m_ArtifactData.Artifact9Effect;
         Assert.True(discount > 0);
         Assert.Equal(full - full * discount / 100, price);
 
-        Assert.Null(Player.Click(Row + "/Btn"));
+        Assert.Null(Player.Click(Row + "/Button"));
         Assert.Equal(10, GameScene.Instance.GetLevel(200));
         Assert.Equal(1000 - price, CalcSystem.Instance.SAVE_HEART);
         Assert.Equal("Lv 10 Gather Dew", Text(Row + "/Nametxt"));
@@ -94,7 +94,7 @@ public class QuestTests : IDisposable
         OpenQuestTab();
         QuestPanel unbought = UIControlManager.Instance.GetPanelByIndex<QuestPanel>(201);
         GameScene.Instance.GetQuestData(1).InComplete = false;
-        Assert.Null(Player.Click(Row + "/Btn"));
+        Assert.Null(Player.Click(Row + "/Button"));
         Assert.True(RunUntil(() => Row200().RewardBtn.activeSelf, 5f));
         Assert.False(unbought.RewardBtn.activeSelf);
 
@@ -117,7 +117,7 @@ public class QuestTests : IDisposable
         Assert.Equal("500", Text(Auto + "/Btn_Heart/Txt_Heart"));
         Assert.StartsWith("not interactable", Player.Click(Auto + "/Btn_Heart")); // quest 200 has no level yet
 
-        Assert.Null(Player.Click(Row + "/Btn"));
+        Assert.Null(Player.Click(Row + "/Button"));
         Assert.Null(Player.Click(Auto + "/Btn_Heart"));
         Assert.True(GameScene.Instance.GetAuto(200));
         Assert.Equal((BigInteger)80, CalcSystem.Instance.SAVE_HEART);

@@ -1,9 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using ScottGarland;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,43 +12,16 @@ public class ShopTests
     const string Rows = Menu + "/Panel_List/Scroll/Content";
     const string Notice = "Canvas/PopupPanel/Popup_Notice";
 
-    // The video and offerwall rows need the time synced: a local server answers the time requests with its Date header.
-    static readonly string TimeServer = StartTimeServer();
-
-    static string StartTimeServer()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        new Thread(() =>
-        {
-            while (true)
-            {
-                using TcpClient client = listener.AcceptTcpClient();
-                NetworkStream stream = client.GetStream();
-                var reader = new StreamReader(stream, Encoding.ASCII);
-                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("R") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
-                stream.Write(answer, 0, answer.Length);
-            }
-        }) { IsBackground = true }.Start();
-        return "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-    }
-
     static void Play(Action test)
     {
-        string web = Environment.GetEnvironmentVariable("UNITY_STUB_WEB_BASE");
-        Environment.SetEnvironmentVariable("UNITY_STUB_WEB_BASE", TimeServer);
+        // The video and offerwall rows need the time synced.
+        using IDisposable web = GameHarness.Online();
         GameHarness.DeleteSaves();
         Billing.Store.Reset();
         try
         {
             GameHarness.Start();
-            // Frames run faster than the clock here; the time request gets the real time it needs before it gives up.
-            Assert.True(GameHarness.StepUntil(() =>
-            {
-                Thread.Sleep(2);
-                return GameHarness.Playing && CWebManager.Instance.CompleteLoad();
-            }), GameHarness.Errors);
+            Assert.True(GameHarness.StepUntilPlaying(online: true), GameHarness.Errors);
             GameHarness.Steps(0.5f);
             test();
             Assert.Empty(Player.Errors);
@@ -62,7 +31,6 @@ public class ShopTests
             Player.Reset();
             Billing.Store.Reset();
             GameHarness.DeleteSaves();
-            Environment.SetEnvironmentVariable("UNITY_STUB_WEB_BASE", web);
         }
     }
 

@@ -1,9 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
@@ -15,39 +11,17 @@ public class TutorialTests
     const string Panel = "Canvas/ActiveTutorialPanel";
     const string Skip = "Canvas/StaticPanel/RightFolder/SkipTutorial";
     const string Menu = "Canvas/StaticPanel/Left/Buttons/IconButton_Menu";
-    const string OasisUp = "Canvas/StaticPanel/Left/Panel_Menu/Panel_List/Scroll/Content/Panel#1/Btn";
+    const string OasisUp = "Canvas/StaticPanel/Left/Panel_Menu/Panel_List/Scroll/Content/Panel#1/Button";
     const string Quit = "Canvas/PopupPanel/Popup_Quit";
     const string Guide = "Canvas/Panel_Tutorial/Popup_Tutorial";
     const string Chat = "Canvas/PopupPanel/Popup_Chatting";
     const string Lines = Chat + "/Scroll View/Viewport/Content";
 
-    // Online, the tutorial pays its rewards and asks before a skip: a local server answers the time requests with its Date header.
-    static readonly string TimeServer = StartTimeServer();
-
-    static string StartTimeServer()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        new Thread(() =>
-        {
-            while (true)
-            {
-                using TcpClient client = listener.AcceptTcpClient();
-                NetworkStream stream = client.GetStream();
-                var reader = new StreamReader(stream, Encoding.ASCII);
-                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("R") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
-                stream.Write(answer, 0, answer.Length);
-            }
-        }) { IsBackground = true }.Start();
-        return "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-    }
-
     // A new game (or the saved one, keep), online or not, past the start and the land's fade.
     static void Play(Action test, bool online)
     {
-        string web = Environment.GetEnvironmentVariable("UNITY_STUB_WEB_BASE");
-        if (online) Environment.SetEnvironmentVariable("UNITY_STUB_WEB_BASE", TimeServer);
+        // Online, the tutorial pays its rewards and asks before a skip.
+        using IDisposable web = GameHarness.Online(online);
         GameHarness.DeleteSaves();
         try
         {
@@ -59,19 +33,13 @@ public class TutorialTests
         {
             Player.Reset();
             GameHarness.DeleteSaves();
-            Environment.SetEnvironmentVariable("UNITY_STUB_WEB_BASE", web);
         }
     }
 
     static void Start(bool online)
     {
         GameHarness.Start();
-        // Frames run faster than the clock here; the time request gets the real time it needs.
-        Assert.True(GameHarness.StepUntil(() =>
-        {
-            if (online) Thread.Sleep(2);
-            return GameHarness.Playing && (!online || CWebManager.Instance.CompleteLoad());
-        }), GameHarness.Errors);
+        Assert.True(GameHarness.StepUntilPlaying(online), GameHarness.Errors);
         GameHarness.Steps(4.5f);
     }
 
