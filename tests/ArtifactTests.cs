@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
 using Xunit;
+using static GameHarness;
 
 public class ArtifactTests
 {
@@ -29,17 +30,6 @@ public class ArtifactTests
             GameHarness.DeleteSaves();
         }
     }
-
-    static void OpenMenuTab(int button)
-    {
-        if (!UIControlManager.Instance.IS_MENU) Assert.Null(Player.Click("Canvas/StaticPanel/Left/Buttons/IconButton_Menu"));
-        Player.Click(Menu + "/Panel_Buttons/Button" + button);
-        GameHarness.Steps(0.1f);
-    }
-
-    static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
-
-    static bool Interactable(string path) => Player.Find(path).GetComponent<Button>().interactable;
 
     static int Level(int num) => GameScene.Instance.GetArtifactLevel((ArtifactTabIndex2)num);
 

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
 using Xunit;
+using static GameHarness;
 
 // Cloud save and load, achievements, options and language, and quitting, driven through the start scene.
 public class CloudTests
@@ -34,8 +35,6 @@ public class CloudTests
     }
 
     static bool Active(string path) => Player.Find(path) != null && Player.Find(path).activeInHierarchy;
-
-    static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
 
     static void Click(string path) => Assert.Null(Player.Click(path));
 

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
 using Xunit;
+using static GameHarness;
 
 // The collection (browse, buy, place and remove animals, more slots) and the lands, driven through the start scene.
 public class CollectionTests
@@ -53,9 +54,7 @@ public class CollectionTests
         GameHarness.Steps(0.1f);
     }
 
-    static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
     static bool On(string path) => Player.Find(path).activeInHierarchy;
-    static bool Interactable(string path) => Player.Find(path).GetComponent<Button>().interactable;
     static Animal Animal(int num) => Table.Data_Animal[num];
 
     [Fact]

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
 using Xunit;
+using static GameHarness;
 
 // Expeditions in the menu's Explore tab: start one, fill its goal with hearts, collect it.
 public class ExploreTests : IDisposable
@@ -143,5 +144,4 @@ public class ExploreTests : IDisposable
         return condition();
     }
 
-    static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
 }

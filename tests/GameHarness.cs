@@ -121,4 +121,16 @@ public static class GameHarness
     {
         if (Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
     }
+
+    // What a player sees: a Text's content, whether a Button takes clicks; and the menu opened on a tab (Button1..6).
+    public static string Text(string path) => Player.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
+    public static bool Interactable(string path) => Player.Find(path).GetComponent<UnityEngine.UI.Button>().interactable;
+
+    public static void OpenMenuTab(int button)
+    {
+        if (!UIControlManager.Instance.IS_MENU) Assert.Null(Player.Click("Canvas/StaticPanel/Left/Buttons/IconButton_Menu"));
+        Player.Click("Canvas/StaticPanel/Left/Panel_Menu/Panel_Buttons/Button" + button);
+        Steps(0.1f);
+    }
 }

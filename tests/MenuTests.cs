@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
 using Xunit;
+using static GameHarness;
 
 // The menu and its tabs, levelling the oasis and the seed, buying skills, the buy multiplier and the detail info.
 public class MenuTests
@@ -31,7 +32,6 @@ public class MenuTests
         GameHarness.DeleteSaves();
     }
 
-    static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
     static bool On(string path) => Player.Find(path).GetComponent<Button>().interactable;
     static long Long(BigInteger v) => long.Parse(v.ToString());
     static string[] RowNames() => Player.Find(Rows).GetComponentsInChildren<PanelCommon>().Select(p => p.name).ToArray();

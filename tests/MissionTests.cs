@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
 using Xunit;
+using static GameHarness;
 
 // Missions, the daily login reward, the notice board and the reward popups, driven through the start scene.
 public class MissionTests
@@ -52,9 +53,7 @@ public class MissionTests
         GameHarness.Steps(0.2f);
     }
 
-    static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
     static bool On(string path) => Player.Find(path)?.activeInHierarchy ?? false;
-    static bool Interactable(string path) => Player.Find(path).GetComponent<Button>().interactable;
     static DailyEventSaveData DailySave(int type) => ES2.Load<DailyEventSaveData>(ES2EX.GetTag("DailyEvent" + type));
 
     [Fact]

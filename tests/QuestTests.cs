@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
 using Xunit;
+using static GameHarness;
 
 // Quests in the menu's Quest tab: level up, collect the reward, buy the automation.
 public class QuestTests : IDisposable
@@ -191,8 +192,6 @@ public class QuestTests : IDisposable
         }
         return condition();
     }
-
-    static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
 
     static string Money() => Text("Canvas/StaticPanel/Panel_Money/Text_Money");
 }

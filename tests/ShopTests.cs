@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
 using Xunit;
+using static GameHarness;
 
 public class ShopTests
 {
@@ -33,17 +34,6 @@ public class ShopTests
             GameHarness.DeleteSaves();
         }
     }
-
-    static void OpenMenuTab(int button)
-    {
-        if (!UIControlManager.Instance.IS_MENU) Assert.Null(Player.Click("Canvas/StaticPanel/Left/Buttons/IconButton_Menu"));
-        Player.Click(Menu + "/Panel_Buttons/Button" + button);
-        GameHarness.Steps(0.1f);
-    }
-
-    static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
-
-    static bool Interactable(string path) => Player.Find(path).GetComponent<Button>().interactable;
 
     static string HeartRow(int num) => Rows + "/HeartShopPanel#" + (num - 499);
 

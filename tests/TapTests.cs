@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
 using Xunit;
+using static GameHarness;
 
 // Tapping the oasis, the seed festival and the four skills, driven through the start scene.
 public class TapTests
@@ -40,7 +41,6 @@ public class TapTests
         }
     }
 
-    static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
     static long Hearts => Long(CalcSystem.Instance.SAVE_HEART);
     static long Long(BigInteger v) => long.Parse(v.ToString());
 

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
 using Xunit;
+using static GameHarness;
 
 // The guided tutorial of a new player, its skip, the picture guide, and the chat box, driven through the start scene.
 public class TutorialTests
@@ -44,8 +45,6 @@ public class TutorialTests
     }
 
     static bool Active(string path) => Player.Find(path) != null && Player.Find(path).activeInHierarchy;
-
-    static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
 
     static void Click(string path) => Assert.Null(Player.Click(path));
 
