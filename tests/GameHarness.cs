@@ -27,6 +27,8 @@ public static class GameHarness
         // The test runs in its output folder: the data is the repo's Assets folder beside tests/.
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_DATA_PATH")))
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(TestsFolder(), "..", "Assets"));
+        // Offline unless a test says otherwise: the time requests go to a closed port of this machine and fail.
+        Environment.SetEnvironmentVariable(WebBase, "http://127.0.0.1:1");
     }
 
     static string TestsFolder([CallerFilePath] string file = "") => Path.GetDirectoryName(file);
