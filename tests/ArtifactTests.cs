@@ -15,19 +15,16 @@ public class ArtifactTests
 
     static void Play(Action test)
     {
-        GameHarness.DeleteSaves();
         try
         {
-            GameHarness.Start();
-            Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
+            GameHarness.StartPlaying();
             GameHarness.Steps(2.5f);    // the fade in from the title
             test();
             Assert.Empty(Player.Errors);
         }
         finally
         {
-            Player.Reset();
-            GameHarness.DeleteSaves();
+            GameHarness.Finish();
         }
     }
 
@@ -65,8 +62,7 @@ public class ArtifactTests
             Assert.True(CalcSystem.Instance.TAP_HEART > tap);
             Player.Quit();
 
-            GameHarness.Start();
-            Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
+            GameHarness.StartPlaying(keep: true);
             Assert.Equal(1, Level(401));
             Assert.Equal((BigInteger)10, CalcSystem.Instance.SAVE_PIECE);
         });
@@ -135,8 +131,7 @@ public class ArtifactTests
             Assert.Equal("52", Text(Notice + "/Info/Text_Name"));
             Player.Quit();
 
-            GameHarness.Start();
-            Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
+            GameHarness.StartPlaying(keep: true);
             Assert.Equal(1, GameScene.Instance.ACH_RESET);
             Assert.InRange(GameScene.Instance.RESET_REMAIN_SEC, 1700f, 1800f);
         });

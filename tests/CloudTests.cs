@@ -16,22 +16,10 @@ public class CloudTests
     const string Quit = "Canvas/PopupPanel/Popup_Quit";
     const string NoAccount = "UNITY_STUB_NO_GOOGLE_ACCOUNT";
 
-    // A new game (or the saved one, keep), past the start, with the tutorial skipped and the popups it held back closed.
-    static void Play(bool keep = false)
-    {
-        if (!keep) GameHarness.DeleteSaves();
-        GameHarness.Start();
-        Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
-        if (ActTutoMgr.TUTORIAL_ON) Assert.Null(Player.Click("Canvas/StaticPanel/RightFolder/SkipTutorial"));
-        GameHarness.Steps(0.5f);
-        WindowPanel.CloseAll();
-    }
-
     static void Finish()
     {
         Environment.SetEnvironmentVariable(NoAccount, null);
-        Player.Reset();
-        GameHarness.DeleteSaves();
+        GameHarness.Finish();
     }
 
     static bool Active(string path) => Player.Find(path) != null && Player.Find(path).activeInHierarchy;
@@ -44,16 +32,6 @@ public class CloudTests
         Assert.True(Active(Option));
     }
 
-    static string Printed(Action act)
-    {
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try { act(); }
-        finally { Console.SetOut(console); }
-        return output.ToString();
-    }
-
     static string SavedGames => Path.Combine(Application.persistentDataPath, "SavedGames");
 
     // The music's source is the first one SoundManager adds.
@@ -64,7 +42,8 @@ public class CloudTests
     {
         try
         {
-            Play();
+            GameHarness.StartPlaying();
+            GameHarness.SkipTutorial();
             CalcSystem.Instance.AddHeart(500);
             OpenOptions();
             Click(Option + "/Info/Btn_CloudSave");
@@ -103,7 +82,8 @@ public class CloudTests
     {
         try
         {
-            Play();
+            GameHarness.StartPlaying();
+            GameHarness.SkipTutorial();
             OpenOptions();
             Environment.SetEnvironmentVariable(NoAccount, "1");
             Click(Option + "/Info/Btn_SignOut");
@@ -122,7 +102,8 @@ public class CloudTests
     {
         try
         {
-            Play();
+            GameHarness.StartPlaying();
+            GameHarness.SkipTutorial();
             GameHarness.Steps(4.5f); // the land's fade, during which taps do not count
             for (int i = 0; i < 10; i++) Player.Tap("Canvas/Touch");
             string shown = Printed(() => Click(Buttons + "/IconButton_Ach"));
@@ -147,7 +128,8 @@ public class CloudTests
     {
         try
         {
-            Play();
+            GameHarness.StartPlaying();
+            GameHarness.SkipTutorial();
             Light day = Player.Find("Land900/LightSet/Directional light_day").GetComponent<Light>();
             Assert.Equal(LightShadows.Soft, day.shadows);
             OpenOptions();
@@ -174,7 +156,8 @@ public class CloudTests
             Assert.Equal("옵션", Text(Option + "/Title/Text"));
             Player.Quit();
 
-            Play(keep: true);
+            GameHarness.StartPlaying(keep: true);
+            GameHarness.SkipTutorial();
             Assert.Equal((int)LanguageSetting.LANG.KR, LanguageSetting.GetLang());
             Assert.False(Bgm.isPlaying);
             Assert.Equal(0f, SoundManager.Instance.m_EffectVolume);
@@ -196,7 +179,8 @@ public class CloudTests
     {
         try
         {
-            Play();
+            GameHarness.StartPlaying();
+            GameHarness.SkipTutorial();
             OpenOptions();
             Assert.Equal("OpenURL: https://oasis.example/", Printed(() => Click(Option + "/Info/Btn_Home")).Trim());
             Assert.Equal("", Printed(() => Player.Find(Option + "/Info/Btn_Home").GetComponent<Btn_Link>().Link("")));
@@ -214,7 +198,8 @@ public class CloudTests
     {
         try
         {
-            Play();
+            GameHarness.StartPlaying();
+            GameHarness.SkipTutorial();
             CalcSystem.Instance.AddHeart(77);
             Player.Key(KeyCode.Escape);
             GameHarness.Steps(0.1f);

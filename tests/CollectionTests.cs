@@ -18,7 +18,6 @@ public class CollectionTests
 
     static void Play(Action test)
     {
-        GameHarness.DeleteSaves();
         try
         {
             Start();
@@ -27,15 +26,14 @@ public class CollectionTests
         }
         finally
         {
-            Player.Reset();
-            GameHarness.DeleteSaves();
+            GameHarness.Finish();
         }
     }
 
-    static void Start()
+    // A new game (or the saved one, keep) past the start.
+    static void Start(bool keep = false)
     {
-        GameHarness.Start();
-        Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
+        GameHarness.StartPlaying(keep);
         GameHarness.Steps(0.5f);
     }
 
@@ -102,7 +100,7 @@ public class CollectionTests
             Assert.False(On(Detail));
 
             Player.Quit();
-            Start();
+            Start(keep: true);
             Assert.True(GameScene.Instance.IsHaveCollection(Animal(1001)));
             Assert.True(GameScene.Instance.IsHaveCollection(Animal(1003)));
             Assert.Equal(200, GameScene.Instance.GetCollectionData(0).GetEffect());

@@ -16,51 +16,18 @@ public class EnvironmentTests
     const string Camera = "Canvas/PopupPanel/Panel_Camera";
     const string Capture = "Canvas/PopupPanel/Popup_Capture";
 
-    // A new game (or the saved one, keep), past the start, with the tutorial skipped.
-    static void Play(bool keep = false, bool skip = true)
-    {
-        if (!keep) GameHarness.DeleteSaves();
-        GameHarness.Start();
-        Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
-        if (skip) SkipTutorial();
-    }
-
-    // The skip button when the tutorial runs; then the popups it held back are closed.
-    static void SkipTutorial()
-    {
-        if (ActTutoMgr.TUTORIAL_ON) Assert.Null(Player.Click("Canvas/StaticPanel/RightFolder/SkipTutorial"));
-        GameHarness.Steps(0.5f);
-        WindowPanel.CloseAll();
-    }
-
-    static void Finish()
-    {
-        Player.Reset();
-        GameHarness.DeleteSaves();
-    }
-
     // The music's source is the first one SoundManager adds.
     static AudioSource Bgm => SoundManager.Instance.GetComponents<AudioSource>()[0];
 
     static bool Active(string path) => Player.Find(path).activeSelf;
-
-    // What the stand-ins print (shares, URLs) while act runs.
-    static string Printed(Action act)
-    {
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try { act(); }
-        finally { Console.SetOut(console); }
-        return output.ToString();
-    }
 
     [Fact]
     public void AChosenTunePlaysIsHighlightedAndIsStillPlayingAfterARestart()
     {
         try
         {
-            Play();
+            GameHarness.StartPlaying();
+            GameHarness.SkipTutorial();
             Assert.Equal("Sound/bgm0", Bgm.clip.name);
             Assert.True(Bgm.isPlaying);
 
@@ -82,12 +49,13 @@ public class EnvironmentTests
             Assert.Equal("not interactable: " + Lines + "/ALine(Clone)#3", Player.Click(Lines + "/ALine(Clone)#3"));
             Player.Quit();
 
-            Play(keep: true);
+            GameHarness.StartPlaying(keep: true);
+            GameHarness.SkipTutorial();
             Assert.Equal("Sound/bgm2", Bgm.clip.name);
             Assert.True(Bgm.isPlaying);
             Assert.Empty(Player.Errors);
         }
-        finally { Finish(); }
+        finally { GameHarness.Finish(); }
     }
 
     [Fact]
@@ -95,7 +63,8 @@ public class EnvironmentTests
     {
         try
         {
-            Play();
+            GameHarness.StartPlaying();
+            GameHarness.SkipTutorial();
             Assert.True(SuperManager.ins.IsDayOn());
             Assert.Null(Player.Click(Buttons + "/IconButton_Weather"));
             for (int i = 1; i <= 6; i++) Assert.True(Active(Weather + "/Info/Weather" + i)); // nothing opened at Lv 1
@@ -113,14 +82,15 @@ public class EnvironmentTests
             Assert.True(Active("SuperManager/Wheather/Rain"));
             Player.Quit();
 
-            Play(keep: true);
+            GameHarness.StartPlaying(keep: true);
+            GameHarness.SkipTutorial();
             GameHarness.Steps(4.5f);
             Assert.True(SuperManager.ins.IsNightOn());
             Assert.True(SuperManager.ins.IsRainOn());
             Assert.True(Active("Land900/LightSet/Lamp/Glow"));
             Assert.Empty(Player.Errors);
         }
-        finally { Finish(); }
+        finally { GameHarness.Finish(); }
     }
 
     [Fact]
@@ -128,7 +98,8 @@ public class EnvironmentTests
     {
         try
         {
-            Play();
+            GameHarness.StartPlaying();
+            GameHarness.SkipTutorial();
             GameHarness.Steps(4.5f);
             SuperManager sm = SuperManager.ins;
             sm.ChangeEvironment("", true);
@@ -156,7 +127,7 @@ public class EnvironmentTests
             Assert.True(sm.IsRainbowOn());
             Assert.Empty(Player.Errors);
         }
-        finally { Finish(); }
+        finally { GameHarness.Finish(); }
     }
 
     [Fact]
@@ -164,9 +135,9 @@ public class EnvironmentTests
     {
         try
         {
-            Play(skip: false);
+            GameHarness.StartPlaying();
             Assert.False(Active(View)); // hidden during the tutorial
-            SkipTutorial();
+            GameHarness.SkipTutorial();
             Assert.True(Active(View));
 
             Transform rig = CameraManager.Instance.transform;
@@ -187,7 +158,7 @@ public class EnvironmentTests
         finally
         {
             if (UIControlManager.Instance != null && UIControlManager.Instance.GetFlyMode()) UIControlManager.Instance.OffFlyMode();
-            Finish();
+            GameHarness.Finish();
         }
     }
 
@@ -196,7 +167,8 @@ public class EnvironmentTests
     {
         try
         {
-            Play();
+            GameHarness.StartPlaying();
+            GameHarness.SkipTutorial();
             Assert.Null(Player.Click("Canvas/StaticPanel/Left/Buttons/IconButton_Pic"));
             Assert.False(Active("Canvas/StaticPanel"));
             Assert.True(Active(Camera));
@@ -208,13 +180,13 @@ public class EnvironmentTests
             Assert.True(Active(Capture));
             Assert.Same(shot, Player.Find(Capture + "/Info/Img_Capture").GetComponent<RawImage>().texture);
 
-            Assert.Equal("Share (Share): Look at my oasis!", Printed(() => Assert.Null(Player.Click(Capture + "/Info/Btn_Etc"))).Trim());
-            Assert.StartsWith("Share (Share, app twi): Look at my oasis!", Printed(() => Player.Click(Capture + "/Info/Btn_Twitter")));
-            Assert.StartsWith("Share to Instagram", Printed(() => Player.Click(Capture + "/Info/Btn_Instagram")));
+            Assert.Equal("Share (Share): Look at my oasis!", GameHarness.Printed(() => Assert.Null(Player.Click(Capture + "/Info/Btn_Etc"))).Trim());
+            Assert.StartsWith("Share (Share, app twi): Look at my oasis!", GameHarness.Printed(() => Player.Click(Capture + "/Info/Btn_Twitter")));
+            Assert.StartsWith("Share to Instagram", GameHarness.Printed(() => Player.Click(Capture + "/Info/Btn_Instagram")));
 
             // With no picture taken, no share starts.
             CameraManager.Instance.texCapture = null;
-            Assert.Equal("", Printed(() =>
+            Assert.Equal("", GameHarness.Printed(() =>
             {
                 foreach (string share in new[] { "Btn_Etc", "Btn_Twitter", "Btn_Instagram" }) Assert.Null(Player.Click(Capture + "/Info/" + share));
             }));
@@ -227,6 +199,6 @@ public class EnvironmentTests
             Assert.Equal(0, WindowPanel.Count());
             Assert.Empty(Player.Errors);
         }
-        finally { Finish(); }
+        finally { GameHarness.Finish(); }
     }
 }

@@ -17,17 +17,11 @@ public class ExploreTests : IDisposable
 
     public ExploreTests()
     {
-        GameHarness.DeleteSaves();
-        GameHarness.Start();
-        Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
+        GameHarness.StartPlaying();
         GameHarness.Steps(3f); // the land fades in
     }
 
-    public void Dispose()
-    {
-        Player.Reset();
-        GameHarness.DeleteSaves();
-    }
+    public void Dispose() => GameHarness.Finish();
 
     [Fact]
     public void TappedHeartsFillTheExpeditionAndItsRewardLevelsItUp()
@@ -116,8 +110,7 @@ public class ExploreTests : IDisposable
         Assert.True(ExpProgress.ON);
         Player.Quit();
 
-        GameHarness.Start();
-        Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
+        GameHarness.StartPlaying(keep: true);
         GameHarness.Steps(1f);
         Assert.True(ExpProgress.ON);
         Assert.StartsWith("Time left 00:0", Text(Slider + "/TimeInfo"));
@@ -130,18 +123,4 @@ public class ExploreTests : IDisposable
         Assert.Null(Player.Click(Menu + "/Panel_Buttons/Button3"));
         GameHarness.Steps(0.1f);
     }
-
-    // An expedition's time runs on the clock: frames go on in real time until the condition holds.
-    static bool RunUntil(Func<bool> condition, float seconds)
-    {
-        DateTime end = DateTime.Now.AddSeconds(seconds);
-        while (DateTime.Now < end)
-        {
-            if (condition()) return true;
-            Thread.Sleep(30);
-            Player.Step(GameHarness.FrameSeconds);
-        }
-        return condition();
-    }
-
 }

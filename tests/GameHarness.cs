@@ -98,12 +98,50 @@ public static class GameHarness
         });
     }
 
+    // A new game (or the saved one, keep) started and stepped until play; online, also until the time is synced.
+    public static void StartPlaying(bool keep = false, bool online = false)
+    {
+        if (!keep) DeleteSaves();
+        Start();
+        Assert.True(StepUntilPlaying(online), Errors);
+    }
+
+    public const string SkipTutorialButton = "Canvas/StaticPanel/RightFolder/SkipTutorial";
+
+    // The skip button when the tutorial runs; then the popups it held back are closed.
+    public static void SkipTutorial()
+    {
+        if (ActTutoMgr.TUTORIAL_ON) Assert.Null(Player.Click(SkipTutorialButton));
+        Steps(0.5f);
+        WindowPanel.CloseAll();
+    }
+
+    // The end of a test: a fresh engine and no saves left.
+    public static void Finish()
+    {
+        Player.Reset();
+        DeleteSaves();
+    }
+
     // Steps frames until the condition holds; false when it still does not after maxFrames.
     public static bool StepUntil(Func<bool> condition, int maxFrames = 3000)
     {
         for (int i = 0; i < maxFrames; i++)
         {
             if (condition()) return true;
+            Player.Step(FrameSeconds);
+        }
+        return condition();
+    }
+
+    // For what runs on the clock: frames go on in real time until the condition holds; false when it still does not after the seconds.
+    public static bool RunUntil(Func<bool> condition, float seconds)
+    {
+        DateTime end = DateTime.Now.AddSeconds(seconds);
+        while (DateTime.Now < end)
+        {
+            if (condition()) return true;
+            Thread.Sleep(30);
             Player.Step(FrameSeconds);
         }
         return condition();
@@ -118,6 +156,17 @@ public static class GameHarness
 
     // The engine's errors so far, one a line (empty when none).
     public static string Errors => string.Join("\n", Player.Errors);
+
+    // What the stand-ins print (shares, URLs) while act runs.
+    public static string Printed(Action act)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { act(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
 
     public static void DeleteSaves()
     {

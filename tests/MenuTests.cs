@@ -17,9 +17,7 @@ public class MenuTests
 
     static void OpenMenu()
     {
-        GameHarness.DeleteSaves();
-        GameHarness.Start();
-        Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
+        GameHarness.StartPlaying();
         Assert.Null(Player.Click("Canvas/StaticPanel/Left/Buttons/IconButton_Menu"));
         Player.Step(GameHarness.FrameSeconds);
         Assert.True(UIControlManager.Instance.IS_MENU);
@@ -28,8 +26,7 @@ public class MenuTests
     static void Finish()
     {
         Assert.Empty(Player.Errors);
-        Player.Reset();
-        GameHarness.DeleteSaves();
+        GameHarness.Finish();
     }
 
     static bool On(string path) => Player.Find(path).GetComponent<Button>().interactable;

@@ -24,31 +24,29 @@ public class MissionTests
     {
         // The video needs the time synced.
         using IDisposable web = GameHarness.Online(online);
-        GameHarness.DeleteSaves();
         try
         {
-            Start(online);
+            Start(online: online);
             test();
             Assert.Empty(Player.Errors);
         }
         finally
         {
-            Player.Reset();
-            GameHarness.DeleteSaves();
+            GameHarness.Finish();
         }
     }
 
-    static void Start(bool online = false)
+    // A new game (or the saved one, keep) past the start.
+    static void Start(bool keep = false, bool online = false)
     {
-        GameHarness.Start();
-        Assert.True(GameHarness.StepUntilPlaying(online), GameHarness.Errors);
+        GameHarness.StartPlaying(keep, online);
         GameHarness.Steps(0.5f);
     }
 
     // Skips the guided tutorial as the player does (asked first when online); the login reward then opens by itself.
     static void SkipTutorial()
     {
-        Assert.Null(Player.Click("Canvas/StaticPanel/RightFolder/SkipTutorial"));
+        Assert.Null(Player.Click(SkipTutorialButton));
         if (CWebManager.Instance.CompleteLoad()) Assert.Null(Player.Click("Canvas/PopupPanel/Popup_Quit/Info/Button_Yes"));
         GameHarness.Steps(0.2f);
     }
@@ -138,7 +136,7 @@ public class MissionTests
             // The same day the reward stays taken, after a restart too.
             Assert.Equal("not interactable: " + Form + "/Btn_Get", Player.Click(Form + "/Btn_Get"));
             Player.Quit();
-            Start();
+            Start(keep: true);
             Assert.False(On(Daily));
             Assert.Null(Player.Click(LoginButton));
             Assert.True(On(Form + "/Loop1/Check"));
@@ -211,7 +209,7 @@ public class MissionTests
             Assert.Equal(MenuIndex.Quest, PanelMenu.CUR_TAB);
 
             Player.Quit();
-            Start();
+            Start(keep: true);
             Assert.Null(Player.Click("Canvas/StaticPanel/Right/Buttons/IconButton_Event"));
             Assert.Null(Player.Click(Board + "/Tabs/Tab2"));
             Assert.NotNull(Player.Find(gift));
@@ -233,7 +231,7 @@ public class MissionTests
             Player.Quit();
             ES2.Save(now.AddMinutes(-10), ES2EX.GetTag("connectDate"));
 
-            Start();
+            Start(keep: true);
             BigInteger bonus = GameScene.Instance.g_TotalBonus;
             Assert.True(bonus > 0);
             Assert.Equal(bonus, CalcSystem.Instance.SAVE_HEART);

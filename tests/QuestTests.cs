@@ -16,17 +16,11 @@ public class QuestTests : IDisposable
 
     public QuestTests()
     {
-        GameHarness.DeleteSaves();
-        GameHarness.Start();
-        Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
+        GameHarness.StartPlaying();
         GameHarness.Steps(3f); // the land fades in
     }
 
-    public void Dispose()
-    {
-        Player.Reset();
-        GameHarness.DeleteSaves();
-    }
+    public void Dispose() => GameHarness.Finish();
 
     [Fact]
     public void TappedHeartsLevelUpTheFirstQuestAndItsEndedCycleIsCollected()
@@ -178,19 +172,6 @@ public class QuestTests : IDisposable
     {
         Assert.True(button.interactable && button.gameObject.activeInHierarchy);
         button.onClick.Invoke();
-    }
-
-    // Quest cycles run on the clock: frames go on in real time until the condition holds.
-    static bool RunUntil(Func<bool> condition, float seconds)
-    {
-        DateTime end = DateTime.Now.AddSeconds(seconds);
-        while (DateTime.Now < end)
-        {
-            if (condition()) return true;
-            Thread.Sleep(30);
-            Player.Step(GameHarness.FrameSeconds);
-        }
-        return condition();
     }
 
     static string Money() => Text("Canvas/StaticPanel/Panel_Money/Text_Money");

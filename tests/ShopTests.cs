@@ -17,21 +17,18 @@ public class ShopTests
     {
         // The video and offerwall rows need the time synced.
         using IDisposable web = GameHarness.Online();
-        GameHarness.DeleteSaves();
         Billing.Store.Reset();
         try
         {
-            GameHarness.Start();
-            Assert.True(GameHarness.StepUntilPlaying(online: true), GameHarness.Errors);
+            GameHarness.StartPlaying(online: true);
             GameHarness.Steps(0.5f);
             test();
             Assert.Empty(Player.Errors);
         }
         finally
         {
-            Player.Reset();
             Billing.Store.Reset();
-            GameHarness.DeleteSaves();
+            GameHarness.Finish();
         }
     }
 
@@ -162,8 +159,7 @@ public class ShopTests
             Assert.True(Interactable(GemRow(604) + "/Btn"));
             Player.Quit();
 
-            GameHarness.Start();
-            Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
+            GameHarness.StartPlaying(keep: true);
             Assert.Equal((BigInteger)600, CalcSystem.Instance.SAVE_GEM);
             Assert.True(GameScene.Instance.IS_ADS_OFF);
             Assert.True(GameScene.Instance.IS_GEM_PKG);

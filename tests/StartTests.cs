@@ -39,8 +39,7 @@ public class StartTests
         }
         finally
         {
-            Player.Reset();
-            GameHarness.DeleteSaves();
+            GameHarness.Finish();
         }
     }
 

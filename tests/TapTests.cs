@@ -15,19 +15,16 @@ public class TapTests
     const string SeedButton = Seed + "/gage_bg/Button";
     const string Skills = "Canvas/StaticPanel/Panel_Skill";
 
-    static void StartPlaying()
+    static void Play()
     {
-        GameHarness.DeleteSaves();
-        GameHarness.Start();
-        Assert.True(GameHarness.StepUntil(() => GameHarness.Playing), GameHarness.Errors);
+        GameHarness.StartPlaying();
         GameHarness.Steps(4.5f); // the land's fade, during which taps do not count
     }
 
     static void Finish()
     {
         Assert.Empty(Player.Errors);
-        Player.Reset();
-        GameHarness.DeleteSaves();
+        GameHarness.Finish();
     }
 
     // The seed and skill clocks are the wall clock: frames run while that much real time passes.
@@ -47,7 +44,7 @@ public class TapTests
     [Fact]
     public void TappingTheOasisAddsTapHeartsCountsTheTapAndSometimesDropsASeed()
     {
-        StartPlaying();
+        Play();
         try
         {
             Assert.Equal("0/30", Text(Seed + "/Text"));
@@ -72,7 +69,7 @@ public class TapTests
     [Fact]
     public void SeedsStopAtSeedMaxAndTapsCountNothingWithoutGameServiceManager()
     {
-        StartPlaying();
+        Play();
         try
         {
             CalcSystem.Instance.SAVE_SEED = Public_Argument.GET.SEED_MAX;
@@ -95,7 +92,7 @@ public class TapTests
     [Fact]
     public void UsingSeedsPaysSeedHeartsEveryTickUntilTheGaugeIsEmpty()
     {
-        StartPlaying();
+        Play();
         try
         {
             CalcSystem.Instance.SAVE_SEED = 1;
@@ -133,7 +130,7 @@ public class TapTests
     [Fact]
     public void CloudTapsForItsRunThenCountsDownItsCooldownAndComesBack()
     {
-        StartPlaying();
+        Play();
         try
         {
             Assert.False(Player.Find(Skills + "/Skill1").activeSelf);
@@ -165,7 +162,7 @@ public class TapTests
     [Fact]
     public void WaterholePaysAtOnceRainRaisesTapHeartsAndWindRaisesSeedHearts()
     {
-        StartPlaying();
+        Play();
         try
         {
             GameScene.Instance.OASIS_LV = 20;

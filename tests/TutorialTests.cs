@@ -10,7 +10,7 @@ using static GameHarness;
 public class TutorialTests
 {
     const string Panel = "Canvas/ActiveTutorialPanel";
-    const string Skip = "Canvas/StaticPanel/RightFolder/SkipTutorial";
+    const string Skip = SkipTutorialButton;
     const string Menu = "Canvas/StaticPanel/Left/Buttons/IconButton_Menu";
     const string OasisUp = "Canvas/StaticPanel/Left/Panel_Menu/Panel_List/Scroll/Content/Panel#1/Button";
     const string Quit = "Canvas/PopupPanel/Popup_Quit";
@@ -23,7 +23,6 @@ public class TutorialTests
     {
         // Online, the tutorial pays its rewards and asks before a skip.
         using IDisposable web = GameHarness.Online(online);
-        GameHarness.DeleteSaves();
         try
         {
             Start(online);
@@ -32,15 +31,13 @@ public class TutorialTests
         }
         finally
         {
-            Player.Reset();
-            GameHarness.DeleteSaves();
+            GameHarness.Finish();
         }
     }
 
-    static void Start(bool online)
+    static void Start(bool online, bool keep = false)
     {
-        GameHarness.Start();
-        Assert.True(GameHarness.StepUntilPlaying(online), GameHarness.Errors);
+        GameHarness.StartPlaying(keep, online);
         GameHarness.Steps(4.5f);
     }
 
@@ -131,7 +128,7 @@ public class TutorialTests
             Player.Quit();
             Assert.Equal(-1, ES2.Load<int>(ES2EX.GetTag("Tutorial")));
 
-            Start(online: true);
+            Start(online: true, keep: true);
             Assert.False(ActTutoMgr.TUTORIAL_ON);
             Assert.False(Active(Panel));
         }, online: true);
