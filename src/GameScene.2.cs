@@ -233,7 +233,7 @@ public partial class GameScene
     #region Costs and scope
 
     /// <summary>
-    /// Price of the next single level: CostH × (1 + CostIncrease/100)^(level − 1), rounded down.
+    /// Price of the next single level: CostH, grown by CostIncrease % a level, rounded down at each.
     /// </summary>
     public BigInteger OASIS_COST
     {
@@ -249,14 +249,13 @@ public partial class GameScene
     private LevelCost seed_cost = new LevelCost();
 
     /// <summary>
-    /// The compounding is kept with six extra digits, so that small prices grow too, and goes on
+    /// Compounds in whole numbers as the x10 / x100 prices of PanelController do, and goes on
     /// from the last level asked.
     /// </summary>
     private class LevelCost
     {
-        static readonly BigInteger SCALE = 1000000;
         int level = 0;
-        BigInteger scaled = 0;
+        BigInteger cost = 0;
 
         public BigInteger Get(int num, int lv)
         {
@@ -268,13 +267,13 @@ public partial class GameScene
             if (level < 1 || lv < level)
             {
                 level = 1;
-                scaled = (BigInteger)tab.CostH * SCALE;
+                cost = tab.CostH;
             }
             for (; level < lv; level++)
             {
-                scaled += scaled * tab.CostIncrease / 100;
+                cost += cost * tab.CostIncrease / 100;
             }
-            return scaled / SCALE;
+            return cost;
         }
     }
 

@@ -375,7 +375,7 @@ public partial class GameScene
 
     /// <summary>
     /// Hearts, gems and pieces are shown in the fortune popup, which offers a video for the same
-    /// reward again; other rewards in the login popup.
+    /// reward again; an animal in the notice popup; other rewards in the login popup.
     /// </summary>
     private void ShowDailyReward(Daily_Reward reward, PRICE_TYPE type, BigInteger price, int int_value)
     {
@@ -389,6 +389,10 @@ public partial class GameScene
                     popup.SetData(reward, type, price);
                 }
             }, true, false, false);
+        }
+        else if (type == PRICE_TYPE.eCOLLECTION)
+        {
+            UIControlManager.Instance.ShowPopupNotice((WindowPanel w) => { (w as Notice_Popup)?.SetDataAnimalReward(); });
         }
         else if (type != PRICE_TYPE.eNone)
         {

@@ -183,6 +183,14 @@ public partial class GameScene : Updater
                 SuperManager.ins.CustomStartGame(0f);
                 SuperManager.ins.CustomPlayingGame(0f);
                 UIControlManager.Instance.OnUI();
+                // The skill buttons wake with the static UI, so they are set once it is shown.
+                for (int idx = 102; idx <= 105; idx++)
+                {
+                    if (Table.Data_Oasis_Tab.ContainsKey(idx))
+                    {
+                        UIControlManager.Instance.ShowSkillButton(idx, OASIS_LV >= Table.Data_Oasis_Tab[idx].Oasis_Level);
+                    }
+                }
                 is_loading = true;
                 if (!started)
                 {
@@ -331,13 +339,6 @@ public partial class GameScene : Updater
         UIControlManager.Instance.LoadData();
         UIControlManager.Instance.SetActiveTutorial(ActTutoMgr.GET.TUTORIAL);
         UIControlManager.Instance.SetOpenedNote(0);
-        for (int idx = 102; idx <= 105; idx++)
-        {
-            if (Table.Data_Oasis_Tab.ContainsKey(idx))
-            {
-                UIControlManager.Instance.ShowSkillButton(idx, OASIS_LV >= Table.Data_Oasis_Tab[idx].Oasis_Level);
-            }
-        }
     }
 
     /// <summary>

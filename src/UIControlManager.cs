@@ -796,7 +796,7 @@ public class UIControlManager : Updater
 			{
 				ShowMenu(show: false);
 			}
-			if (IS_COLLECTION)
+			else if (IS_COLLECTION)
 			{
 				CloseCollection();
 			}

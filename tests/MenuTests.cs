@@ -68,6 +68,7 @@ public class MenuTests
             Player.Key(KeyCode.Escape);
             Player.Step(GameHarness.FrameSeconds);
             Assert.False(UIControlManager.Instance.IS_MENU);
+            Assert.False(Player.Find("Canvas/PopupPanel/Popup_Quit")?.activeInHierarchy ?? false);
         }
         finally { Finish(); }
     }
@@ -142,7 +143,7 @@ public class MenuTests
             Assert.False(On(Seed + "/Button")); // costs 20
 
             Assert.Null(Player.Click(Oasis + "/Button"));
-            Assert.False(On(Oasis + "/Button")); // 5 left, the next costs 10
+            Assert.False(On(Oasis + "/Button")); // 5 left, the next costs 11
             foreach (string row in new[] { Oasis, Seed })
                 Player.Find(row).GetComponent<PanelController>().ClickeventOasis();
             Assert.Equal(5, Long(CalcSystem.Instance.SAVE_HEART));
@@ -176,6 +177,12 @@ public class MenuTests
             Assert.Equal(2, GameScene.Instance.GetLevel(102));
             Assert.True(Player.Find("Canvas/StaticPanel/Panel_Skill/Skill1").activeSelf);
             Assert.Equal("Lv 2 Cloud", Text(Cloud + "/Nametxt"));
+
+            // The saved level shows the button again after a restart.
+            Player.Quit();
+            GameHarness.StartPlaying(keep: true);
+            Assert.True(Player.Find("Canvas/StaticPanel/Panel_Skill/Skill1").activeSelf);
+            Assert.False(Player.Find("Canvas/StaticPanel/Panel_Skill/Skill2").activeSelf);
         }
         finally { Finish(); }
     }
@@ -224,18 +231,32 @@ public class MenuTests
 
             Assert.Null(Player.Click(Unit));
             Assert.Equal("x10", Text(Unit + "/Btn_Text"));
-            Assert.Equal("100", Text(Oasis + "/Button/BtnTxt"));
+            Assert.Equal("145", Text(Oasis + "/Button/BtnTxt")); // 10, 11, 12, ... 19: +10 % a level, rounded down
             Assert.Equal("255", Text(Seed + "/Button/BtnTxt")); // 20, 21, 22, ... 33: +8 % a level, rounded down
 
-            CalcSystem.Instance.AddHeart(100);
+            CalcSystem.Instance.AddHeart(145);
             Assert.Null(Player.Click(Oasis + "/Button"));
             Assert.Equal(11, GameScene.Instance.OASIS_LV);
+            Assert.Equal(0, Long(CalcSystem.Instance.SAVE_HEART));
+            string tenMore = Text(Oasis + "/Button/BtnTxt");
 
             Assert.Null(Player.Click(Unit));
             Assert.Equal("x100", Text(Unit + "/Btn_Text"));
             Assert.Null(Player.Click(Unit));
             Assert.Equal("x1", Text(Unit + "/Btn_Text"));
             Assert.Equal("20", Text(Seed + "/Button/BtnTxt"));
+
+            // The x10 price is the sum of the ten single prices it stands for.
+            long paid = 0;
+            for (int i = 0; i < 10; i++)
+            {
+                long price = long.Parse(Text(Oasis + "/Button/BtnTxt"));
+                CalcSystem.Instance.AddHeart(price);
+                Assert.Null(Player.Click(Oasis + "/Button"));
+                paid += price;
+            }
+            Assert.Equal(21, GameScene.Instance.OASIS_LV);
+            Assert.Equal(tenMore, paid.ToString());
         }
         finally { Finish(); }
     }

@@ -162,7 +162,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void TheSeventhDayGivesItsAnimalInTheLoginPopup()
+    public void TheSeventhDayGivesItsAnimalInTheNoticePopup()
     {
         Play(() =>
         {
@@ -178,9 +178,11 @@ public class MissionTests
             Assert.Null(Player.Click(Form + "/Btn_Get"));
             Assert.True(GameScene.Instance.IsHaveCollection(Table.Data_Animal[1012]));
             Assert.Equal((BigInteger)50, CalcSystem.Instance.SAVE_GEM);
-            Assert.Equal("Day 7 reward", Text("Canvas/PopupPanel/Popup_Login2/Title/Txt_Login_Title"));
-            Assert.Null(Player.Click("Canvas/PopupPanel/Popup_Login2/Info/Btn_ok"));
             Assert.False(On("Canvas/PopupPanel/Popup_Login2"));
+            Assert.Equal("Reward", Text(Notice + "/Title/Text"));
+            Assert.Equal("You received an animal.", Text(Notice + "/Info/Text_Info"));
+            Assert.Null(Player.Click(Notice + "/Info/Btn_Notice_ok"));
+            Assert.False(On(Notice));
         });
     }
 

@@ -64,6 +64,27 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheCoolPackEndsTheSkillCoolTimesAtOnce()
+    {
+        Play(() =>
+        {
+            const string Skill = "Canvas/StaticPanel/Panel_Skill/Skill2";
+            GameScene.Instance.OASIS_LV = 10;
+            Player.Step(FrameSeconds);
+            Assert.Null(Player.Click(Skill));
+            Assert.True(RunUntil(() => !SkillButtonManager.IsSkillOn(1), 3));
+            Assert.False(Interactable(Skill));
+
+            CalcSystem.Instance.AddGem(20);
+            OpenMenuTab(5);
+            Assert.Equal("Ends the skill cool times at once.", Text(HeartRow(502) + "/Infotxt"));
+            Assert.Null(Player.Click(HeartRow(502) + "/Btn"));
+            Player.Step(FrameSeconds);
+            Assert.True(Interactable(Skill));
+        });
+    }
+
+    [Fact]
     public void FreeHeartsSandglassesAndTheRewardResetActOnTheQuests()
     {
         Play(() =>

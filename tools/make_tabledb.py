@@ -93,7 +93,7 @@ T["PR"] = ("iss", [(1, "Version", "1"), (2, "Tables", "28"), (3, "Rows", "3117")
 # Oasis_Tab 100-105: Oasis, Seed, then skills Cloud (auto taps/s), Waterhole (tap-heart multiplier),
 # Rain (% tap hearts), Wind (% seed hearts). Skill times are short (seconds: the skill clock is the wall clock).
 OASIS = [  # name, info (1 arg), init, inc, maxLv, costH, costG, costInc%, cool, oasisLv, run
-    ("Oasis", "Hearts per tap +{0}", 1, 1, 9999, 10, 0, 7, 0, 1, 0),
+    ("Oasis", "Hearts per tap +{0}", 1, 1, 9999, 10, 0, 10, 0, 1, 0),
     ("Seed", "Hearts per seed +{0}", 2, 2, 9999, 20, 0, 8, 0, 1, 0),
     ("Cloud", "Taps the oasis {0} times a second", 5, 1, 10, 0, 10, 0, 5, 5, 3),
     ("Waterhole", "Gives {0} taps of hearts at once", 10, 5, 10, 0, 10, 0, 5, 10, 1),
@@ -175,8 +175,8 @@ T["Artifact_Bonus"] = ("iis", [(4000 + i, 5 * (i + 1), str(10 * (i + 1))) for i 
 
 HEART_SHOP = [  # name, info, price type (0 ad, 2 gem), gem price, option
     ("Free Hearts", "Watch a video for free hearts.", 0, 0, 0),
-    ("Music Helper", "Music events come back sooner.", 2, 20, 10),
-    ("Cool Pack", "Skill cool times are shorter.", 2, 20, 50),
+    ("Music Helper", "A music event shows up at once.", 2, 20, 10),
+    ("Cool Pack", "Ends the skill cool times at once.", 2, 20, 50),
     ("Heart Booster", "Hearts x2 for a while.", 2, 10, 2),  # one video's gems (AD_GEM)
     ("Small Sandglass", "Time goes by 20% faster.", 2, 10, 20),
     ("Big Sandglass", "Time goes by 70% faster.", 2, 40, 70),
