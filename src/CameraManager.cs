@@ -26,8 +26,6 @@ public class CameraManager : MonoBehaviour
         AR,
     }
 
-    const string PREFAB_PATH = "Prefabs/CameraManager";
-
     private static CameraManager instance = null;
     public static CameraManager Instance { get { return instance; } }
 
@@ -53,7 +51,7 @@ public class CameraManager : MonoBehaviour
     private Camera effect_camera;
 
     /// <summary>
-    /// Finds the rig of the scene, or loads it (or makes an empty one) the first time.
+    /// Finds the rig of the scene.
     /// </summary>
     public static void LoadCamera()
     {
@@ -61,27 +59,11 @@ public class CameraManager : MonoBehaviour
             return;
 
         instance = FindObjectOfType(typeof(CameraManager)) as CameraManager;
-        if (instance == null)
-        {
-            GameObject prefab = Resources.Load<GameObject>(PREFAB_PATH);
-            GameObject go = prefab != null ? Instantiate(prefab) : new GameObject("CameraManager");
-            go.name = "CameraManager";
-
-            instance = go.GetComponent<CameraManager>();
-            if (instance == null)
-                instance = go.AddComponent<CameraManager>();
-        }
-
         DontDestroyOnLoad(instance.gameObject);
     }
 
     void Awake()
     {
-        if (instance != null && instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
         instance = this;
 
         if (mainCamera == null)

@@ -470,13 +470,7 @@ public partial class GameScene
                 sConv conv = args[i] as sConv;
                 values[i] = conv != null ? conv.GetText() : args[i];
             }
-            try
-            {
-                value = string.Format(value, values);
-            }
-            catch (FormatException)
-            {
-            }
+            value = string.Format(value, values);
         }
         Util.SetText(text, value.Replace("\\n", "\n"));
     }

@@ -272,7 +272,8 @@ public partial class GameScene : Updater
         if (!GameDataManager.GET.LoadAll())
         {
             // No save yet: the same defaults the loader gives to every missing tag.
-            DateTime install = INSTALL_T;
+            install_t = NOW;
+            SaveData.saveInstallDate();
             LoadData.Load();
         }
 

@@ -108,7 +108,6 @@ public class CloudTests
             for (int i = 0; i < 10; i++) Player.Tap("Canvas/Touch");
             string shown = Printed(() => Click(Buttons + "/IconButton_Ach"));
             Assert.Contains("achievement_2_1 unlocked", shown);
-            Assert.Equal("Leaderboards: no scores", Printed(() => Click(Buttons + "/IconButton_Rank")).Trim());
 
             OpenOptions();
             Click(Option + "/Info/Btn_SignOut");

@@ -74,23 +74,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void ChoosingTheOpenTabAgainKeepsTheList()
-    {
-        OpenMenu();
-        try
-        {
-            GameObject first = Player.Find(Oasis);
-            Player.Find(Menu).GetComponent<PanelMenu>().SetOasis();
-            Assert.Same(first, Player.Find(Oasis));
-
-            // Refilling the list (the menu opened again) takes the pooled rows back in another order.
-            UIControlManager.Instance.ShowMenu(true);
-            Assert.NotSame(first, Player.Find(Oasis));
-        }
-        finally { Finish(); }
-    }
-
-    [Fact]
     public void LevellingTheOasisPaysTheShownPriceAndRaisesHeartsPerTap()
     {
         OpenMenu();

@@ -234,8 +234,9 @@ public class MissionTests
             ES2.Save(now.AddMinutes(-10), ES2EX.GetTag("connectDate"));
 
             Start(keep: true);
+            // Gather Dew Lv 1 pays 5 hearts every 3 s: the cycle that was due and 200 more in 10 minutes.
             BigInteger bonus = GameScene.Instance.g_TotalBonus;
-            Assert.True(bonus > 0);
+            Assert.Equal((BigInteger)(5 * 201), bonus);
             Assert.Equal(bonus, CalcSystem.Instance.SAVE_HEART);
             Assert.Equal("+" + Public_Argument.GetBigIntStr(bonus, false), Text("Canvas/PopupPanel/Popup_Bonus/Info/Txt_Gem"));
             Assert.Null(Player.Click("Canvas/PopupPanel/Popup_Bonus/Title/Btn_ok"));

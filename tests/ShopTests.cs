@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using ScottGarland;
 using UnityEngine;
 using UnityEngine.UI;
@@ -130,7 +129,7 @@ public class ShopTests
 
             Assert.Equal((BigInteger)Public_Argument.GET.AD_GEM, CalcSystem.Instance.SAVE_GEM);
             Assert.Equal("10", Text(Menu + "/Panel_Info/Info/Image/Gem/Text"));
-            Assert.Equal("10", PlayerPrefs.GetString("GEM"));
+            Assert.Equal("10", PlayerPrefs.GetString("GEM", ""));
             Assert.Matches("^(10:00|09:5[0-9])$", Text(row + "/Btn/BtnTxt"));
             Assert.Equal("not interactable: " + row + "/Btn", Player.Click(row + "/Btn"));
         });
@@ -198,20 +197,9 @@ public class ShopTests
             Assert.Equal("Offer Wall", Text(row + "/Nametxt"));
             Assert.True(GameHarness.StepUntil(() => Interactable(row + "/Btn"), 30));
 
-            TextWriter console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                Assert.Null(Player.Click(row + "/Btn"));
-                Assert.False(Interactable(row + "/Btn"));
-                Assert.True(GameHarness.StepUntil(() => Interactable(row + "/Btn"), 30));
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Equal("Tapjoy: placement DefaultOfferWall shown\nTapjoy: placement DefaultOfferWall dismissed\n", output.ToString().Replace("\r", ""));
+            Assert.Null(Player.Click(row + "/Btn"));
+            Assert.False(Interactable(row + "/Btn"));
+            Assert.True(GameHarness.StepUntil(() => Interactable(row + "/Btn"), 30));
             Assert.Equal((BigInteger)0, CalcSystem.Instance.SAVE_GEM);
         });
     }

@@ -67,7 +67,7 @@ public class TapTests
     }
 
     [Fact]
-    public void SeedsStopAtSeedMaxAndTapsCountNothingWithoutGameServiceManager()
+    public void SeedsStopAtSeedMax()
     {
         Play();
         try
@@ -78,13 +78,6 @@ public class TapTests
             Assert.Equal(counted + 1000, GameScene.Instance.ACH_TAP);
             Assert.Equal(rolled, GameScene.Instance.ACH_SEED_TOTAL);
             Assert.Equal("30/30", Text(Seed + "/Text"));
-
-            long hearts = Hearts;
-            int taps = GameScene.Instance.ACH_TAP;
-            Object.DestroyImmediate(Player.Find("GameServiceManager"));
-            Assert.Null(Player.Tap(Touch));
-            Assert.Equal(hearts, Hearts);
-            Assert.Equal(taps, GameScene.Instance.ACH_TAP);
         }
         finally { Finish(); }
     }

@@ -49,7 +49,5 @@ namespace Firebase.RemoteConfig
         public long LongValue { get { return string.IsNullOrEmpty(text) ? 0 : long.Parse(text, CultureInfo.InvariantCulture); } }
 
         public double DoubleValue { get { return string.IsNullOrEmpty(text) ? 0 : double.Parse(text, CultureInfo.InvariantCulture); } }
-
-        public bool BooleanValue { get { return text == "1" || string.Equals(text, "true", StringComparison.OrdinalIgnoreCase); } }
     }
 }

@@ -70,12 +70,6 @@ namespace UnityEngine
             return ToViewport(position);
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = ToViewport(position);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
-
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             return FromViewport(ScreenToViewport(position));

@@ -77,18 +77,11 @@ namespace UnityEngine
             return null;
         }
 
-        // Set by the host or tests; else GAME_SAVE_DIR; else a folder in the user's local data.
+        // Set by the host or tests.
         public static string persistentDataPath
         {
             get
             {
-                if (persistentPath is null)
-                {
-                    string env = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
-                    persistentPath = !string.IsNullOrEmpty(env)
-                        ? Path.GetFullPath(env)
-                        : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "OasisGame");
-                }
                 Directory.CreateDirectory(persistentPath);
                 return persistentPath;
             }

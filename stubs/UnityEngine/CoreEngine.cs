@@ -101,12 +101,6 @@ namespace UnityStub
             }
         }
 
-        internal static void SendToAll(string name, params object[] args)
-        {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (mb.live && !mb.destroyed) Call(mb, name, args);
-        }
-
         // ---- components and activation ----
 
         internal static void Attach(GameObject go, Component c)

@@ -59,8 +59,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => listeners.Add(call);
 
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-
         internal override void ClearRuntimeListeners() => listeners.Clear();
 
         public void Invoke()
@@ -75,8 +73,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 
         internal override void ClearRuntimeListeners() => listeners.Clear();
 

@@ -51,8 +51,6 @@ namespace UnityEngine
         // A key fed for a frame is pressed and released within it.
         public static bool GetKeyDown(KeyCode key) => frameKeys.Contains(key);
 
-        public static bool GetKey(KeyCode key) => frameKeys.Contains(key);
-
         public static bool GetKeyUp(KeyCode key) => frameKeys.Contains(key);
 
         public static bool GetKeyDown(string name) =>

@@ -75,18 +75,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => go.GetComponent(type);
 
-        // On this object or the nearest active parent that has one.
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = go.rectTransform; t is not null; t = t.parentTransform)
-            {
-                if (!t.go.ActiveInTree) continue;
-                T found = t.go.GetComponent<T>();
-                if (found is not null) return found;
-            }
-            return default;
-        }
-
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);

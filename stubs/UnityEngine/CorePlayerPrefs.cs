@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's PlayerPrefs (no Unity here): ints, floats and strings by key, kept in a JSON file under Application.persistentDataPath and written on every change.
+// Stand-in for the Unity engine's PlayerPrefs (no Unity here): ints and strings by key, kept in a JSON file under Application.persistentDataPath and written on every change.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -10,7 +10,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -37,13 +36,10 @@ namespace UnityEngine
         {
             Store s = Data;
             s.ints.Remove(key);
-            s.floats.Remove(key);
             s.strings.Remove(key);
         }
 
         public static int GetInt(string key, int defaultValue) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-
-        public static int GetInt(string key) => GetInt(key, 0);
 
         public static void SetInt(string key, int value)
         {
@@ -52,35 +48,12 @@ namespace UnityEngine
             Save();
         }
 
-        public static float GetFloat(string key, float defaultValue) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
-
-        public static void SetFloat(string key, float value)
-        {
-            Remove(key);
-            Data.floats[key] = value;
-            Save();
-        }
-
         public static string GetString(string key, string defaultValue) => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
-
-        public static string GetString(string key) => GetString(key, "");
 
         public static void SetString(string key, string value)
         {
             Remove(key);
             Data.strings[key] = value;
-            Save();
-        }
-
-        public static bool HasKey(string key)
-        {
-            Store s = Data;
-            return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
             Save();
         }
 

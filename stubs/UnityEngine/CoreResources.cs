@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using UnityStub;
 
 namespace UnityEngine
@@ -14,8 +13,6 @@ namespace UnityEngine
         internal TextAsset(byte[] data) => this.data = data;
 
         public byte[] bytes => data;
-
-        public string text => Encoding.UTF8.GetString(data);
     }
 
     public static class Resources

@@ -128,9 +128,6 @@ namespace UnityStub
                 if (mb.awoken && !mb.destroyed) Engine.Call(mb, "OnApplicationQuit");
         }
 
-        // OnApplicationPause(paused) to every live script, as when the app goes to or comes back from the background.
-        public static void Pause(bool paused) => Engine.SendToAll("OnApplicationPause", paused);
-
         // For tests: drops the scene without messages and resets the clocks, input, caches and the quit flag.
         public static void Reset()
         {

@@ -17,27 +17,8 @@ namespace UnityEngine
             fetch = new WebFetch(url, "GET", null, null, true, null);
         }
 
-        public bool isDone { get { return fetch.done; } }
-
         // Null when nothing was read (a missing file, a failed request).
         public byte[] bytes { get { return fetch.done ? fetch.body : null; } }
-
-        public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
-
-        // Also set for an HTTP error status.
-        public string error
-        {
-            get
-            {
-                if (!fetch.done)
-                    return null;
-                if (fetch.error == null && fetch.status >= 400)
-                    return fetch.status.ToString();
-                return fetch.error;
-            }
-        }
-
-        public Dictionary<string, string> responseHeaders { get { return fetch.headers; } }
 
         // Form encoding: a space becomes '+'.
         public static string EscapeURL(string s)
