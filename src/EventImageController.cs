@@ -1,14 +1,15 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
-/// The event bubble ("Event" child) over an object or animal of the land: a dialog bubble, or a
+/// The event bubble ("Event" child) over an object or animal of the land, tapped by the player: a dialog bubble, or a
 /// music bubble when MUSIC_CODE_ID names a music code. The bubble is shown while its object is
 /// active, and starts hidden until an event is put on it (MUSIC_CODE_ID set).
 ///  - Its picture comes from the prefab "EventImage" (children "Dialog" and "Music"), loaded when
 ///    the object does not carry one.
 ///  - It keeps the same size in the world whatever its parent's scale.
 /// </summary>
-public class EventImageController : MonoBehaviour
+public class EventImageController : MonoBehaviour, IPointerClickHandler
 {
     const string IMAGE_NAME = "EventImage";
 
@@ -67,6 +68,12 @@ public class EventImageController : MonoBehaviour
     {
         ShowImage();
         SetScale();
+    }
+
+    // A tap on the bubble (GameScene.TouchEvent).
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        GameScene.Instance.TouchEvent(this);
     }
 
     void ShowImage()

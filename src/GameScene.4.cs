@@ -46,6 +46,8 @@ public partial class GameScene
     private bool event_spawn = false;
     private float event_next = 0f;
     private bool event_music_next = false;
+    private float ad_dialog_next = 0f;
+    private string played_notes = string.Empty;
 
     /// <summary>
     /// Where the support mail's encoded save is sent.
@@ -698,6 +700,72 @@ public partial class GameScene
         ev.MUSIC_CODE_ID = musicCodeId;
         ev.gameObject.SetActive(show);
         return ev;
+    }
+
+    /// <summary>
+    /// A tap on a bubble. A music bubble shows its tune, which is then played on the notes
+    /// (PlayNote). A dialog bubble shows a Dialog line and goes; once every AD_DIALOG_TIME seconds,
+    /// when a video can show, it is a Dialog_Ad line that plays the rewarded video instead.
+    /// </summary>
+    public void TouchEvent(EventImageController ev)
+    {
+        if (ev.MUSIC_CODE_ID > 0)
+        {
+            if (Table.Data_MusicCode.ContainsKey(ev.MUSIC_CODE_ID))
+            {
+                UIControlManager.Instance.ShowCenterMessage(Table.Data_MusicCode[ev.MUSIC_CODE_ID].Code);
+            }
+            UIControlManager.Instance.UpdateActiveTutorial(ActTutoMgr.eTRIGGER.MUSIC);
+            return;
+        }
+        ev.gameObject.SetActive(false);
+        if (ev.indirect_dilog <= 0 && Time.time >= ad_dialog_next && ADManager.GET != null && ADManager.GET.IsRewardAble())
+        {
+            ad_dialog_next = Time.time + Public_Argument.GET.AD_DIALOG_TIME;
+            List<int> ads = new List<int>(Table.Data_Dialog_Ad.Keys);
+            UIControlManager.Instance.ShowCenterMessage(EditText.Text(Table.Data_Dialog_Ad[ads[UnityEngine.Random.Range(0, ads.Count)]].Info));
+            Logger.Log(Logger.EVENT_TYPE.TAP_DIALOG_AD);
+            ShowVideoAd(ADManager.eAD_TYPE.DefaultRewardedVideo);
+        }
+        else
+        {
+            int num = ev.indirect_dilog;
+            if (!Table.Data_Dialog.ContainsKey(num))
+            {
+                List<int> lines = new List<int>(Table.Data_Dialog.Keys);
+                num = lines[UnityEngine.Random.Range(0, lines.Count)];
+            }
+            UIControlManager.Instance.ShowCenterMessage(EditText.Text(Table.Data_Dialog[num].Info));
+            Logger.Log(Logger.EVENT_TYPE.TAP_DIALOG_NOR);
+        }
+        ev.indirect_dilog = 0;
+        UIControlManager.Instance.UpdateActiveTutorial(ActTutoMgr.eTRIGGER.DIALOG_TOUCH);
+    }
+
+    /// <summary>
+    /// A note key (1-8, GetNoteName): its sound and the tutorial's KEYBOARD_PLAY. When the last
+    /// notes played are the tune of the music bubble that is up, the bubble pays its video reward
+    /// and goes.
+    /// </summary>
+    public void PlayNote(int idx)
+    {
+        string key = GetNoteName(idx).Substring("Note_".Length);
+        SoundManager.PlayAction(key);
+        achievement.PlayNoteCount++;
+        Logger.Log(Logger.EVENT_TYPE.PLAY_NOTE_COUNT, achievement.PlayNoteCount);
+        UIControlManager.Instance.UpdateActiveTutorial(ActTutoMgr.eTRIGGER.KEYBOARD_PLAY, idx);
+
+        played_notes = (played_notes + key).Substring(Math.Max(0, played_notes.Length - 15));
+        EventImageController ev = GetFirstEvent(true, false);
+        if (ev == null || !Table.Data_MusicCode.ContainsKey(ev.MUSIC_CODE_ID) || !played_notes.EndsWith(Table.Data_MusicCode[ev.MUSIC_CODE_ID].Code.ToUpper()))
+        {
+            return;
+        }
+        played_notes = string.Empty;
+        ev.gameObject.SetActive(false);
+        UIControlManager.Instance.UpdateActiveTutorial(ActTutoMgr.eTRIGGER.MUSIC_PLAY);
+        Logger.Log(Logger.EVENT_TYPE.TAP_DIALOG_MUSIC);
+        ShowVideoAd(ADManager.eAD_TYPE.MusicReward);
     }
 
     private EventImageController PickEvent(bool force)

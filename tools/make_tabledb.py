@@ -235,16 +235,17 @@ T["BGM"] = ("issiis", [(n, "Sound/bgm%d" % (n % 800), "Oasis Tune %d" % (n % 800
                        for n in range(800, 810)])
 for n in range(800, 810):
     text(n, "Oasis Tune %d" % (n - 799))
-# MusicCode 8000-8184: note letters; the first ten use only the three notes open from the start.
-T["MusicCode"] = ("isi", [(8000 + i, "".join("CDEFGAB"[(i + j) % (3 if i < 10 else 7)]
+# MusicCode 8000-8184: note letters, the keys Note_A..Note_H (GameScene.GetNoteName 1-8); the first ten use only
+# the three notes open from the start.
+T["MusicCode"] = ("isi", [(8000 + i, "".join("ABCDEFGH"[(i + j) % (3 if i < 10 else 8)]
                                              for j in range(4 + i % 5)), 0 if i < 10 else 1)
                           for i in range(185)])
 T["Dialog"] = ("ii", [(9000 + i, text(16000 + i, "Dialog line %d." % (i + 1))) for i in range(229)])
 T["Dialog_Ad"] = ("ii", [(9100 + i, text(16300 + i, "Watch a video for a gift %d." % (i + 1))) for i in range(12)])
 
 # Tutorial 100001-100020, one step after another. Triggers (ActTutoMgr.eTRIGGER): 1 oasis level,
-# 3 hearts held, 4 quest level, 5 quest reward, 8 seconds, 9 seed use, 12/13 buy/place animal,
-# 15/16 open/close missions. Texts of triggers 1, 3 and 4 take two arguments. A reward is gems, or
+# 3 hearts held, 4 quest level, 5 quest reward, 6 tap a music bubble, 7 play its tune, 8 seconds, 9 seed use,
+# 11 tap a dialog bubble (value: its Dialog line), 12/13 buy/place animal, 14 press note n, 15/16 open/close missions. Texts of triggers 1, 3 and 4 take two arguments. A reward is gems, or
 # (price type, value): (8, 611) is the auto-tap contract of gem shop row 611, shown in Popup_Login2.
 TUTORIAL = [  # trigger, value, shown goal, quest level, reward, focus, text
     (3, 10, 0, 0, 0, "", "Tap the oasis to gather hearts. {0}/{1}"),
@@ -262,10 +263,10 @@ TUTORIAL = [  # trigger, value, shown goal, quest level, reward, focus, text
     (1, 5, 0, 0, 0, "", "Level up the oasis to Lv {0}. (now Lv {1})"),
     (4, 201, 80, 1, 0, "", "Start the second quest. Hearts {0}/{1}"),
     (5, 201, 0, 0, 0, "", "Collect the quest reward."),
-    (1, 8, 0, 0, 5, "", "Level up the oasis to Lv {0}. (now Lv {1})"),
-    (4, 200, 100, 5, 0, "", "Raise the first quest to Lv 5. Hearts {0}/{1}"),
-    (3, 300, 0, 0, 0, "", "Gather more hearts. {0}/{1}"),
-    (1, 10, 0, 0, 0, "", "Level up the oasis to Lv {0}. (now Lv {1})"),
+    (14, 1, 0, 0, 5, "", "Press the first note."),
+    (11, 9000, 0, 0, 0, "", "Someone is talking. Tap the bubble."),
+    (6, 0, 0, 0, 0, "", "A music bubble! Tap it to see its tune."),
+    (7, 0, 0, 0, 0, "", "Play the tune on the notes."),
     (8, 3, 0, 0, 5, "", "Well done! Enjoy your oasis."),
 ]
 T["Tutorial"] = ("iiiiiiiiiiiiis", [

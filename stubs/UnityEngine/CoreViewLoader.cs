@@ -16,6 +16,7 @@
 //   VALUE, read as the member's type:
 //     12   -3.5   true   false   null   "text" (escapes \" \\ \n)   EnumMember
 //     1,2   1,2,3   1,2,3,4 (or in parentheses): a struct built by its constructor of that many floats (Vector2/3, Color, Rect)
+//     (field = VALUE, ...): a new object of a [Serializable] class with those fields set (list rows of a component)
 //     @PATH or @"PATH with spaces": that object as GameObject, Transform/RectTransform, or its component of the member's type
 //     res:Some/Path: Resources.Load(path, member's type)
 //     [VALUE, VALUE, ...]: an array or List of the element type (structs in parentheses)
@@ -280,6 +281,17 @@ namespace UnityStub
             if (type == typeof(float) || type == typeof(double) || type == typeof(decimal))
                 return Convert.ChangeType(double.Parse(text, CultureInfo.InvariantCulture), type, CultureInfo.InvariantCulture);
             if (type.IsPrimitive) return Convert.ChangeType(long.Parse(text, CultureInfo.InvariantCulture), type, CultureInfo.InvariantCulture);
+            if (!type.IsValueType && type.IsSerializable && text.StartsWith("(") && text.EndsWith(")"))
+            {
+                object made = Activator.CreateInstance(type, true);
+                foreach (string item in SplitTop(text.Substring(1, text.Length - 2)))
+                {
+                    int eq = item.IndexOf('=');
+                    MemberInfo m = FindMember(type, item.Substring(0, eq).Trim());
+                    SetValue(m, made, ParseValue(view, item.Substring(eq + 1), MemberType(m)));
+                }
+                return made;
+            }
             if (type.IsValueType)
             {
                 if (text.StartsWith("(") && text.EndsWith(")")) text = text.Substring(1, text.Length - 2);
