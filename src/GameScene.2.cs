@@ -977,11 +977,7 @@ public partial class GameScene
                 CalcSystem.Instance.AddHeart(FreeHearts());
                 break;
             case (int)HeartShopTabIndex.MusicHelper:
-                if (Table.Data_MusicCode.Count > 0)
-                {
-                    List<int> keys = new List<int>(Table.Data_MusicCode.Keys);
-                    SetEventMusic(true, keys[UnityEngine.Random.Range(0, keys.Count)]);
-                }
+                SetEventMusic(true, PlayableMusicCode());
                 break;
             case (int)HeartShopTabIndex.CoolTime:
                 for (int i = 0; i < 4; i++)

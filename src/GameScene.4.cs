@@ -7,6 +7,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using ScottGarland;
 using UnityEngine;
 using UnityEngine.UI;
@@ -634,15 +635,31 @@ public partial class GameScene
             return;
         }
         event_music_next = !event_music_next;
-        if (event_music_next && Table.Data_MusicCode.Count > 0)
+        if (event_music_next)
         {
-            List<int> keys = new List<int>(Table.Data_MusicCode.Keys);
-            SetEventMusic(true, keys[UnityEngine.Random.Range(0, keys.Count)]);
+            SetEventMusic(true, PlayableMusicCode());
         }
         else
         {
             SetEventDialog(true, false);
         }
+    }
+
+    /// <summary>
+    /// A random tune whose notes are all open on the keyboard.
+    /// </summary>
+    private int PlayableMusicCode()
+    {
+        Transform notes = UIControlManager.Instance.STATIC_ROOT.Find("Bottom/Panel_Notes");
+        List<int> keys = new List<int>();
+        foreach (MusicCode code in Table.Data_MusicCode.Values)
+        {
+            if (code.Code.ToUpper().All(c => notes.Find("Note_" + c) != null && notes.Find("Note_" + c).gameObject.activeSelf))
+            {
+                keys.Add(code.Num);
+            }
+        }
+        return keys[UnityEngine.Random.Range(0, keys.Count)];
     }
 
     private EventImageController[] GetEvents()

@@ -64,7 +64,6 @@ public class NoteTests
     {
         Play(() =>
         {
-            GameScene.Instance.OASIS_LV = 50; // every note open, whatever tune comes
             Assert.Null(Player.Click(SkipTutorialButton));
             Assert.Null(Player.Click("Canvas/PopupPanel/Popup_Quit/Info/Button_Yes")); // asked first when online
             Player.Step(Public_Argument.GET.MUSIC_HELPER_COOL_S + 1);
@@ -72,6 +71,7 @@ public class NoteTests
             EventImageController bubble = GameScene.Instance.GetFirstEvent(true, false);
             Assert.NotNull(bubble);
             string code = Table.Data_MusicCode[bubble.MUSIC_CODE_ID].Code;
+            Assert.Matches("^[ABC]+$", code); // only the notes open at Lv 1
             Assert.Null(Player.Tap(PathOf(bubble.transform)));
             Assert.Equal(code, Text(Center));
 
@@ -85,6 +85,19 @@ public class NoteTests
             Assert.False(bubble.gameObject.activeSelf);
             Assert.True(StepUntil(() => CalcSystem.Instance.SAVE_HEART > hearts, 30));
             Assert.Equal(1, GameScene.Instance.GetEventTypeValue(Logger.EVENT_TYPE.TAP_DIALOG_COUNT));
+        }, online: true);
+    }
+
+    [Fact]
+    public void TheMusicHelperPutsUpAMusicBubbleForItsGems()
+    {
+        Play(() =>
+        {
+            CalcSystem.Instance.AddGem(20);
+            OpenMenuTab(5);
+            Assert.Null(Player.Click("Canvas/StaticPanel/Left/Panel_Menu/Panel_List/Scroll/Content/HeartShopPanel#2/Btn"));
+            Assert.Equal((BigInteger)0, CalcSystem.Instance.SAVE_GEM);
+            Assert.NotNull(GameScene.Instance.GetFirstEvent(true, false));
         }, online: true);
     }
 
