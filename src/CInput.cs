@@ -189,7 +189,8 @@ public class CInput
         
         if(Input.touchCount == 2)
         {
-            return (GetTouch(0).bMoving && GetTouch(1).bMoving == bFirstMoving);
+            cTouch first = GetTouch(0), second = GetTouch(1);
+            return (first != null && first.bMoving && second != null && second.bMoving == bFirstMoving);
         }
         
         return false;
@@ -240,7 +241,7 @@ public class CInput
 		}
 		set
 		{
-			m_bTouch = value;
+			bNextTalk = value;
 		}
 	}
 

@@ -194,7 +194,7 @@ public class CWebManager : MonoBehaviour
             {
                 string stemp = _stemp[0] + _stemp[1];
 
-                System.DateTime dt2 = System.DateTime.Parse( stemp );
+                System.DateTime dt2 = System.DateTime.Parse( stemp, System.Globalization.CultureInfo.InvariantCulture );
 
                 // 받아온 서버 타임에 걸렸던 시간만큼 더해준다.
                 dtServerTime = dt2.AddTicks( now.Ticks - m_dtBefore.Ticks );

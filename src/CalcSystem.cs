@@ -252,10 +252,10 @@ public class CalcSystem : MonoBehaviour
 
             if ((ScottGarland.BigInteger)tmpGem != value)
             {
-                PlayerPrefs.SetString("GEM", value.ToString());
+                PlayerPrefs.SetString("GEM", Heart.saveGems.ToString());
                 GameScene.Instance.GameSave(false);
             }
-            OnlineLogger.Gem = ScottGarland.BigInteger.ToInt32(value);
+            OnlineLogger.Gem = ScottGarland.BigInteger.ToInt32(Heart.saveGems);
         }
     }
 
@@ -277,7 +277,7 @@ public class CalcSystem : MonoBehaviour
 
             if ((ScottGarland.BigInteger)tmpPiece != value)
             {
-                PlayerPrefs.SetString("PIECE", value.ToString());
+                PlayerPrefs.SetString("PIECE", Heart.savePiece.ToString());
                 GameScene.Instance.GameSave(false);
             }
 
@@ -418,8 +418,8 @@ public class CalcSystem : MonoBehaviour
 		{
 			//탐험 진행도가 해당 레벨의 탐험 보상 Goal을 초과했는지 확인하는 식 
 			BigInteger hasOverGoal = exdata.Exvalue - exdata.PreValue;
-			//초과했을 때 보상(Goal의 50%)과 초과하지 못했을 때 보상(Exvalue의 50%)을 나눔
-			heart = hasOverGoal > exdata.Goal ? exdata.Goal/(BigInteger)2 : exdata.Exvalue/(BigInteger)2;
+			//초과했을 때 보상(Goal의 50%)과 초과하지 못했을 때 보상(Exvalue - PreValue의 50%)을 나눔
+			heart = hasOverGoal > exdata.Goal ? exdata.Goal/(BigInteger)2 : hasOverGoal/(BigInteger)2;
 			piece = (BigInteger)Table.Data_Explore [index + 300].RewardGem; //조각은 기본적으로 Table에 정해진 값을 줌.
 		}
 
@@ -475,7 +475,7 @@ public class CalcSystem : MonoBehaviour
 	}
 
     /// <summary>
-    /// If the saved end is later than the current seed count allows, it is pulled back to now plus
+    /// If the saved end is later than the saved run's seed gain allows, it is pulled back to now plus
     /// that run length, and tick counting restarts from now.
     /// </summary>
     public void LoadSeedTime()
@@ -489,7 +489,7 @@ public class CalcSystem : MonoBehaviour
         {
             seed_end = d;
 
-            double totalSeedTime = SAVE_SEED_COOL;
+            double totalSeedTime = ES2.Load<int>(ES2EX.GetTag("SeedGain")) * Public_Argument.GET.SEED_P_COOL_S;
             if (seed_end > CWebManager.Instance.CLIENT_T.AddSeconds(totalSeedTime))
             {
                 seed_end = CWebManager.Instance.CLIENT_T.AddSeconds(totalSeedTime);

@@ -176,6 +176,7 @@ public class Capture_Popup : WindowPanel
 
     void HandleActionPermissionsRequestCompleted(AN_GrantPermissionsResult res)
     {
+        PermissionsManager.ActionPermissionsRequestCompleted -= HandleActionPermissionsRequestCompleted;
         bool b = false;
         if (res.IsFailed)
             b = false;

@@ -311,8 +311,6 @@ public class CollectionDetail : WindowPanel
 				btn.onClick.RemoveAllListeners();
 				btn.onClick.AddListener(() =>
 				{
-                    SoundManager.PlayBtnSound();
-
                     CloseMenu();
 				});
 			}

@@ -212,9 +212,8 @@ public class CustomGameService_Android : CustomGameService
 	public override void MakeScreenShot()
 	{
 		CheckScreenImage();
-		// Reads from the current render target. The height uses integer division: for a 1080-wide
-		// screen, 1080 / 1024 = 1, times 700 gives 700 rows.
-		mScreenImage.ReadPixels(new Rect(0, 0, Screen.width, Screen.width / 1024 * 700), 0, 0);
+		// Reads from the current render target as much of it as the 1024x700 texture holds.
+		mScreenImage.ReadPixels(new Rect(0, 0, Math.Min(Screen.width, 1024), Math.Min(Screen.height, 700)), 0, 0);
 	}
 
 	public override void SaveCloud()
@@ -254,6 +253,7 @@ public class CustomGameService_Android : CustomGameService
 			if (!b)
 			{
 				UIControlManager.Instance.ShowCenterMessage(EditText.Text(100287), 0);
+				LoadCloudComplete();
 				return;
 			}
 
@@ -343,12 +343,11 @@ public class CustomGameService_Android : CustomGameService
 	}
 
 	/// <summary>
-	/// DoLoad may return early on short data, yet the success popup and LoadCloudComplete(true)
-	/// still run.
+	/// Data that DoLoad would drop (null or shorter than 10 bytes) ends like a failed read.
 	/// </summary>
 	public void OnSavedGameDataRead(SavedGameRequestStatus status, byte[] data)
 	{
-		if (status == SavedGameRequestStatus.Success)
+		if (status == SavedGameRequestStatus.Success && data != null && data.Length >= 10)
 		{
 			DoLoad(data);
 

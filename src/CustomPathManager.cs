@@ -47,9 +47,9 @@ public class CustomPathManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		if(map_paths.Count > 0)
+		if(map_paths.ContainsKey(name) && map_paths[name] == this)
 		{
-			map_paths.Clear();
+			map_paths.Remove(name);
 		}
 	}
 
@@ -69,11 +69,11 @@ public class CustomPathManager : MonoBehaviour
 			node.index = i;
 			node.reserve_on = true;
 
-			Transform cp = tr.GetChild(0);
+			Transform cp = tr.childCount > 0 ? tr.GetChild(0) : null;
 			if(cp != null)
 				node.control_nodes[0] = cp.position;
 
-			cp = tr.GetChild(1);
+			cp = tr.childCount > 1 ? tr.GetChild(1) : null;
 			if(cp != null)
 				node.control_nodes[1] = cp.position;
 
@@ -92,7 +92,7 @@ public class CustomPathManager : MonoBehaviour
 			}
 		}
 
-		if(!is_play)
+		if(!is_play && nodes.Count > 0)
 			BuildDistance(nodes[nodes.Count - 1], nodes[0]);
 	}
 

@@ -207,9 +207,18 @@ public class DetailInfo : WindowPanel {
                     break;
                 }
             }
-            Seed_Slider.fillAmount = NextLv == BaseLv ? 1 : (float)(level - BaseLv) / (float)(NextLv - BaseLv);
-            Txt_SeedSkill.text += NextLv.ToString();
-            Util.SetText(Txt_SeedSkillLv, (level - BaseLv).ToString() + " / " + (NextLv - BaseLv).ToString());
+            if (NextLv == 0)
+            {
+                Seed_Slider.fillAmount = 1;
+                Txt_SeedSkill.text += EditText.Text(100224);
+                GameScene.Instance.SetText(Txt_SeedSkillLv, 100013);
+            }
+            else
+            {
+                Seed_Slider.fillAmount = NextLv == BaseLv ? 1 : (float)(level - BaseLv) / (float)(NextLv - BaseLv);
+                Txt_SeedSkill.text += NextLv.ToString();
+                Util.SetText(Txt_SeedSkillLv, (level - BaseLv).ToString() + " / " + (NextLv - BaseLv).ToString());
+            }
         }
         else
         {
@@ -227,9 +236,18 @@ public class DetailInfo : WindowPanel {
                     break;
                 }
             }
-            Slider_Up.fillAmount = NextLv == BaseLv ? 1 : (float)(level - BaseLv) / (float)(NextLv - BaseLv);
-            Txt_QuestUp.text += NextLv.ToString();
-            Util.SetText(Txt_QuestUpLevel, (level - BaseLv).ToString() + " / " + (NextLv - BaseLv).ToString());
+            if (NextLv == 0)
+            {
+                Slider_Up.fillAmount = 1;
+                Txt_QuestUp.text += EditText.Text(100224);
+                GameScene.Instance.SetText(Txt_QuestUpLevel, 100013);
+            }
+            else
+            {
+                Slider_Up.fillAmount = NextLv == BaseLv ? 1 : (float)(level - BaseLv) / (float)(NextLv - BaseLv);
+                Txt_QuestUp.text += NextLv.ToString();
+                Util.SetText(Txt_QuestUpLevel, (level - BaseLv).ToString() + " / " + (NextLv - BaseLv).ToString());
+            }
 
             Bonus = CalcBonusCount();
 

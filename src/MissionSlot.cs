@@ -161,6 +161,7 @@ public class MissionSlot : MonoBehaviour {
 		}
 
         mission.SetRewarded();
+		MissionCommon rewarded = mission;
 		
 		// 그룹에 있는 다른 미션을 세팅
 		MissionCommon next = mission.group.GetMission();
@@ -185,11 +186,11 @@ public class MissionSlot : MonoBehaviour {
 		// 미션 완료시 매번 저장한다
 		SaveData.saveMissionAll();
 
-		OnlineLogger.EventMission (mission.GetID (), type.ToString ());
+		OnlineLogger.EventMission (rewarded.GetID (), type.ToString ());
 		
 		if(price != PRICE_TYPE.eGEM)
 		{
-		OnlineLogger.EventEarnMoney(GameScene.GetLogCurrency (price), "mission", Public_Argument.GET.GOOD_GEM.ToString(), mission.GetID().ToString());
+		OnlineLogger.EventEarnMoney(GameScene.GetLogCurrency (price), "mission", Public_Argument.GET.GOOD_GEM.ToString(), rewarded.GetID().ToString());
 		}
 		
 		Popup_Mission popup = UIControlManager.Instance.GetChild<Popup_Mission>("Popup_Mission");

@@ -114,7 +114,7 @@ public class OasisSelect_Popup : WindowPanel
 
         if (start != -1)
         {
-            if (start >= (list_slot.Count - 1) || start <= 0)
+            if (start > (list_slot.Count - 1) || start <= 0)
             {
                 start = 0;
             }

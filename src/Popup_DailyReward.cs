@@ -284,6 +284,11 @@ public class Popup_DailyReward : WindowPanel
 	private void DisplayTime()
 	{
 		TimeSpan ts = nextDay - CWebManager.Instance.CLIENT_T;
+		if (ts.TotalSeconds <= 0)
+		{
+			nextDay = Util.GetDateZeroTime(CWebManager.Instance.CLIENT_T).AddDays(1);
+			ts = nextDay - CWebManager.Instance.CLIENT_T;
+		}
 
 		if (ts.TotalMinutes > 1)
 		{

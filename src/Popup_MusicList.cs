@@ -53,6 +53,7 @@ public class Popup_MusicList : WindowPanel
         RectTransform rt        = scroll.content; 
         Vector2       size      = scroll.content.sizeDelta; 
         size.y                  = (float)count * (sample.transform as RectTransform).sizeDelta.y; 
+        rt.sizeDelta            = size; 
         UpdateList(); 
 	}
 

@@ -192,7 +192,7 @@ public class Public_Argument
     {
         if (EVENT_TYPE == eEVENT.None)
             return value;
-        return (int)(value * EVENT_RATE * 0.0001);
+        return (int)((long)value * EVENT_RATE * 0.0001);
     }
     public BigInteger CalcEventValue(BigInteger value)
     {
@@ -204,7 +204,7 @@ public class Public_Argument
     {
         if (EVENT_TYPE == eEVENT.None)
             return value;
-        return (int)(value * EVENT_TREASURE_RATE * 0.0001);
+        return (int)((long)value * EVENT_TREASURE_RATE * 0.0001);
     }
 
     public string EVENT_NAME
@@ -268,7 +268,7 @@ public class Public_Argument
         {
             byte aByte = (byte)chars[i];
             if (aByte >= UNIT && aByte < (UNIT + ALPHABAT_NUM))
-                result += ((int)aByte - UNIT + 1) * 3;
+                result = result * ALPHABAT_NUM + ((int)aByte - UNIT + 1) * 3;
         }
 
         return result;
@@ -282,12 +282,14 @@ public class Public_Argument
         var chars = value.ToCharArray();
         int si = 0;
         int sic = 0;
+        int weight = 1;
         for (int i= chars.Length-1; i > 0; --i)
         {
             byte aByte = (byte)chars[i];
             if(aByte >= UNIT && aByte < (UNIT + ALPHABAT_NUM))
             {
-                si += ((int)aByte - UNIT +1 ) * 3;
+                si += ((int)aByte - UNIT +1 ) * 3 * weight;
+                weight *= ALPHABAT_NUM;
                 sic += 1;
             }
         }
@@ -353,6 +355,7 @@ public class Public_Argument
                     noti.SetNoticeOneBtn(EditText.Text(100245), string.Empty,
                         "새로운 버전이 출시 되었습니다.", "마켓으로 이동합니다.", () =>
                         {
+                            OpenMarket();
                             Application.Quit();
                         });
                 }

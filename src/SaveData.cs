@@ -12,27 +12,27 @@ public static class SaveData
     public static void SaveAll(string saveOp = "")
     {
         SaveTime();
-        saveLevelData();
-        saveHeartData();
-        saveArtifact();
-        saveCollections();
-        saveLands();//컬렉션
+        saveLevelData(saveOp);
+        saveHeartData(saveOp);
+        saveArtifact(saveOp);
+        saveCollections(saveOp);
+        saveLands(saveOp);//컬렉션
         saveAdsSkip7();//광고 스킵
         saveAdsSkip();//광고 스킵
         savePurchaseData();
-        saveAchivement();
-        saveCoolTimes();
-        saveQuestData();
-        saveResetData();//리셋
+        saveAchivement(saveOp);
+        saveCoolTimes(saveOp);
+        saveQuestData(saveOp);
+        saveResetData(saveOp);//리셋
         saveAdsOff();//광고 제거 태그??
-        saveExploreData();//탐험
-        saveTutorialData();//튜토
-        saveLoginDate(); //도전과제
+        saveExploreData(saveOp);//탐험
+        saveTutorialData(saveOp);//튜토
+        saveLoginDate(saveOp); //도전과제
         saveConnectDate();
         saveLoginCnt();
-        saveBG();
-        saveOption();
-        saveAuto();
+        saveBG(saveOp);
+        saveOption(saveOp);
+        saveAuto(saveOp);
 
         SaveDay();//낮밤
         SaveWeather();//날씨
@@ -42,7 +42,7 @@ public static class SaveData
         SaveSeedTime();//씨앗의 축제
         SaveSeedPreTime();
         saveDailyRewardAll(); //출석 보상
-        saveInstallDate();
+        saveInstallDate(saveOp);
         savePiecePkg();
         saveGemPkg();
         SaveSelectLand();
@@ -56,7 +56,7 @@ public static class SaveData
         saveRewardAD();
         saveNotice();
 
-        saveEndLine();
+        saveEndLine(saveOp);
 
         NEED_SAVE = false;
     } 
@@ -151,8 +151,8 @@ public static class SaveData
     
     public static void saveCollections(string saveOp = "")
     {
-        saveCollectionByType(CollectionIndex.Land,  string.Empty);
-        saveCollectionByType(CollectionIndex.Air,  string.Empty);
+        saveCollectionByType(CollectionIndex.Land,  saveOp);
+        saveCollectionByType(CollectionIndex.Air,  saveOp);
         ++save_cnt;
     }
 
@@ -261,7 +261,7 @@ public static class SaveData
 
     public static void saveLoginDate(string saveOp = "")
     {
-        ES2.Save(GameScene.Instance.LOGIN_D, ES2EX.GetTag("loginDate"));
+        ES2.Save(GameScene.Instance.LOGIN_D, ES2EX.GetTag("loginDate" + saveOp));
         ++save_cnt;
     }
 
@@ -295,7 +295,7 @@ public static class SaveData
         {
             return;
         }
-        ES2.Save(save_data, ES2EX.GetTag("DailyEvent" + type.ToString()));
+        ES2.Save(save_data, ES2EX.GetTag("DailyEvent" + type.ToString() + saveOp));
         ++save_cnt;
     }
 
@@ -415,6 +415,6 @@ public static class SaveData
     
     public static void saveEndLine( string saveOp = "")
     {
-        ES2.Save( saveT,  ES2EX.GetTag("EndLine"));
+        ES2.Save( saveT,  ES2EX.GetTag("EndLine" + saveOp));
     }
 }

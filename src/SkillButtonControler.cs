@@ -378,9 +378,9 @@ public class SkillButtonControler : MonoBehaviour
         {
             skill_end = date;
 
-            if (SKILL_COOL_REMAIN_S > COOLTIME)
+            if (SKILL_COOL_REMAIN_S > RUNTIME + COOLTIME)
             {
-                SKILL_COOL_REMAIN_S = COOLTIME;
+                SKILL_COOL_REMAIN_S = RUNTIME + COOLTIME;
             }
             else if (SKILL_COOL_REMAIN_S < 0)
             {

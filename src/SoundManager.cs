@@ -117,7 +117,7 @@ public class SoundManager : MonoBehaviour
         AudioClip res = (AudioClip)obj;
 
         AudioSource source = transform.gameObject.AddComponent<AudioSource>();
-        source.volume = m_EffectVolume;
+        source.volume = volume;
         source.spatialBlend = 0f;
         source.ignoreListenerVolume = true;
         source.Stop();
@@ -125,7 +125,8 @@ public class SoundManager : MonoBehaviour
         source.loop = bLoop;
         source.playOnAwake = false;
         m_actionSoundList.Add(source);
-        source.PlayOneShot(source.clip);
+        if (bLoop) source.Play();
+        else source.PlayOneShot(source.clip);
     }
 
     public void PlayTouchSound(string key, bool bLoop = false)
@@ -140,9 +141,10 @@ public class SoundManager : MonoBehaviour
         UnityEngine.Object obj = Resources.Load(string.Format("Sound/Effect/{0}", key), typeof(AudioClip));
         AudioClip res = (AudioClip)obj;
 
-        if (touchSource == null)
+        // The source that Awake adds is not set up yet: it still plays on awake.
+        if (touchSource == null || touchSource.playOnAwake)
         {
-            touchSource = gameObject.AddComponent<AudioSource>();
+            if (touchSource == null) touchSource = gameObject.AddComponent<AudioSource>();
             touchSource.volume = 0.35f;
             touchSource.spatialBlend = 0f;
             touchSource.ignoreListenerVolume = true;

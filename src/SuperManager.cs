@@ -540,7 +540,7 @@ public class SuperManager : UpdaterRoot {
 		if (objCloudBuff == null)
 			yield break;
 
-        objCloudBuff.transform.localScale = new Vector3(0.0f, 0.0f, 0.0f);
+        objCloudBuff.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
 		for (float i = 1f; i > 0.0f; i -= 0.01f)
 		{

@@ -102,13 +102,13 @@ public class Tracer : MonoBehaviour
 
 	public void GoStart()
 	{
-		_rc.anchoredPosition = start_pos;
+		RC.anchoredPosition = start_pos;
 		ANIMATOR.Play(touch_ani? "Finger_touch" : "Hold");
 	}
 
 	public void Play()
 	{
-		if (start_pos == end_pos) { GoEnd(); }
+		if (start_pos == end_pos) { GoEnd(); return; }
 		
 		remain = realMoveT + holdTime;
 		GoStart();
@@ -138,7 +138,7 @@ public class Tracer : MonoBehaviour
 
 	public void GoEnd()
 	{
-		_rc.anchoredPosition = end_pos;
+		RC.anchoredPosition = end_pos;
 		ANIMATOR.Play(touch_ani && moveable == false ? "Finger_touch" : "Click");
 	}
 

@@ -1583,7 +1583,7 @@ public class UIControlManager : Updater
 			return null;
 		}
 		gameObject.name = child;
-		AttachChild(gameObject.transform, POPUP_ROOT, initPos: false);
+		AttachChild(gameObject.transform, STATIC_ROOT, initPos: false);
 		gameObject.SetActive(show);
 		return gameObject;
 	}

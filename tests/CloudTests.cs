@@ -92,6 +92,11 @@ public class CloudTests
             Assert.Equal(EditText.Text(100287), Text("Canvas/CenterMessage/Text"));
             Assert.Null(Player.Find("Canvas/PopupPanel/Popup_CloudSave"));
             Assert.False(Directory.Exists(SavedGames));
+
+            // A load says so too, and takes its cover down.
+            Click(Option + "/Info/Btn_CloudLoad");
+            Assert.Equal(EditText.Text(100287), Text("Canvas/CenterMessage/Text"));
+            Assert.False(Active("Canvas/PurchaseCover"));
             Assert.Empty(Player.Errors);
         }
         finally { Finish(); }

@@ -126,6 +126,9 @@ public class CollectionTests
             ShowAnimal(1002);
             Assert.False(Interactable(Detail + "/Info/Btn_Buy"));
             Assert.False(GameScene.Instance.IsHaveCollection(Animal(1002)));
+
+            // A price with a two-letter unit, as GetBigIntStr writes 10^81, reads in full.
+            Assert.Equal(new BigInteger("1" + new string('0', 81)), Public_Argument.GET.GetStrToBigInt("1AA"));
         });
     }
 

@@ -97,6 +97,17 @@ public class ExploreTests : IDisposable
         Assert.Matches("^00:0[45]$", Text(Row + "/Btn/ExploerText"));
         Assert.StartsWith("not interactable", Player.Click(Row + "/Btn"));
         Assert.True(second.Btn.interactable);
+
+        // The next run goes on from that progress and pays half of what it gathered since.
+        Assert.Null(Player.Click(Reward + "/B_btn"));
+        Assert.True(RunUntil(() => Text(Row + "/Btn/ExploerText") == "START", 6f));
+        Assert.Null(Player.Click(Row + "/Btn"));
+        GameHarness.Steps(5.2f);
+        Assert.Null(Player.Tap("Canvas/Touch"));
+        Assert.True(RunUntil(() => Text(Row + "/Btn/ExploerText") == "REWARD", 12f));
+        Assert.Null(Player.Click(Row + "/Btn"));
+        Assert.Equal(tap * 2 * 100 / 30 + "%", Text(Reward + "/T_Goal"));
+        Assert.Equal((tap / 2).ToString(), Text(Reward + "/T_Money"));
         Assert.Empty(Player.Errors);
     }
 

@@ -153,6 +153,28 @@ public class TapTests
     }
 
     [Fact]
+    public void ASeedRunAndASkillRunningAtQuitKeepTheirTimesAfterTheNextStart()
+    {
+        Play();
+        try
+        {
+            GameScene.Instance.OASIS_LV = 5;
+            CalcSystem.Instance.SAVE_SEED = 1;
+            Player.Step(GameHarness.FrameSeconds);
+            Assert.Null(Player.Click(SeedButton));
+            Assert.Null(Player.Click(Skills + "/Skill1"));
+            Player.Quit();
+
+            // The seed's 10 s run and the cloud's 3 s run with its 5 s cooldown after it go on.
+            GameHarness.StartPlaying(keep: true);
+            Player.Step(GameHarness.FrameSeconds);
+            Assert.True(CalcSystem.Instance.SEED_RATE > 0.5f);
+            Assert.True(Player.Find(Skills + "/Skill1").GetComponent<SkillButtonControler>().SKILL_COOL_REMAIN_S > 5.5f);
+        }
+        finally { Finish(); }
+    }
+
+    [Fact]
     public void WaterholePaysAtOnceRainRaisesTapHeartsAndWindRaisesSeedHearts()
     {
         Play();

@@ -69,6 +69,12 @@ public class TutorialTests
             Assert.Equal(100001, Step);
             Assert.True(Active(Panel));
             Assert.Equal("Tap the oasis to gather hearts. 0/10", Message);
+
+            // A finger cloned but not placed yet waits without errors.
+            GameObject idle = ResourceManager.Instance.ClonePrefab("finger");
+            Player.Step(GameHarness.FrameSeconds);
+            Assert.Empty(Player.Errors);
+            UnityEngine.Object.Destroy(idle);
             Assert.Equal("Skip tutorial", Text(Skip + "/text"));
             Assert.False(Active("Canvas/StaticPanel/Left/Buttons/IconButton_Pic"));
             Assert.False(Active("Canvas/StaticPanel/Left/Buttons/IconButton_View"));
