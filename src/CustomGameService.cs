@@ -118,13 +118,13 @@ public class CustomGameService
 	/// <summary>
 	/// Data that is null or shorter than 10 bytes is dropped with no fade and no message. Otherwise
 	/// the options window closes, the camera fades for 2 seconds, and only in the fade callback is
-	/// the data loaded before CustomCloudLoad runs.
+	/// the data loaded before CustomCloudLoad runs. Returns whether the data was taken.
 	/// </summary>
-	protected void DoLoad(byte[] data)
+	protected bool DoLoad(byte[] data)
 	{
 		if (data == null || data.Length < 10)
 		{
-			return;
+			return false;
 		}
 
 		UIControlManager.Instance.CloseOption();
@@ -136,6 +136,7 @@ public class CustomGameService
 			GameDataManager.GET.DoLoad(data);
 			SuperManager.ins.CustomCloudLoad(0f);
 		});
+		return true;
 	}
 
 	public virtual void OpenSavedGame(string filename)
@@ -343,14 +344,12 @@ public class CustomGameService_Android : CustomGameService
 	}
 
 	/// <summary>
-	/// Data that DoLoad would drop (null or shorter than 10 bytes) ends like a failed read.
+	/// Data that DoLoad drops ends like a failed read.
 	/// </summary>
 	public void OnSavedGameDataRead(SavedGameRequestStatus status, byte[] data)
 	{
-		if (status == SavedGameRequestStatus.Success && data != null && data.Length >= 10)
+		if (status == SavedGameRequestStatus.Success && DoLoad(data))
 		{
-			DoLoad(data);
-
 			UIControlManager.Instance.ShowChild<WindowPanel>("Popup_CloudLoad");
 
 			LoadCloudComplete(true);
