@@ -5,9 +5,10 @@
  * missions, the collections and the artifact unlocks, and holds the rules the other classes ask it
  * for. The state itself lives in LvSaveData, ArtifactData, AchievementData, CollectionDatas and
  * the other save classes; this class keeps them and joins them. The other parts of the class are
- * in GameScene.2.cs (levels, hearts, quests, artifacts, money, rebirth), GameScene.3.cs
- * (collections, lands, missions, daily rewards, notices) and GameScene.4.cs (shop, ads, timers,
- * texts, effects, sound and weather).
+ * in GameScene.Progress.cs (levels, hearts, quests, artifacts, money, rebirth),
+ * GameScene.Collections.cs (collections, lands, missions, daily rewards, notices),
+ * GameScene.ShopAdsAndEffects.cs (shop, ads, timers, texts, effects, sound and weather) and
+ * GameScene.PopupsAndLanguage.cs (the music list and chat openers, the language change).
  */
 using System;
 using System.Collections;
