@@ -59,7 +59,7 @@ public class PanelController : PanelCommon
             return;
         }
 
-        BigInteger temp = new BigInteger();
+        BigInteger effect = new BigInteger();
         int tLv = GameScene.Instance.GetLevel(num);
 
         g_ListIndex = num;
@@ -71,7 +71,7 @@ public class PanelController : PanelCommon
         {
             // 心
             case 100:
-                BigInteger temp2 = Table.Data_Oasis_Tab[num].HeartIncrease;
+                BigInteger heartIncrease = Table.Data_Oasis_Tab[num].HeartIncrease;
                 Util.Find_N_Active(transform, "Icon/Slider_Option", true);
                 OptionSlider(num);
                 
@@ -85,13 +85,13 @@ public class PanelController : PanelCommon
                 	{
                         if (boost_oasis_database.Count > ib)
                         {
-                            Oasis_Up Info = boost_oasis_database[ib];
-                            if (Info != null)
+                            Oasis_Up up = boost_oasis_database[ib];
+                            if (up != null)
                             {
-                                if (((i + 2) == Info.OasisLv))
+                                if (((i + 2) == up.OasisLv))
                                 {
-                                    boost = Info.Increase / 100;
-                                    temp2 *= boost;
+                                    boost = up.Increase / 100;
+                                    heartIncrease *= boost;
                                     ib++;
                                 }
                             }
@@ -103,7 +103,7 @@ public class PanelController : PanelCommon
                 	}
                 }
 
-                if (old_HeartIncrease < temp2)
+                if (old_HeartIncrease < heartIncrease)
                 {
                     if ((old_HeartIncrease != -1) && (!Boost.activeSelf))
                     {
@@ -112,7 +112,7 @@ public class PanelController : PanelCommon
                         Invoke("DeactivatePanel", 3f);
                     }
 
-                    old_HeartIncrease = temp2;
+                    old_HeartIncrease = heartIncrease;
                 }
 
                 GameScene.Instance.SetText(Infotxt, 100068, Public_Argument.GetBigIntStr(Heart.TapHeart, false));
@@ -127,7 +127,7 @@ public class PanelController : PanelCommon
 
             // 시간
             case 101:
-                BigInteger temp3 = Table.Data_Oasis_Tab[num].HeartIncrease;
+                BigInteger seedIncrease = Table.Data_Oasis_Tab[num].HeartIncrease;
                 Util.Find_N_Active(transform, "Icon/Slider_Option", true);
                 OptionSlider(num);
 
@@ -141,13 +141,13 @@ public class PanelController : PanelCommon
                 	{
                         if (boost_database.Count > sb)
                         {
-                            Seed_Up Info = boost_database[sb];
-                            if (Info != null)
+                            Seed_Up up = boost_database[sb];
+                            if (up != null)
                             {
-                                if (((i + 2) == Info.SeedLv))
+                                if (((i + 2) == up.SeedLv))
                                 {
-                                    boost2 = Info.Increase / 100;
-                                    temp3 *= boost2;
+                                    boost2 = up.Increase / 100;
+                                    seedIncrease *= boost2;
                                     sb++;
                                 }
                             }
@@ -159,7 +159,7 @@ public class PanelController : PanelCommon
                 	}
                 }
 
-                if (old_SeedIncrease < temp3)
+                if (old_SeedIncrease < seedIncrease)
                 {
                     if ((old_SeedIncrease != -1) && (!Boost.activeSelf))
                     {
@@ -168,7 +168,7 @@ public class PanelController : PanelCommon
                         Invoke("DeactivatePanel", 3f);
                     }
 
-                    old_SeedIncrease = temp3;
+                    old_SeedIncrease = seedIncrease;
                 }
                 GameScene.Instance.SetText(Infotxt, 100066, Public_Argument.GetBigIntStr(CalcSystem.Instance.SEED_HEART, false));
 
@@ -184,18 +184,18 @@ public class PanelController : PanelCommon
             case 103:
             case 104:
             case 105:
-                temp = Table.Data_Oasis_Tab[num].InitValue + (Table.Data_Oasis_Tab[num].HeartIncrease * (tLv - 1));
+                effect = Table.Data_Oasis_Tab[num].InitValue + (Table.Data_Oasis_Tab[num].HeartIncrease * (tLv - 1));
 
                 if (num == 104)
                 {
-                    CalcSystem.Instance.RainValue = BigInteger.ToInt32(temp);
+                    CalcSystem.Instance.RainValue = BigInteger.ToInt32(effect);
                 }
                 else if (num == 105)
                 {
-                    CalcSystem.Instance.WindValue = BigInteger.ToInt32(temp);
+                    CalcSystem.Instance.WindValue = BigInteger.ToInt32(effect);
                 }
 
-                GameScene.Instance.SetText(Infotxt, Table.Data_Oasis_Tab[num].Info, temp);
+                GameScene.Instance.SetText(Infotxt, Table.Data_Oasis_Tab[num].Info, effect);
 
                 Icon.sprite = (Sprite)Resources.Load(Table.Data_Oasis_Tab[num].IconName, typeof(Sprite));
                 UIControlManager.SetPriceIcon(MoneyIcon, PRICE_TYPE.eGEM);
@@ -210,8 +210,8 @@ public class PanelController : PanelCommon
             case 107:
             case 108:
             case 109:
-                temp = Table.Data_Oasis_Tab[num].InitValue + (Table.Data_Oasis_Tab[num].HeartIncrease * (tLv - 1));
-                GameScene.Instance.SetText(Infotxt, Table.Data_Oasis_Tab[num].Info, temp);
+                effect = Table.Data_Oasis_Tab[num].InitValue + (Table.Data_Oasis_Tab[num].HeartIncrease * (tLv - 1));
+                GameScene.Instance.SetText(Infotxt, Table.Data_Oasis_Tab[num].Info, effect);
 
                 Icon.sprite = (Sprite)Resources.Load(Table.Data_Oasis_Tab[num].IconName, typeof(Sprite));
                 UIControlManager.SetPriceIcon(MoneyIcon, PRICE_TYPE.eGEM);
@@ -267,7 +267,7 @@ public class PanelController : PanelCommon
             return;
         }
 
-        BigInteger temp2 = new BigInteger();
+        BigInteger totalCost = new BigInteger();
         int tLv = GameScene.Instance.GetLevel(num);
 
         if (num >= 106)
@@ -294,22 +294,22 @@ public class PanelController : PanelCommon
         else if (num == 100)
         {
             CalcNextValue(num);
-            temp2 = g_BuyCost = GameScene.Instance.OASIS_COST;
+            totalCost = g_BuyCost = GameScene.Instance.OASIS_COST;
             int Increase = Table.Data_Oasis_Tab[num].CostIncrease;
             for (int i = 0; i < GameScene.Instance.Scope - 1; i++)
             {
                 g_BuyCost += (g_BuyCost * Increase) / 100;
-                temp2 += g_BuyCost;
+                totalCost += g_BuyCost;
             }
 
-            if (temp2 != 0)
+            if (totalCost != 0)
             {
                 if ((GameScene.Instance.m_ArtifactData.Artifact2Lv > 0) && (num == 100))
                 {
-                    temp2 -= (temp2 * (int)GameScene.Instance.m_ArtifactData.Artifact2Effect) / 100;
+                    totalCost -= (totalCost * (int)GameScene.Instance.m_ArtifactData.Artifact2Effect) / 100;
                 }
-                g_BuyCost = temp2;
-                string MoneyValue = Public_Argument.GetBigIntStr(temp2, false);
+                g_BuyCost = totalCost;
+                string MoneyValue = Public_Argument.GetBigIntStr(totalCost, false);
                 Util.SetText(BtnTxt, EditText.AddString(new string[] { MoneyValue }));
             }
             else
@@ -322,23 +322,23 @@ public class PanelController : PanelCommon
         else if (num == 101)
         {
             CalcNextValue(num);
-            temp2 = g_BuyCost = GameScene.Instance.SEED_COST;
+            totalCost = g_BuyCost = GameScene.Instance.SEED_COST;
             int Increase = Table.Data_Oasis_Tab[num].CostIncrease;
             for (int i = 0; i < GameScene.Instance.Scope - 1; i++)
             {
                 g_BuyCost += (g_BuyCost * Increase) / 100;
-                temp2 += g_BuyCost;
+                totalCost += g_BuyCost;
             }
 
-            if (temp2 != 0)
+            if (totalCost != 0)
             {
                 if ((GameScene.Instance.m_ArtifactData.Artifact5Lv > 0) && (num == 101))
                 {
-                    temp2 -= (temp2 * (int)GameScene.Instance.m_ArtifactData.Artifact5Effect) / 100;
+                    totalCost -= (totalCost * (int)GameScene.Instance.m_ArtifactData.Artifact5Effect) / 100;
                 }
-                g_BuyCost = temp2;
+                g_BuyCost = totalCost;
 
-                string MoneyValue = Public_Argument.GetBigIntStr(temp2, false);
+                string MoneyValue = Public_Argument.GetBigIntStr(totalCost, false);
                 Util.SetText(BtnTxt, EditText.AddString(new string[] { MoneyValue }));
             }
             else
@@ -350,10 +350,10 @@ public class PanelController : PanelCommon
         }
 
 
-        float temp = -8 - (BtnTxt.text.Length * 8);
-        Vector3 tempp = MoneyIcon.rectTransform.localPosition;
-        tempp.x = temp;
-        MoneyIcon.rectTransform.localPosition = tempp;
+        float iconX = -8 - (BtnTxt.text.Length * 8);
+        Vector3 iconPos = MoneyIcon.rectTransform.localPosition;
+        iconPos.x = iconX;
+        MoneyIcon.rectTransform.localPosition = iconPos;
 
         CheckBtnInteractable();
     }
