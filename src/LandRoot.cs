@@ -62,13 +62,13 @@ public class LandRoot : MonoBehaviour
 
     private void Collect(bool hideInclude = true)
     {
-        List<ObjectLoader> a = new List<ObjectLoader>(TREE.GetComponentsInChildren<ObjectLoader>(hideInclude));
-        if ((a == null) || (a.Count == 0))
+        List<ObjectLoader> found = new List<ObjectLoader>(TREE.GetComponentsInChildren<ObjectLoader>(hideInclude));
+        if ((found == null) || (found.Count == 0))
         {
             return;
         }
 
-        loaders = a.Where((c) => c.scale_able && c.hide_obj == null).ToArray();
+        loaders = found.Where((c) => c.scale_able && c.hide_obj == null).ToArray();
         if (loaders != null)
         {
             origin_Scale = new Vector3[loaders.Length];
@@ -183,14 +183,14 @@ public class LandRoot : MonoBehaviour
         }
 
 
-        var val = spectrums.Length < scaled_Scale.Length ? spectrums.Length : scaled_Scale.Length;
+        var count = spectrums.Length < scaled_Scale.Length ? spectrums.Length : scaled_Scale.Length;
         float v = 0f;
-        for (int i = 0; i < val; i++)
+        for (int i = 0; i < count; i++)
         {
-            int c = Mathf.CeilToInt(i * step);
-            if (!loaders[i].TR.gameObject.activeInHierarchy || c >= 64)
+            int band = Mathf.CeilToInt(i * step);
+            if (!loaders[i].TR.gameObject.activeInHierarchy || band >= 64)
                 continue;
-            v = spectrums[c] * dancing_Rate;
+            v = spectrums[band] * dancing_Rate;
             if (v < 0.1f)
                 v = 0f;
 
