@@ -80,17 +80,17 @@ public class ObjectLoader : MonoBehaviour
             Util.DestroyAllChild(transform);
         }
 
-        GameObject obj = Instantiate(data.load_object);
-        if (obj == null) return null;
+        GameObject loaded = Instantiate(data.load_object);
+        if (loaded == null) return null;
 
-        Util.AttachNInit(transform, obj.transform);
+        Util.AttachNInit(transform, loaded.transform);
 
         if (string.IsNullOrEmpty(data.waypoint) == false && WaypointManager.Paths.ContainsKey(data.waypoint))
         {
-            splineMove spline_move = obj.GetComponent<splineMove>();
+            splineMove spline_move = loaded.GetComponent<splineMove>();
             if (spline_move == null)
             {
-                spline_move = obj.AddComponent<splineMove>();
+                spline_move = loaded.AddComponent<splineMove>();
                 spline_move.closeLoop = true;
             }
 
@@ -100,14 +100,14 @@ public class ObjectLoader : MonoBehaviour
             }
         }
 
-        Transform eventTransform = obj.transform.Find("Event");
+        Transform eventTransform = loaded.transform.Find("Event");
         if (data.event_obj)
         {
             if (eventTransform == null)
             {
                 GameObject eventObj = new GameObject("Event");
                 eventObj.AddComponent<EventImageController>();
-                Util.AttachNInit(obj.transform, eventObj.transform);
+                Util.AttachNInit(loaded.transform, eventObj.transform);
             }
         }
         else if (eventTransform != null)
@@ -119,19 +119,19 @@ public class ObjectLoader : MonoBehaviour
         {
             if (spawn == eSpawnType.Scale)
             {
-                obj.transform.localScale = Vector3.zero;
-                obj.SetActive(true);
+                loaded.transform.localScale = Vector3.zero;
+                loaded.SetActive(true);
             }
             else
             {
-                obj.SetActive(false);
+                loaded.SetActive(false);
             }
 
-            StartCoroutine(GrowObject(obj.transform, Vector3.one));
+            StartCoroutine(GrowObject(loaded.transform, Vector3.one));
         }
         else
         {
-            obj.SetActive(true);
+            loaded.SetActive(true);
 
             if (hide_obj != null)
             {
@@ -141,10 +141,10 @@ public class ObjectLoader : MonoBehaviour
 
         if (loaded_action != null)
         {
-            loaded_action(obj.transform);
+            loaded_action(loaded.transform);
         }
 
-        return obj;
+        return loaded;
     }
 
     IEnumerator GrowObject(Transform tr, Vector3 scale)
