@@ -190,9 +190,9 @@ public class Popup_Event : WindowPanel
 
     void ShowContents(int id)
     {
-        Transform T = TR.Find("Info/Contents");
+        Transform contents = TR.Find("Info/Contents");
 
-        foreach (Transform child in T)
+        foreach (Transform child in contents)
             child.gameObject.SetActive(false);
         if (!map_event.ContainsKey(id))
         {
@@ -205,26 +205,26 @@ public class Popup_Event : WindowPanel
                     if (source == null)
                         return;
 
-                    GameObject obj = GameObject.Instantiate(source);
-                    if (obj == null)
+                    GameObject page = GameObject.Instantiate(source);
+                    if (page == null)
                         return;
-                    Util.AttachNInit(T, obj.transform);
+                    Util.AttachNInit(contents, page.transform);
 
-                    RectTransform rect = obj.GetComponent<RectTransform>();
+                    RectTransform rect = page.GetComponent<RectTransform>();
                     rect.anchoredPosition = Vector2.zero;
                     rect.sizeDelta = Vector2.zero;
                     if (nots.Num == 500002)
                     {
                         bool en = LanguageSetting.GetSystemLang() == SystemLanguage.English;
-                        Util.Find_N_Active(obj.transform, "Notice_Image_Text", en);
-                        Util.Find_N_Active(obj.transform, "Txt_Detail", !en);
+                        Util.Find_N_Active(page.transform, "Notice_Image_Text", en);
+                        Util.Find_N_Active(page.transform, "Txt_Detail", !en);
                     }
 
-                    map_event.Add(id, obj.transform);
+                    map_event.Add(id, page.transform);
 
-                    Button btn = Util.Find_N_Get<Button>(obj.transform, "Buttons/Btn_ok");
+                    Button btn = Util.Find_N_Get<Button>(page.transform, "Buttons/Btn_ok");
                     if (btn == null)
-                        btn = Util.Find_N_Get<Button>(obj.transform, "Btn_ok");
+                        btn = Util.Find_N_Get<Button>(page.transform, "Btn_ok");
                     if (btn != null)
                     {
                         Util.Find_N_SetText(btn.transform, "Btn_Text", EditText.Text(nots.OKBtnID));
