@@ -112,11 +112,11 @@ public class Popup_DailyReward : WindowPanel
 
 			string value = string.Empty;
 			PRICE_TYPE priceType = GetRewardInfo(reward, out value, out defaultIcon, totalSize, loginCnt);
-			Transform item = btn.transform;
+			Transform slot = btn.transform;
 
 			if (!string.IsNullOrEmpty(defaultIcon))
 			{
-				Util.Find_N_SetSprite(item, "Icon", Resources.Load<Sprite>(defaultIcon));
+				Util.Find_N_SetSprite(slot, "Icon", Resources.Load<Sprite>(defaultIcon));
 			}
 
 			bool isCollection = (priceType == PRICE_TYPE.eCOLLECTION);
@@ -133,13 +133,13 @@ public class Popup_DailyReward : WindowPanel
 			{
 				value = string.Empty;
 			}
-			Util.Find_N_Active(item, "Check", isAchieved);
-			Util.Find_N_Active(item, "Disable", !(i == getIdx && isLogin));
+			Util.Find_N_Active(slot, "Check", isAchieved);
+			Util.Find_N_Active(slot, "Disable", !(i == getIdx && isLogin));
 
-			Util.Find_N_SetText(item, "Text", string.Format(EditText.Text(501008), 1 + i));
+			Util.Find_N_SetText(slot, "Text", string.Format(EditText.Text(501008), 1 + i));
 
-			Util.Find_N_Active(item, "view", (priceType == PRICE_TYPE.eCOLLECTION));
-			Util.Find_N_SetText(item, "Value", value);
+			Util.Find_N_Active(slot, "view", (priceType == PRICE_TYPE.eCOLLECTION));
+			Util.Find_N_SetText(slot, "Value", value);
 			
 		}
 	}
