@@ -279,7 +279,7 @@ public class MissionGroup
                     found = missions[i];
                     progress = data[missions[i].GetID()];
                     found.SetProgress(progress);
-                    index = data[missions[i].GetID()] == int.MaxValue ? i + 1 : i;
+                    index = data[missions[i].GetID()] == MissionCommon.REWARDED_VAL ? i + 1 : i;
                 }
             }
 
