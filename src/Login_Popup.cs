@@ -116,7 +116,7 @@ public class Login_Popup : WindowPanel
 
         Util.Find_N_SetSprite(TR, "Info/Icon", Resources.Load<Sprite>(heart.IconName));
         Util.Find_N_SetText(TR, "Info/Txt_Login_Info", EditText.Text(heart.Info));
-        Util.Find_N_SetText(TR, "Info/Text_Name", EditText.Text(HeartPanel.GetNameID((int)heart.Num)));
+        Util.Find_N_SetText(TR, "Info/Text_Name", EditText.Text(HeartPanel.GetNameID(heart.Num)));
     }
 
     void SetPrice()
