@@ -275,8 +275,8 @@ public class PanelMenu : StaticPanel
                     GameScene.Instance.ACH_ARTIFACT = 0;
                     for (int i = 0; i < Table.Data_Artifact.Count; i++)
                     {
-                        int temp_lv = GameScene.Instance.GetArtifactLevel((ArtifactTabIndex2)(400 + i));
-                        if(temp_lv > 0)
+                        int lv = GameScene.Instance.GetArtifactLevel((ArtifactTabIndex2)(400 + i));
+                        if(lv > 0)
                         {
                             GameScene.Instance.ACH_ARTIFACT++;
                         }
@@ -450,12 +450,12 @@ public class PanelMenu : StaticPanel
             child.transform.SetParent(list_root);
             child.transform.localScale = Vector3.one;
 
-            var com = child.GetComponent<T>();
-            list_Panels.Add(com);
+            var panel = child.GetComponent<T>();
+            list_Panels.Add(panel);
             if (mapPanel.ContainsKey(item))
                 mapPanel.Remove(item);
-            mapPanel.Add(item, com);
-            com.SetData(item);
+            mapPanel.Add(item, panel);
+            panel.SetData(item);
         }
 
         list_root.anchoredPosition = new Vector2(list_root.anchoredPosition.x, 0.0f);
