@@ -24,30 +24,30 @@ public class OasisSelect_Popup : WindowPanel
         Transform model = TR.Find("Scroll/Viewport/Content/OasisItem");
         if (model != null)
         {
-            OasisSelectSlot up_slot = model.GetComponent<OasisSelectSlot>();
-            if (up_slot == null) { up_slot = model.gameObject.AddComponent<OasisSelectSlot>(); }
-            list_slot.Add(up_slot);
+            OasisSelectSlot slot = model.GetComponent<OasisSelectSlot>();
+            if (slot == null) { slot = model.gameObject.AddComponent<OasisSelectSlot>(); }
+            list_slot.Add(slot);
 
             int count = Table.Data_Land.Values.Where(a => { return a.Service > 0; }).Count();
             for (int i = 1; i < count; i++)
             {
-                Transform up = UnityEngine.Object.Instantiate(model.gameObject).transform;
-                Util.AttachNInit(content, up);
+                Transform copy = UnityEngine.Object.Instantiate(model.gameObject).transform;
+                Util.AttachNInit(content, copy);
 
-                up_slot = up.GetComponent<OasisSelectSlot>();
-                if (up_slot == null) { up_slot = up.gameObject.AddComponent<OasisSelectSlot>(); }
-                list_slot.Add(up_slot);
+                slot = copy.GetComponent<OasisSelectSlot>();
+                if (slot == null) { slot = copy.gameObject.AddComponent<OasisSelectSlot>(); }
+                list_slot.Add(slot);
             }
         }
 
         // 스크롤 사이즈 조절
         float cell_x = 1200; // 초기 사이즈
-        var g = content.GetComponent<UnityEngine.UI.GridLayoutGroup>();
-        if (g != null) { cell_x = g.cellSize.x; }
+        var grid = content.GetComponent<UnityEngine.UI.GridLayoutGroup>();
+        if (grid != null) { cell_x = grid.cellSize.x; }
         RectTransform rt_content = content as RectTransform;
-        Vector2 v2 = rt_content.sizeDelta;
-        v2.x = (cell_x * (list_slot.Count - 1));
-        rt_content.sizeDelta = v2;
+        Vector2 size = rt_content.sizeDelta;
+        size.x = (cell_x * (list_slot.Count - 1));
+        rt_content.sizeDelta = size;
 
         // index 초기화
         ScrollEvent(0, 0);
@@ -58,7 +58,7 @@ public class OasisSelect_Popup : WindowPanel
 
         List<Land> list_out = new List<Land>();                                         // 해금된 곳
         List<Land> list_view = Table.Data_Land.Values.Where(a => { return a.Service == 1; }).ToList();          // 지금 가능한 곳
-        List<Land> list_can = Table.Data_Land.Values.Where(a => { return a.Service == 2; }).ToList();          // 나중에 추가될 곳
+        List<Land> list_later = Table.Data_Land.Values.Where(a => { return a.Service == 2; }).ToList();          // 나중에 추가될 곳
 
         foreach (int land_num in GameScene.Instance.has_land.Values)
         {
@@ -89,14 +89,14 @@ public class OasisSelect_Popup : WindowPanel
         {
             return a.Priority.CompareTo(b.Priority);
         });
-        list_can.Sort((Land a, Land b) =>
+        list_later.Sort((Land a, Land b) =>
         {
             return a.Priority.CompareTo(b.Priority);
         });
 
         List<Land> list_land = new List<Land>();
         list_land.AddRange(list_view);
-        list_land.AddRange(list_can);
+        list_land.AddRange(list_later);
 
 
         for (int i = 0; i < list_slot.Count; i++)
