@@ -180,12 +180,12 @@ public class Popup_DailyReward : WindowPanel
 			return PRICE_TYPE.eNone;
 		}
 		
-		string icon2 = string.Empty;
+		string rewardIcon = string.Empty;
 		PRICE_TYPE retType = PRICE_TYPE.eNone;
 		for (int i=0; i<3; i++)
 		{
-			icon2 = icon;
-			retType = GetRewardEachInfo(reward, i, out value, out icon2);
+			rewardIcon = icon;
+			retType = GetRewardEachInfo(reward, i, out value, out rewardIcon);
 			if(retType == PRICE_TYPE.eCOLLECTION)
 			{
 				int num = 0;
@@ -217,7 +217,7 @@ public class Popup_DailyReward : WindowPanel
 
 		if (string.IsNullOrEmpty(icon))
 		{
-			icon = icon2;
+			icon = rewardIcon;
 		}
 
 		return retType;
