@@ -375,23 +375,23 @@ public class UIControlManager : Updater
 		ShowWeatherPoint(false);
 		ShowChild<WindowPanel>("Popup_Weather", delegate(WindowPanel w)
 		{
-			int num = 0;
+			int openedLevels = 0;
 			int oasisLevel = GameScene.Instance.OASIS_LVaddRESET;
 			for (int i = 1; i < Table.Data_Music_Lv.Count; i++)
 			{
 				if (oasisLevel >= Table.Data_Music_Lv[7000 + i].OasisLv)
 				{
-					num++;
+					openedLevels++;
 					continue;
 				}
 				break;
 			}
-			Util.Find_N_Active(w.TR, "Info/Weather1", num < 1);
-			Util.Find_N_Active(w.TR, "Info/Weather2", num < 1);
-			Util.Find_N_Active(w.TR, "Info/Weather3", num < 2);
-			Util.Find_N_Active(w.TR, "Info/Weather4", num < 2);
-			Util.Find_N_Active(w.TR, "Info/Weather5", num < 3);
-			Util.Find_N_Active(w.TR, "Info/Weather6", num < 3);
+			Util.Find_N_Active(w.TR, "Info/Weather1", openedLevels < 1);
+			Util.Find_N_Active(w.TR, "Info/Weather2", openedLevels < 1);
+			Util.Find_N_Active(w.TR, "Info/Weather3", openedLevels < 2);
+			Util.Find_N_Active(w.TR, "Info/Weather4", openedLevels < 2);
+			Util.Find_N_Active(w.TR, "Info/Weather5", openedLevels < 3);
+			Util.Find_N_Active(w.TR, "Info/Weather6", openedLevels < 3);
 		}, show: true, dont_cover: true);
 	}
 
@@ -446,21 +446,21 @@ public class UIControlManager : Updater
 	{
 		if (!(instance == null))
 		{
-			Canvas component = instance.GetComponent<Canvas>();
-			if (component != null)
+			Canvas canvas = instance.GetComponent<Canvas>();
+			if (canvas != null)
 			{
-				component.enabled = active;
+				canvas.enabled = active;
 			}
 		}
 	}
 
 	public Vector2 UIPositionToAchoedPosition(Vector3 pos, bool ui = true)
 	{
-		Vector2 vector = ((!ui) ? new Vector2(pos.x, pos.y) : CameraManager.Instance.EffectScreenPos(pos));
-		vector.x *= screen_scale_rate.x;
-		vector.y *= screen_scale_rate.y;
-		vector += RC.sizeDelta * -0.5f;
-		return vector;
+		Vector2 anchoredPosition = ((!ui) ? new Vector2(pos.x, pos.y) : CameraManager.Instance.EffectScreenPos(pos));
+		anchoredPosition.x *= screen_scale_rate.x;
+		anchoredPosition.y *= screen_scale_rate.y;
+		anchoredPosition += RC.sizeDelta * -0.5f;
+		return anchoredPosition;
 	}
 
 	public void OnUI()
@@ -580,10 +580,10 @@ public class UIControlManager : Updater
 	protected override void CustomAwake()
 	{
 		base.CustomAwake();
-		Transform transform = TR.Find("StaticPanel/Right/Buttons/IconButton_Ach");
-		if (transform != null)
+		Transform achButton = TR.Find("StaticPanel/Right/Buttons/IconButton_Ach");
+		if (achButton != null)
 		{
-			Image image = Util.Find_N_Get<Image>(transform, "Image");
+			Image image = Util.Find_N_Get<Image>(achButton, "Image");
 			if (image != null)
 			{
 				Sprite sprite = Resources.Load<Sprite>("ui/btn_googleplay");
@@ -605,15 +605,15 @@ public class UIControlManager : Updater
 
 	private void SetGlobalManagerByAwake()
 	{
-		GameObject gameObject = GameObject.Find("NoRemoveManager");
-		if (gameObject == null)
+		GameObject noRemoveManager = GameObject.Find("NoRemoveManager");
+		if (noRemoveManager == null)
 		{
-			gameObject = new GameObject("NoRemoveManager");
-			UnityEngine.Object.DontDestroyOnLoad(gameObject);
+			noRemoveManager = new GameObject("NoRemoveManager");
+			UnityEngine.Object.DontDestroyOnLoad(noRemoveManager);
 		}
-		if (gameObject.GetComponent<ResourceManager>() == null)
+		if (noRemoveManager.GetComponent<ResourceManager>() == null)
 		{
-			gameObject.AddComponent<ResourceManager>();
+			noRemoveManager.AddComponent<ResourceManager>();
 		}
 	}
 
@@ -658,12 +658,12 @@ public class UIControlManager : Updater
 		Util.Find_N_Active(TR, "Panel_Tutorial/Popup_Tutorial", active: false);
 		Util.Find_N_Active(TR, "StaticPanel/RightFolder/SkipTutorial", active: false);
 		Util.Find_N_Active(TR, "ActiveTutorialPanel", active: false);
-		Transform transform = Util.Find_N_Active(TR, "Title");
-		if (transform != null)
+		Transform title = Util.Find_N_Active(TR, "Title");
+		if (title != null)
 		{
-			bool flag = DataManager.IsIntroView();
-			Util.Find_N_Active(transform, "Intro", flag);
-			Util.Find_N_Active(transform, "Image", !flag);
+			bool showIntro = DataManager.IsIntroView();
+			Util.Find_N_Active(title, "Intro", showIntro);
+			Util.Find_N_Active(title, "Image", !showIntro);
 		}
 		foreach (Transform item in POPUP_ROOT)
 		{
@@ -741,7 +741,7 @@ public class UIControlManager : Updater
 				first_Update();
 				first_Update = null;
 			}
-			bool flag = false;
+			bool updateMenu = false;
 			if (pre_time != (int)Time.time)
 			{
 				pre_time = (int)Time.time;
@@ -755,7 +755,7 @@ public class UIControlManager : Updater
 					{
 						GameScene.Instance.SetText(explore_TimeInfo, 100073, Util.GetTimeString(ExpProgress.TIME - CWebManager.Instance.CLIENT_T, "mmss"));
 					}
-					flag = true;
+					updateMenu = true;
 				}
 				else if (!g_IsExploerCoolTime)
 				{
@@ -770,7 +770,7 @@ public class UIControlManager : Updater
 						g_IsExploerCoolTime = false;
 						break;
 					}
-					flag = true;
+					updateMenu = true;
 				}
 				if (GameScene.Instance.HEART_BOOST_END != System.DateTime.MinValue)
 				{
@@ -781,11 +781,11 @@ public class UIControlManager : Updater
 					}
 					else
 					{
-						flag = true;
+						updateMenu = true;
 					}
 				}
 			}
-			if (flag && panel_menu != null)
+			if (updateMenu && panel_menu != null)
 			{
 				panel_menu.OnUpdate();
 			}
@@ -829,37 +829,37 @@ public class UIControlManager : Updater
 		day_event = Util.Find_N_Get<DayEventController>(SuperManager.ins.transform, name);
 		if (show && day_event == null)
 		{
-			string empty = string.Empty;
+			string eventPath = string.Empty;
 			if (Public_Argument.GET.EVENT_TYPE == Public_Argument.eEVENT.Halloween)
 			{
-				empty = "Prefabs/EventOBJ/Halloween/";
+				eventPath = "Prefabs/EventOBJ/Halloween/";
 			}
 			else if (Public_Argument.GET.EVENT_TYPE == Public_Argument.eEVENT.Christmas)
 			{
-				empty = "Prefabs/EventOBJ/Xmas/";
+				eventPath = "Prefabs/EventOBJ/Xmas/";
 			}
 			else if (Public_Argument.GET.EVENT_TYPE == Public_Argument.eEVENT.Valentine)
 			{
-				empty = "Prefabs/EventOBJ/Valentaine/";
+				eventPath = "Prefabs/EventOBJ/Valentaine/";
 			}
 			else
 			{
-				empty = string.Empty;
+				eventPath = string.Empty;
 			}
-			if (string.IsNullOrEmpty(empty))
+			if (string.IsNullOrEmpty(eventPath))
 			{
 				return;
 			}
-			GameObject gameObject = ResourceManager.Instance.LoadPathPrefab(name, empty);
-			if (gameObject == null)
+			GameObject eventObject = ResourceManager.Instance.LoadPathPrefab(name, eventPath);
+			if (eventObject == null)
 			{
 				return;
 			}
-			gameObject.transform.parent = SuperManager.ins.transform;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localEulerAngles = Vector3.zero;
-			day_event = gameObject.transform.GetComponent<DayEventController>();
+			eventObject.transform.parent = SuperManager.ins.transform;
+			eventObject.transform.localPosition = Vector3.zero;
+			eventObject.transform.localScale = Vector3.one;
+			eventObject.transform.localEulerAngles = Vector3.zero;
+			day_event = eventObject.transform.GetComponent<DayEventController>();
 		}
 		if (day_event != null)
 		{
@@ -965,10 +965,10 @@ public class UIControlManager : Updater
 	{
 		if (!(main_coll_btn == null))
 		{
-			Transform transform = main_coll_btn.transform.Find("New");
-			if (transform != null)
+			Transform newMark = main_coll_btn.transform.Find("New");
+			if (newMark != null)
 			{
-				transform.gameObject.SetActive(active);
+				newMark.gameObject.SetActive(active);
 			}
 		}
 	}
@@ -1077,10 +1077,10 @@ public class UIControlManager : Updater
 
 	public void ShowNote(bool show)
 	{
-		bool flag = show && !IS_MENU && !IS_COLLECTION;
+		bool visible = show && !IS_MENU && !IS_COLLECTION;
 		if (obj_Note != null)
 		{
-			obj_Note.SetActive(flag);
+			obj_Note.SetActive(visible);
 		}
 	}
 
@@ -1101,8 +1101,8 @@ public class UIControlManager : Updater
 
 	public void ShowLoginBtn(bool newPoint = true, bool btn_active = true)
 	{
-		Transform transform = Util.Find_N_Active(TR, "StaticPanel/Right/Buttons/IconButton_Login", btn_active && !ActTutoMgr.TUTORIAL_ON);
-		Util.Find_N_Active(transform, "New", newPoint);
+		Transform loginButton = Util.Find_N_Active(TR, "StaticPanel/Right/Buttons/IconButton_Login", btn_active && !ActTutoMgr.TUTORIAL_ON);
+		Util.Find_N_Active(loginButton, "New", newPoint);
 	}
 
 	public void ShowEventPopup()
@@ -1199,12 +1199,12 @@ public class UIControlManager : Updater
 		{
 			Util.CheckAction(PANEL_SKILL, delegate
 			{
-				RectTransform component = PANEL_SKILL.GetComponent<RectTransform>();
-				if (component != null)
+				RectTransform skillRect = PANEL_SKILL.GetComponent<RectTransform>();
+				if (skillRect != null)
 				{
-					Vector2 anchoredPosition = component.anchoredPosition;
+					Vector2 anchoredPosition = skillRect.anchoredPosition;
 					anchoredPosition.x = 0f;
-					component.anchoredPosition = anchoredPosition;
+					skillRect.anchoredPosition = anchoredPosition;
 				}
 			});
 		}
@@ -1226,12 +1226,12 @@ public class UIControlManager : Updater
 	{
 		Util.CheckAction(PANEL_SKILL, delegate
 		{
-			RectTransform component = PANEL_SKILL.GetComponent<RectTransform>();
-			if (component != null)
+			RectTransform skillRect = PANEL_SKILL.GetComponent<RectTransform>();
+			if (skillRect != null)
 			{
-				Vector2 anchoredPosition = component.anchoredPosition;
+				Vector2 anchoredPosition = skillRect.anchoredPosition;
 				anchoredPosition.x = -5000f;
-				component.anchoredPosition = anchoredPosition;
+				skillRect.anchoredPosition = anchoredPosition;
 			}
 		});
 	}
@@ -1255,9 +1255,9 @@ public class UIControlManager : Updater
 	public void RemoveAllPopup()
 	{
 		int childCount = POPUP_ROOT.childCount;
-		for (int num = childCount - 1; num >= 0; num--)
+		for (int i = childCount - 1; i >= 0; i--)
 		{
-			Transform child = POPUP_ROOT.GetChild(num);
+			Transform child = POPUP_ROOT.GetChild(i);
 			if (!child.name.EndsWith("Cover"))
 			{
 				UnityEngine.Object.DestroyImmediate(child.gameObject);
@@ -1296,38 +1296,38 @@ public class UIControlManager : Updater
 	{
 		if (!(obj_Cover == null))
 		{
-			RectTransform component = obj_Cover.GetComponent<RectTransform>();
+			RectTransform coverRect = obj_Cover.GetComponent<RectTransform>();
 			WindowPanel windowPanel = null;
 			if (POPUP_ROOT.childCount >= 2)
 			{
 				obj_Cover.SetActive(value: true);
-				if (component != null)
+				if (coverRect != null)
 				{
-					component.SetSiblingIndex(POPUP_ROOT.childCount - 2);
+					coverRect.SetSiblingIndex(POPUP_ROOT.childCount - 2);
 				}
 				windowPanel = WindowPanel.GetLastCovered();
 			}
 			if (windowPanel != null)
 			{
 				int childCount = POPUP_ROOT.childCount;
-				bool flag = false;
-				for (int num = childCount - 1; num >= 0; num--)
+				bool coverAbove = false;
+				for (int i = childCount - 1; i >= 0; i--)
 				{
-					Transform child = POPUP_ROOT.GetChild(num);
-					if (!flag && obj_Cover == child.gameObject)
+					Transform child = POPUP_ROOT.GetChild(i);
+					if (!coverAbove && obj_Cover == child.gameObject)
 					{
-						flag = true;
+						coverAbove = true;
 					}
 					else if (child == windowPanel.TR)
 					{
 						obj_Cover.SetActive(windowPanel.gameObject.activeSelf && windowPanel.IsNeedCorver);
-						if (flag)
+						if (coverAbove)
 						{
-							obj_Cover.transform.SetSiblingIndex(num);
+							obj_Cover.transform.SetSiblingIndex(i);
 						}
 						else
 						{
-							obj_Cover.transform.SetSiblingIndex((num != 0) ? (num - 1) : 0);
+							obj_Cover.transform.SetSiblingIndex((i != 0) ? (i - 1) : 0);
 						}
 						break;
 					}
