@@ -1446,36 +1446,36 @@ public class UIControlManager : Updater
 		{
 			return null;
 		}
-		Transform transform = Util.Find_N_Active(base.transform, "StaticPanel/" + middle + child, show);
-		if (transform == null && show)
+		Transform panel = Util.Find_N_Active(base.transform, "StaticPanel/" + middle + child, show);
+		if (panel == null && show)
 		{
-			GameObject gameObject = LoadStatic(child, show);
-			if (gameObject != null)
+			GameObject loaded = LoadStatic(child, show);
+			if (loaded != null)
 			{
-				transform = gameObject.transform;
+				panel = loaded.transform;
 			}
 		}
-		return transform;
+		return panel;
 	}
 
 	public T ShowStaticPanel<T>(string child, bool show = true, string middle = "") where T : MonoBehaviour
 	{
-		Transform transform = ShowStaticPanel(child, show, middle);
-		if (transform == null)
+		Transform panel = ShowStaticPanel(child, show, middle);
+		if (panel == null)
 		{
 			return null;
 		}
-		return transform.GetComponent<T>();
+		return panel.GetComponent<T>();
 	}
 
 	public void ShowRightFolder(bool show)
 	{
-		Transform transform = Instance.STATIC_ROOT.Find("RightFolder");
-		if (transform == null)
+		Transform rightFolder = Instance.STATIC_ROOT.Find("RightFolder");
+		if (rightFolder == null)
 		{
 			return;
 		}
-		RectTransform rectTransform = transform as RectTransform;
+		RectTransform rectTransform = rightFolder as RectTransform;
 		Vector2 anchoredPosition = rectTransform.anchoredPosition;
 		if (show)
 		{
@@ -1514,32 +1514,32 @@ public class UIControlManager : Updater
 		{
 			return null;
 		}
-		Transform transform = base.transform.Find("PopupPanel/" + child);
-		if (transform == null && show)
+		Transform popup = base.transform.Find("PopupPanel/" + child);
+		if (popup == null && show)
 		{
-			GameObject gameObject = LoadPopup(child, show);
-			if (gameObject != null)
+			GameObject loaded = LoadPopup(child, show);
+			if (loaded != null)
 			{
-				transform = gameObject.transform;
+				popup = loaded.transform;
 			}
 		}
-		if (transform != null && transform.gameObject.activeSelf && show)
+		if (popup != null && popup.gameObject.activeSelf && show)
 		{
-			WindowPanel component = transform.GetComponent<WindowPanel>();
-			if (component != null && component.close_action != null)
+			WindowPanel openPanel = popup.GetComponent<WindowPanel>();
+			if (openPanel != null && openPanel.close_action != null)
 			{
-				component.close_action();
+				openPanel.close_action();
 			}
 		}
-		if (transform == null)
+		if (popup == null)
 		{
 			return null;
 		}
-		transform.gameObject.SetActive(show);
-		WindowPanel windowPanel = transform.GetComponent<WindowPanel>();
+		popup.gameObject.SetActive(show);
+		WindowPanel windowPanel = popup.GetComponent<WindowPanel>();
 		if (windowPanel == null)
 		{
-			windowPanel = transform.gameObject.AddComponent<WindowPanel>();
+			windowPanel = popup.gameObject.AddComponent<WindowPanel>();
 		}
 		if (show)
 		{
@@ -1549,7 +1549,7 @@ public class UIControlManager : Updater
 			}
 			else
 			{
-				RectTransform rectTransform = (RectTransform)transform;
+				RectTransform rectTransform = (RectTransform)popup;
 				windowPanel.IsNeedCorver = rectTransform.offsetMin != Vector2.zero || rectTransform.offsetMax != Vector2.zero;
 			}
 			windowPanel.open_action = openAction;
@@ -1560,32 +1560,32 @@ public class UIControlManager : Updater
 		{
 			windowPanel.Close(false);
 		}
-		return transform;
+		return popup;
 	}
 
 	public GameObject LoadPopup(string child, bool show)
 	{
-		GameObject gameObject = ResourceManager.Instance.LoadPathPrefab(child, "Windows/");
-		if (gameObject == null)
+		GameObject popup = ResourceManager.Instance.LoadPathPrefab(child, "Windows/");
+		if (popup == null)
 		{
 			return null;
 		}
-		gameObject.name = child;
-		AttachChild(gameObject.transform, POPUP_ROOT);
-		return gameObject;
+		popup.name = child;
+		AttachChild(popup.transform, POPUP_ROOT);
+		return popup;
 	}
 
 	public GameObject LoadStatic(string child, bool show)
 	{
-		GameObject gameObject = ResourceManager.Instance.LoadPathPrefab(child, "Statics/");
-		if (gameObject == null)
+		GameObject panel = ResourceManager.Instance.LoadPathPrefab(child, "Statics/");
+		if (panel == null)
 		{
 			return null;
 		}
-		gameObject.name = child;
-		AttachChild(gameObject.transform, STATIC_ROOT, initPos: false);
-		gameObject.SetActive(show);
-		return gameObject;
+		panel.name = child;
+		AttachChild(panel.transform, STATIC_ROOT, initPos: false);
+		panel.SetActive(show);
+		return panel;
 	}
 
 	public void AttachChild(Transform child, Transform parent, bool initPos = true)
@@ -1621,22 +1621,22 @@ public class UIControlManager : Updater
 			list_Popup.Sort((PopupData a, PopupData b) => b.priority.CompareTo(a.priority));
 			return null;
 		}
-		Transform transform = ShowChild(child, openAction, show, dont_cover);
-		if (transform == null)
+		Transform popup = ShowChild(child, openAction, show, dont_cover);
+		if (popup == null)
 		{
 			return null;
 		}
-		return transform.GetComponent<T>();
+		return popup.GetComponent<T>();
 	}
 
 	public T GetPopup<T>(string child, bool active = false) where T : WindowPanel
 	{
-		T val = Util.Find_N_Get<T>(TR, "PopupPanel/" + child);
-		if (active && val != null && !val.gameObject.activeSelf)
+		T popup = Util.Find_N_Get<T>(TR, "PopupPanel/" + child);
+		if (active && popup != null && !popup.gameObject.activeSelf)
 		{
 			return null;
 		}
-		return val;
+		return popup;
 	}
 
 	public GameObject ShowSkillChild(string child, bool show = true)
@@ -1650,12 +1650,12 @@ public class UIControlManager : Updater
 		{
 			return null;
 		}
-		Transform transform = PANEL_SKILL.transform.Find(child);
-		if (transform == null)
+		Transform skillChild = PANEL_SKILL.transform.Find(child);
+		if (skillChild == null)
 		{
 			return null;
 		}
-		return transform.gameObject;
+		return skillChild.gameObject;
 	}
 
 	public void ResetData()
@@ -1840,11 +1840,11 @@ public class UIControlManager : Updater
 		int zeroIndex = ExpProgress.INDEX_ZERO;
 		if (explore_Slider_Set != null)
 		{
-			GameObject gameObject = explore_Slider_Set.Find("Image").gameObject;
-			if (gameObject != null)
+			GameObject rewardImage = explore_Slider_Set.Find("Image").gameObject;
+			if (rewardImage != null)
 			{
-				gameObject.SetActive(value: true);
-				Button button = Util.Find_N_Get<Button>(gameObject.transform, "Button");
+				rewardImage.SetActive(value: true);
+				Button button = Util.Find_N_Get<Button>(rewardImage.transform, "Button");
 				if (button != null)
 				{
 					button.onClick.RemoveAllListeners();
@@ -1881,18 +1881,18 @@ public class UIControlManager : Updater
 			ExpProgress.Clear(bReset: false);
 			return;
 		}
-		int num = 0;
+		int percent = 0;
 		if (CalcSystem.Instance.m_ExploreSave[zeroIndex].Exvalue > CalcSystem.Instance.m_ExploreSave[zeroIndex].Goal)
 		{
 			CalcSystem.Instance.m_ExploreSave[zeroIndex].Exvalue = CalcSystem.Instance.m_ExploreSave[zeroIndex].Goal;
-			num = 100;
+			percent = 100;
 		}
 		else
 		{
-			num = BigInteger.ToInt32(CalcSystem.Instance.m_ExploreSave[zeroIndex].Exvalue * 100 / CalcSystem.Instance.m_ExploreSave[zeroIndex].Goal);
+			percent = BigInteger.ToInt32(CalcSystem.Instance.m_ExploreSave[zeroIndex].Exvalue * 100 / CalcSystem.Instance.m_ExploreSave[zeroIndex].Goal);
 		}
-		explore_Slider.fillAmount = (float)num / 100f;
-		ExpProgress.STAR = num / 20;
+		explore_Slider.fillAmount = (float)percent / 100f;
+		ExpProgress.STAR = percent / 20;
 		if (CalcSystem.Instance.m_ExploreSave[zeroIndex].Exvalue >= CalcSystem.Instance.m_ExploreSave[zeroIndex].Goal)
 		{
 			EndExploer(end: true);
@@ -1901,7 +1901,7 @@ public class UIControlManager : Updater
 		{
 			if (CalcSystem.Instance.m_ExploreSave[zeroIndex].ProgressTime <= CWebManager.Instance.CLIENT_T)
 			{
-				EndExploer(num >= 100);
+				EndExploer(percent >= 100);
 			}
 			SetExploreSliderText(Public_Argument.GetBigIntStr(CalcSystem.Instance.m_ExploreSave[zeroIndex].Exvalue, small: false), Public_Argument.GetBigIntStr(CalcSystem.Instance.m_ExploreSave[zeroIndex].Goal, small: false));
 		}
@@ -1920,19 +1920,19 @@ public class UIControlManager : Updater
 			WindowPanel windowPanel = w;
 			if (windowPanel != null)
 			{
-				Text text = Util.Find_N_Get<Text>(windowPanel.TR, "Title");
-				Text text2 = Util.Find_N_Get<Text>(windowPanel.TR, "Info");
-				Text text3 = Util.Find_N_Get<Text>(windowPanel.TR, "Goal");
-				Text text4 = Util.Find_N_Get<Text>(windowPanel.TR, "Option");
+				Text title = Util.Find_N_Get<Text>(windowPanel.TR, "Title");
+				Text info = Util.Find_N_Get<Text>(windowPanel.TR, "Info");
+				Text goal = Util.Find_N_Get<Text>(windowPanel.TR, "Goal");
+				Text option = Util.Find_N_Get<Text>(windowPanel.TR, "Option");
 				Button button = Util.Find_N_Get<Button>(windowPanel.TR, "Button");
 				if (button != null)
 				{
 					button.onClick.RemoveAllListeners();
 				}
-				Util.SetText(text, EditText.Text(idx));
-				Util.SetText(text2, EditText.Text(Table.Data_Explore[idx].SubInfo));
-				GameScene.Instance.SetText(text3, 100074, explore_Goal_End.text);
-				GameScene.Instance.SetText(text4, 100075, new sConv(Table.Data_Explore[idx].Info));
+				Util.SetText(title, EditText.Text(idx));
+				Util.SetText(info, EditText.Text(Table.Data_Explore[idx].SubInfo));
+				GameScene.Instance.SetText(goal, 100074, explore_Goal_End.text);
+				GameScene.Instance.SetText(option, 100075, new sConv(Table.Data_Explore[idx].Info));
 				if (ExploreCoroutine != null)
 				{
 					StopCoroutine(ExploreCoroutine);
@@ -1963,9 +1963,9 @@ public class UIControlManager : Updater
 		ShowChild<WindowPanel>("Panel_Explore", null, show: false);
 		if (ExpProgress.READY)
 		{
-			GameObject gameObject = ((explore_Slider_Set == null) ? null : explore_Slider_Set.gameObject);
-			gameObject.SetActive(value: true);
-			Util.Find_N_Active(gameObject, "Image", active: false);
+			GameObject sliderSet = ((explore_Slider_Set == null) ? null : explore_Slider_Set.gameObject);
+			sliderSet.SetActive(value: true);
+			Util.Find_N_Active(sliderSet, "Image", active: false);
 			ExpProgress.STATUS = ExpProgress.eSTATUS.Progressing;
 			CheckExploreSlider();
 			CheckBtnInteractable();
@@ -2012,22 +2012,22 @@ public class UIControlManager : Updater
 
 	public void SetOpenedNote(int checkOldLv = 0)
 	{
-		Transform transform = STATIC_ROOT.Find("Bottom/Panel_Notes");
-		if (transform == null)
+		Transform notes = STATIC_ROOT.Find("Bottom/Panel_Notes");
+		if (notes == null)
 		{
 			return;
 		}
 		if (checkOldLv == 0)
 		{
-			Util.Find_N_Active(transform, GameScene.GetNoteName(1));
-			Util.Find_N_Active(transform, GameScene.GetNoteName(2));
-			Util.Find_N_Active(transform, GameScene.GetNoteName(3));
+			Util.Find_N_Active(notes, GameScene.GetNoteName(1));
+			Util.Find_N_Active(notes, GameScene.GetNoteName(2));
+			Util.Find_N_Active(notes, GameScene.GetNoteName(3));
 		}
 		int oasisLevel = GameScene.Instance.OASIS_LVaddRESET;
 		for (int i = 1; i < Table.Data_Music_Lv.Count; i++)
 		{
 			bool opened = oasisLevel >= Table.Data_Music_Lv[7000 + i].OasisLv;
-			Util.Find_N_Active(transform, GameScene.GetNoteName(i + 3), opened);
+			Util.Find_N_Active(notes, GameScene.GetNoteName(i + 3), opened);
 			if (checkOldLv > 0 && opened && Table.Data_Music_Lv[7000 + i].OasisLv > checkOldLv)
 			{
 				ShowCenterMessage(EditText.Text(110003 + i));
@@ -2050,14 +2050,14 @@ public class UIControlManager : Updater
 
 	public void SetTutorialSkip(bool visible)
 	{
-		Transform transform = TR.Find("StaticPanel/RightFolder/SkipTutorial");
-		if (transform != null)
+		Transform skipTutorial = TR.Find("StaticPanel/RightFolder/SkipTutorial");
+		if (skipTutorial != null)
 		{
-			if (!transform.gameObject.activeSelf && visible)
+			if (!skipTutorial.gameObject.activeSelf && visible)
 			{
-				GameScene.Instance.SetText(Util.Find_N_Get<Text>(transform, "text"), 200010);
+				GameScene.Instance.SetText(Util.Find_N_Get<Text>(skipTutorial, "text"), 200010);
 			}
-			transform.gameObject.SetActive(visible);
+			skipTutorial.gameObject.SetActive(visible);
 		}
 		SetMissionGuide(!visible);
 	}
@@ -2096,19 +2096,19 @@ public class UIControlManager : Updater
 				int purposeValue = mission.GetPurposeValue();
 				int progress = mission.GetProgress(false);
 				GameScene.Instance.SetText(mission_guide_txt, mission.GetStringID(), purposeValue);
-				float num = (mission.IsComplate() ? 1f : ((float)progress / (float)purposeValue));
+				float fill = (mission.IsComplate() ? 1f : ((float)progress / (float)purposeValue));
 				if (mission_guide_bar != null)
 				{
-					mission_guide_bar.fillAmount = num;
+					mission_guide_bar.fillAmount = fill;
 				}
-				Animator component = Util.Find_N_Get<Animator>(mission_guide, "guidefox");
-				if (component == null)
+				Animator guideFox = Util.Find_N_Get<Animator>(mission_guide, "guidefox");
+				if (guideFox == null)
 				{
-					Util.Find_N_Active(mission_guide, "guidefox/New", (num == 1f));
+					Util.Find_N_Active(mission_guide, "guidefox/New", (fill == 1f));
 				}
 				else
 				{
-					component.Play((num == 1f) ? "MissionComp" : "MissionNor");
+					guideFox.Play((fill == 1f) ? "MissionComp" : "MissionNor");
 				}
 			}
 		}
@@ -2188,7 +2188,7 @@ public class UIControlManager : Updater
 		{
 			return;
 		}
-		Vector3 one = Vector3.one;
+		Vector3 scale = Vector3.one;
 		switch (type)
 		{
 		case PRICE_TYPE.eGEM:
@@ -2224,7 +2224,7 @@ public class UIControlManager : Updater
 			{
 				if (big)
 				{
-					one = new Vector3(0.6f, 0.6f, 1f);
+					scale = new Vector3(0.6f, 0.6f, 1f);
 				}
 				path = "ui/event_halloween";
 			}
@@ -2232,7 +2232,7 @@ public class UIControlManager : Updater
 			{
 				if (big)
 				{
-					one = new Vector3(0.6f, 0.6f, 1f);
+					scale = new Vector3(0.6f, 0.6f, 1f);
 				}
 				path = "ui/event_xmas06";
 			}
@@ -2240,7 +2240,7 @@ public class UIControlManager : Updater
 			{
 				if (big)
 				{
-					one = new Vector3(0.6f, 0.6f, 1f);
+					scale = new Vector3(0.6f, 0.6f, 1f);
 				}
 				path = "ui/event_Valentine04";
 			}
@@ -2252,6 +2252,6 @@ public class UIControlManager : Updater
 			break;
 		}
 		}
-		image.rectTransform.localScale = one;
+		image.rectTransform.localScale = scale;
 	}
 }
