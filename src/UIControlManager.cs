@@ -1243,8 +1243,7 @@ public class UIControlManager : Updater
 		int hours = timeSpan.Hours;
 		int minutes = timeSpan.Minutes;
 		int seconds = timeSpan.Seconds;
-		int result = 0;
-		return result;
+		return 0;
 	}
 
 	public void TouchMenuSound()
@@ -1494,8 +1493,7 @@ public class UIControlManager : Updater
 		{
 			return default(T);
 		}
-		T result = Util.Find_N_Get<T>(base.transform, "PopupPanel/" + child);
-		return result;
+		return Util.Find_N_Get<T>(base.transform, "PopupPanel/" + child);
 	}
 
 	public void PopupEvent()
