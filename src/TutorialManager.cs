@@ -64,10 +64,10 @@ public class TutorialManager : MonoBehaviour
 		dicTrans.Clear();
 		for (int i = 1; i < 8; i++)
 		{
-			Transform transform = base.gameObject.transform.Find("Text_Group" + i);
-			if (!(transform == null))
+			Transform textGroup = base.gameObject.transform.Find("Text_Group" + i);
+			if (!(textGroup == null))
 			{
-				dicTrans.Add(i, transform);
+				dicTrans.Add(i, textGroup);
 			}
 		}
 		bSetting = true;
@@ -76,9 +76,8 @@ public class TutorialManager : MonoBehaviour
 	private void BaseSetText()
 	{
 		mapTexts = new Dictionary<string, Text>();
-		Text[] componentsInChildren = GetComponentsInChildren<Text>(true);
-		Text[] array = componentsInChildren;
-		foreach (Text text in array)
+		Text[] texts = GetComponentsInChildren<Text>(true);
+		foreach (Text text in texts)
 		{
 			mapTexts.Add(text.gameObject.name, text);
 		}
