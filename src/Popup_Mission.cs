@@ -262,7 +262,7 @@ public class MissionManager
 		}
 	}
 
-    public MissionContainer[] containers = new MissionContainer[2]; 
+    public MissionContainer[] containers = new MissionContainer[(int)MISSION_TYPE.Count]; 
 	private bool[] settings = new bool[(int)MISSION_TYPE.Count]; 
 
 	public MissionContainer GetMissionContainer(MISSION_TYPE type)

@@ -424,7 +424,7 @@ public class QuestPanel : PanelCommon
             RewardBtn.SetActive(false);
 
         // Clears this quest's new-item marker on menu 2.
-        UpdatePoint.SetPointNone(UpdatePointType.Menu, 2, g_ListIndex);
+        UpdatePoint.SetPointNone(UpdatePointType.Menu, (int)MenuIndex.Quest, g_ListIndex);
 
         CheckBtnInteractable();
 

@@ -332,7 +332,7 @@ public class UIControlManager : Updater
 
 	public void UpdateCollectionNew()
 	{
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < (int)CollectionIndex.Max; i++)
 		{
 			if (UpdatePoint.IsPoint(UpdatePointType.Collection, i))
 			{
@@ -1186,7 +1186,7 @@ public class UIControlManager : Updater
 
 	public void ShowSkillButton(int Index, bool show, bool bSkill = false)
 	{
-		SkillButtonControler skillButton = SkillButtonManager.GetSkillButton(Index - 102);
+		SkillButtonControler skillButton = SkillButtonManager.GetSkillButton(Index - (int)OasisTapIndex.Cloud);
 		if (skillButton != null)
 		{
 			if (bSkill && !skillButton.gameObject.activeSelf)
@@ -1855,7 +1855,7 @@ public class UIControlManager : Updater
 		}
 		GameScene.Instance.SetText(explore_TimeInfo, 100073, "00:00");
 		ExpProgress.STATUS = ((!end) ? ExpProgress.eSTATUS.Finish : ExpProgress.eSTATUS.Complete);
-		UpdatePoint.SetPointReady(UpdatePointType.Menu, 3, index, true);
+		UpdatePoint.SetPointReady(UpdatePointType.Menu, (int)MenuIndex.Explore, index, true);
 		CheckBtnInteractable();
 	}
 

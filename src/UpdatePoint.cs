@@ -122,7 +122,7 @@ public static class UpdatePoint
 
     public static void Reset()
     {
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < (int)UpdatePointType.Max; i++)
         {
             UpdatePointData upd = GetData((UpdatePointType)i);
             if (upd == null) { break; }
