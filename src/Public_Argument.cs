@@ -239,7 +239,7 @@ public class Public_Argument
         if (rep >= 0)
         {
             string dots = string.Empty;
-            GetUnit((int)(dot), ref dots);
+            GetUnit(dot, ref dots);
             if (small)
                 return string.Format("{0}{1}", value.ToString().Substring(0, pos), dots);                
             return string.Format("{0}.{1}{2}", value.ToString().Substring(0, pos), value.ToString().Substring(pos, 3), dots);
@@ -255,7 +255,7 @@ public class Public_Argument
 
         int rep = dot % ALPHABAT_NUM;
         res = string.Format("{0}{1}", (char)(UNIT + rep), res);
-        GetUnit((int)(dot / ALPHABAT_NUM) - 1, ref res);
+        GetUnit(dot / ALPHABAT_NUM - 1, ref res);
     }    
 
     public int GetUnitToZero(char[] chars)
