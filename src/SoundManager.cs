@@ -83,9 +83,7 @@ public class SoundManager : MonoBehaviour
         
         if (GameScene.Instance.m_Option.IsEffectOn == false) return;
 
-        UnityEngine.Object obj = Resources.Load(string.Format("Sound/Note/{0}", key), typeof(AudioClip));
-        
-        AudioClip res = (AudioClip)obj;
+        AudioClip res = (AudioClip)Resources.Load(string.Format("Sound/Note/{0}", key), typeof(AudioClip));
 
         AudioSource source = transform.gameObject.AddComponent<AudioSource>();
         source.volume = m_EffectVolume;
@@ -112,9 +110,7 @@ public class SoundManager : MonoBehaviour
         if (GameScene.Instance.m_Option.IsEffectOn == false)
             return;
 
-        UnityEngine.Object obj = Resources.Load(string.Format("Sound/Effect/{0}", key), typeof(AudioClip));
-
-        AudioClip res = (AudioClip)obj;
+        AudioClip res = (AudioClip)Resources.Load(string.Format("Sound/Effect/{0}", key), typeof(AudioClip));
 
         AudioSource source = transform.gameObject.AddComponent<AudioSource>();
         source.volume = volume;
@@ -138,8 +134,7 @@ public class SoundManager : MonoBehaviour
         if (GameScene.Instance.m_Option.IsEffectOn == false)
             return;
 
-        UnityEngine.Object obj = Resources.Load(string.Format("Sound/Effect/{0}", key), typeof(AudioClip));
-        AudioClip res = (AudioClip)obj;
+        AudioClip res = (AudioClip)Resources.Load(string.Format("Sound/Effect/{0}", key), typeof(AudioClip));
 
         // The source that Awake adds is not set up yet: it still plays on awake.
         if (touchSource == null || touchSource.playOnAwake)
@@ -161,8 +156,7 @@ public class SoundManager : MonoBehaviour
         if (GameScene.Instance.m_Option.IsBgOn == false)
             return;
         
-        UnityEngine.Object obj = Resources.Load("Sound/bgm0", typeof(AudioClip));
-        AudioClip res = (AudioClip)obj;
+        AudioClip res = (AudioClip)Resources.Load("Sound/bgm0", typeof(AudioClip));
 
         audioBGSource = transform.gameObject.AddComponent<AudioSource>();
         audioBGSource.volume = m_BgVolume;
