@@ -47,22 +47,22 @@ public class CollectionDatas
 		{
 			return;
 		}
-		List<Animal> list;
+		List<Animal> toUnlock;
 		if (type == Logger.EVENT_TYPE.LAND_CUR || type == Logger.EVENT_TYPE.LAND_HAS)
 		{
-			list = locked_animals[key].Where((Animal a) => (a.open_trigger1 == key && a.open_value1 == value && CheckUnlock(a, 1)) || (a.open_trigger2 == key && a.open_value2 == value && CheckUnlock(a, 0))).ToList();
+			toUnlock = locked_animals[key].Where((Animal a) => (a.open_trigger1 == key && a.open_value1 == value && CheckUnlock(a, 1)) || (a.open_trigger2 == key && a.open_value2 == value && CheckUnlock(a, 0))).ToList();
 		}
 		else if (type == Logger.EVENT_TYPE.HEART_BOOSTER || type == Logger.EVENT_TYPE.NOTICE)
 		{
-			list = locked_animals[key].Where((Animal a) => (a.open_trigger1 == key || a.open_trigger2 == key) && CheckUnlock(a, 0) && CheckUnlock(a, 1)).ToList();
+			toUnlock = locked_animals[key].Where((Animal a) => (a.open_trigger1 == key || a.open_trigger2 == key) && CheckUnlock(a, 0) && CheckUnlock(a, 1)).ToList();
 		}
 		else
 		{
-			list = locked_animals[key].Where((Animal a) => (a.open_trigger1 == key && a.open_value1 <= value && CheckUnlock(a, 1)) || (a.open_trigger2 == key && a.open_value2 <= value && CheckUnlock(a, 0))).ToList();
+			toUnlock = locked_animals[key].Where((Animal a) => (a.open_trigger1 == key && a.open_value1 <= value && CheckUnlock(a, 1)) || (a.open_trigger2 == key && a.open_value2 <= value && CheckUnlock(a, 0))).ToList();
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < toUnlock.Count; i++)
 		{
-			AddUnlocked(list[i], i == list.Count - 1, true);
+			AddUnlocked(toUnlock[i], i == toUnlock.Count - 1, true);
 		}
 	}
 
@@ -294,30 +294,30 @@ public class CollectionDatas
 		{
 			return;
 		}
-		GameObject gameObject = null;
+		GameObject animalObject = null;
 		if (loaded_animal.ContainsKey(animal.Num))
 		{
-			gameObject = loaded_animal[animal.Num];
+			animalObject = loaded_animal[animal.Num];
 		}
 		if (sel)
 		{
-			if (gameObject == null)
+			if (animalObject == null)
 			{
-				gameObject = LoadAnimal(animal);
+				animalObject = LoadAnimal(animal);
 			}
 			else
 			{
-				gameObject.SetActive(value: true);
-				CustomPathMover component = gameObject.GetComponent<CustomPathMover>();
-				if (component != null)
+				animalObject.SetActive(value: true);
+				CustomPathMover mover = animalObject.GetComponent<CustomPathMover>();
+				if (mover != null)
 				{
-					component.StartMove(first: true);
+					mover.StartMove(first: true);
 				}
 			}
 		}
-		else if (gameObject != null)
+		else if (animalObject != null)
 		{
-			gameObject.SetActive(value: false);
+			animalObject.SetActive(value: false);
 		}
 	}
 
@@ -327,30 +327,30 @@ public class CollectionDatas
 		{
 			return null;
 		}
-		GameObject gameObject = null;
-		if ((Resources.Load("Prefabs/" + animal.prefabs) is GameObject gameObject2))
+		GameObject animalObject = null;
+		if ((Resources.Load("Prefabs/" + animal.prefabs) is GameObject prefab))
 		{
-			gameObject = UnityEngine.Object.Instantiate(gameObject2);
-			Util.AttachNInit(LandRoot.GET.transform, gameObject.transform);
-			gameObject.transform.localScale = gameObject2.transform.localScale;
-			loaded_animal.Add(animal.Num, gameObject);
+			animalObject = UnityEngine.Object.Instantiate(prefab);
+			Util.AttachNInit(LandRoot.GET.transform, animalObject.transform);
+			animalObject.transform.localScale = prefab.transform.localScale;
+			loaded_animal.Add(animal.Num, animalObject);
 		}
-		return gameObject;
+		return animalObject;
 	}
 
 	public void SwapToRigid(Transform tr)
 	{
-		foreach (GameObject value in loaded_animal.Values)
+		foreach (GameObject animalObject in loaded_animal.Values)
 		{
-			CustomPathMover component = value.GetComponent<CustomPathMover>();
-			if (!(component == null))
+			CustomPathMover mover = animalObject.GetComponent<CustomPathMover>();
+			if (!(mover == null))
 			{
-				component.transform.SetParent(tr);
-				component.SwapToRigid();
-				ParticleSystem[] componentsInChildren = component.TR.GetComponentsInChildren<ParticleSystem>();
-				for (int i = 0; i < componentsInChildren.Length; i++)
+				mover.transform.SetParent(tr);
+				mover.SwapToRigid();
+				ParticleSystem[] particles = mover.TR.GetComponentsInChildren<ParticleSystem>();
+				for (int i = 0; i < particles.Length; i++)
 				{
-					componentsInChildren[i].gameObject.SetActive(value: false);
+					particles[i].gameObject.SetActive(value: false);
 				}
 			}
 		}
@@ -358,22 +358,22 @@ public class CollectionDatas
 
 	public void SwapToMover(Transform tr)
 	{
-		foreach (GameObject value in loaded_animal.Values)
+		foreach (GameObject animalObject in loaded_animal.Values)
 		{
-			CustomPathMoverRigid component = value.GetComponent<CustomPathMoverRigid>();
-			if (!(component == null))
+			CustomPathMoverRigid rigidMover = animalObject.GetComponent<CustomPathMoverRigid>();
+			if (!(rigidMover == null))
 			{
-				component.transform.SetParent(tr);
-				component.SwapToMover();
-				EventImageController eventImageController = Util.Find_N_Get<EventImageController>(component.transform, "Event");
+				rigidMover.transform.SetParent(tr);
+				rigidMover.SwapToMover();
+				EventImageController eventImageController = Util.Find_N_Get<EventImageController>(rigidMover.transform, "Event");
 				if (eventImageController != null && eventImageController.gameObject.activeSelf)
 				{
 					eventImageController.SetScale();
 				}
-				ParticleSystem[] componentsInChildren = component.transform.GetComponentsInChildren<ParticleSystem>(includeInactive: true);
-				for (int i = 0; i < componentsInChildren.Length; i++)
+				ParticleSystem[] particles = rigidMover.transform.GetComponentsInChildren<ParticleSystem>(includeInactive: true);
+				for (int i = 0; i < particles.Length; i++)
 				{
-					componentsInChildren[i].gameObject.SetActive(value: true);
+					particles[i].gameObject.SetActive(value: true);
 				}
 			}
 		}

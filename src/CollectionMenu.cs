@@ -55,9 +55,9 @@ public class CollectionMenu : MonoBehaviour
 		{
 			if (_tab != value)
 			{
-				CollectionIndex tab = _tab;
+				CollectionIndex previousTab = _tab;
 				_tab = value;
-				if (tab != CollectionIndex.Max && value != CollectionIndex.Max)
+				if (previousTab != CollectionIndex.Max && value != CollectionIndex.Max)
 				{
 					deltaY = 0f;
 				}
@@ -70,10 +70,10 @@ public class CollectionMenu : MonoBehaviour
 	{
 		if (!(gauge_btn != null))
 		{
-			Transform transform = TR.Find("Panel_Buttons");
-			for (int i = 0; i < transform.childCount; i++)
+			Transform buttonPanel = TR.Find("Panel_Buttons");
+			for (int i = 0; i < buttonPanel.childCount; i++)
 			{
-				Transform child = transform.GetChild(i);
+				Transform child = buttonPanel.GetChild(i);
 				tabs[i] = child.GetComponent<Button>();
 				SetTab(tabs[i], i);
 			}
@@ -83,28 +83,28 @@ public class CollectionMenu : MonoBehaviour
 			{
 				sample_slot.gameObject.SetActive(value: false);
 			}
-			foreach (Animal value in Table.Data_Animal.Values)
+			foreach (Animal animal in Table.Data_Animal.Values)
 			{
-				if (!animals.ContainsKey(value.TypeID))
+				if (!animals.ContainsKey(animal.TypeID))
 				{
-					animals.Add(value.TypeID, new List<Animal>());
+					animals.Add(animal.TypeID, new List<Animal>());
 				}
-				animals[value.TypeID].Add(value);
+				animals[animal.TypeID].Add(animal);
 			}
-			foreach (List<Animal> value2 in animals.Values)
+			foreach (List<Animal> typeAnimals in animals.Values)
 			{
-				value2.Sort(delegate(Animal a, Animal b)
+				typeAnimals.Sort(delegate(Animal a, Animal b)
 				{
-					int num2 = a.GroupID.CompareTo(b.GroupID);
-					if (num2 == 0)
+					int order = a.GroupID.CompareTo(b.GroupID);
+					if (order == 0)
 					{
-						num2 = a.SortOrder.CompareTo(b.SortOrder);
+						order = a.SortOrder.CompareTo(b.SortOrder);
 					}
-					if (num2 == 0)
+					if (order == 0)
 					{
-						num2 = a.Num.CompareTo(b.Num);
+						order = a.Num.CompareTo(b.Num);
 					}
-					return num2;
+					return order;
 				});
 			}
 			gauges = new Image[Public_Argument.GET.MAX_ANIMAL_CNT];
@@ -173,10 +173,10 @@ public class CollectionMenu : MonoBehaviour
 		UpdatePoint.ConfirmPoint(UpdatePointType.Collection, (int)Tab);
 		SoundManager.PlayTouchSound();
 		SetDetail(null);
-		Animator component = GetComponent<Animator>();
-		if (component != null)
+		Animator animator = GetComponent<Animator>();
+		if (animator != null)
 		{
-			component.Play("Collection_R");
+			animator.Play("Collection_R");
 		}
 		Invoke("Invoke_DeAct", 0.6f);
 	}
@@ -197,10 +197,10 @@ public class CollectionMenu : MonoBehaviour
 		SetDetail(null);
 		deltaY = pos;
 		UpdateInfo((int)tab);
-		Animator component = GetComponent<Animator>();
-		if (component != null)
+		Animator animator = GetComponent<Animator>();
+		if (animator != null)
 		{
-			component.Play("Collection");
+			animator.Play("Collection");
 		}
 		UIControlManager.Instance.ShowNote(show: false);
 		UIControlManager.Instance.ShowRightFolder(show: false);
@@ -238,7 +238,7 @@ public class CollectionMenu : MonoBehaviour
 		{
 			collectionData = new CollectEachData((int)Tab);
 		}
-		float num = -1f;
+		float firstHiddenGaugeX = -1f;
 		for (int i = 0; i < gauges.Length; i++)
 		{
 			if (!(gauges[i] == null))
@@ -248,10 +248,10 @@ public class CollectionMenu : MonoBehaviour
 				{
 					gauges[i].sprite = ((i < collectionData.SelCount()) ? GetFullIcon((int)Tab) : GetEmptyIcon((int)Tab));
 				}
-				else if (num == -1f)
+				else if (firstHiddenGaugeX == -1f)
 				{
-					RectTransform component = gauges[i].GetComponent<RectTransform>();
-					num = component.anchoredPosition.x;
+					RectTransform gaugeRect = gauges[i].GetComponent<RectTransform>();
+					firstHiddenGaugeX = gaugeRect.anchoredPosition.x;
 				}
 			}
 		}
@@ -260,10 +260,10 @@ public class CollectionMenu : MonoBehaviour
 			gauge_btn.gameObject.SetActive(collectionData.GetSize() < Public_Argument.GET.MAX_ANIMAL_CNT);
 			if (gauge_btn.gameObject.activeSelf)
 			{
-				RectTransform component2 = gauge_btn.GetComponent<RectTransform>();
-				Vector2 anchoredPosition = component2.anchoredPosition;
-				anchoredPosition.x = num;
-				component2.anchoredPosition = anchoredPosition;
+				RectTransform btnRect = gauge_btn.GetComponent<RectTransform>();
+				Vector2 anchoredPosition = btnRect.anchoredPosition;
+				anchoredPosition.x = firstHiddenGaugeX;
+				btnRect.anchoredPosition = anchoredPosition;
 			}
 		}
 	}
@@ -279,14 +279,14 @@ public class CollectionMenu : MonoBehaviour
 
 	private void UpdateSubInfo()
 	{
-		int num = GameScene.Instance.GetCollectionHasCount((int)Tab);
+		int hasCount = GameScene.Instance.GetCollectionHasCount((int)Tab);
 		int typeCount = GetTypeCount((int)Tab);
 		Image image = Util.Find_N_Get<Image>(TR, "Collection_Info/Count/Slider");
 		if (image != null)
 		{
-			image.fillAmount = (float)num / (float)typeCount;
+			image.fillAmount = (float)hasCount / (float)typeCount;
 		}
-		Util.Find_N_SetText(TR, "Collection_Info/Count/Info_Txt", $"{num} / {typeCount}");
+		Util.Find_N_SetText(TR, "Collection_Info/Count/Info_Txt", $"{hasCount} / {typeCount}");
 		Util.Find_N_SetText(TR, "Collection_Info/Effect/Info_Txt", $"+ {GameScene.Instance.GetCollectionEffectPercent()}%");
 	}
 
@@ -309,47 +309,47 @@ public class CollectionMenu : MonoBehaviour
 			{
 				for (int j = scroll.content.childCount; j < animals[(int)Tab].Count; j++)
 				{
-					CollectionSlot collectionSlot = UnityEngine.Object.Instantiate(sample_slot);
-					Util.AttachNInit(scroll.content, collectionSlot.transform);
+					CollectionSlot newSlot = UnityEngine.Object.Instantiate(sample_slot);
+					Util.AttachNInit(scroll.content, newSlot.transform);
 				}
 				slots = new List<CollectionSlot>(scroll.content.GetComponentsInChildren<CollectionSlot>(includeInactive: true));
-				RectTransform component = sample_slot.GetComponent<RectTransform>();
-				RectTransform component2 = scroll.content.GetComponent<RectTransform>();
-				GridLayoutGroup component3 = component2.GetComponent<GridLayoutGroup>();
-				int num = 0;
-				Vector2 sizeDelta = component2.sizeDelta;
-				if (component3 != null)
+				RectTransform slotRect = sample_slot.GetComponent<RectTransform>();
+				RectTransform contentRect = scroll.content.GetComponent<RectTransform>();
+				GridLayoutGroup grid = contentRect.GetComponent<GridLayoutGroup>();
+				int rowCount = 0;
+				Vector2 sizeDelta = contentRect.sizeDelta;
+				if (grid != null)
 				{
-					num = Mathf.CeilToInt((float)animals[(int)Tab].Count / (float)(int)(sizeDelta.x / component3.cellSize.x));
-					sizeDelta.y = (component3.cellSize.y + component3.spacing.y) * (float)num;
+					rowCount = Mathf.CeilToInt((float)animals[(int)Tab].Count / (float)(int)(sizeDelta.x / grid.cellSize.x));
+					sizeDelta.y = (grid.cellSize.y + grid.spacing.y) * (float)rowCount;
 				}
 				else
 				{
-					num = Mathf.CeilToInt((float)animals[(int)Tab].Count / (float)(int)(sizeDelta.x / component.sizeDelta.x));
-					sizeDelta.y = (sample_slot.GetComponent<RectTransform>().sizeDelta.y + 5f) * (float)num;
+					rowCount = Mathf.CeilToInt((float)animals[(int)Tab].Count / (float)(int)(sizeDelta.x / slotRect.sizeDelta.x));
+					sizeDelta.y = (sample_slot.GetComponent<RectTransform>().sizeDelta.y + 5f) * (float)rowCount;
 				}
-				component2.sizeDelta = sizeDelta;
-				Vector2 anchoredPosition = component2.anchoredPosition;
+				contentRect.sizeDelta = sizeDelta;
+				Vector2 anchoredPosition = contentRect.anchoredPosition;
 				if (deltaY > 0f)
 				{
-					RectTransform component4 = scroll.GetComponent<RectTransform>();
-					float num2 = sizeDelta.y - component4.sizeDelta.y;
-					anchoredPosition = ((num2 >= deltaY) ? new Vector2(0f, deltaY) : new Vector2(0f, num2));
+					RectTransform viewRect = scroll.GetComponent<RectTransform>();
+					float maxScrollY = sizeDelta.y - viewRect.sizeDelta.y;
+					anchoredPosition = ((maxScrollY >= deltaY) ? new Vector2(0f, deltaY) : new Vector2(0f, maxScrollY));
 				}
 				else if (deltaY == 0f)
 				{
 					anchoredPosition = Vector2.zero;
 				}
 				deltaY = -1f;
-				component2.anchoredPosition = anchoredPosition;
+				contentRect.anchoredPosition = anchoredPosition;
 			}
 			for (int k = 0; k < slots.Count; k++)
 			{
-				CollectionSlot collectionSlot2 = slots[k];
-				collectionSlot2.gameObject.SetActive(k < animals[(int)Tab].Count);
-				if (collectionSlot2.gameObject.activeSelf)
+				CollectionSlot slot = slots[k];
+				slot.gameObject.SetActive(k < animals[(int)Tab].Count);
+				if (slot.gameObject.activeSelf)
 				{
-					collectionSlot2.SetData(animals[(int)Tab][k], GameScene.Instance.IsHaveCollection(animals[(int)Tab][k]), GameScene.Instance.IsSelectCollection(animals[(int)Tab][k]), GameScene.Instance.IsLockedCollection(animals[(int)Tab][k]));
+					slot.SetData(animals[(int)Tab][k], GameScene.Instance.IsHaveCollection(animals[(int)Tab][k]), GameScene.Instance.IsSelectCollection(animals[(int)Tab][k]), GameScene.Instance.IsLockedCollection(animals[(int)Tab][k]));
 				}
 			}
 		}
