@@ -82,8 +82,8 @@ public class ActTutoMgr
 		{
 			return;
 		}
-		int num = list_tutorial.Count;
-		for (int i = 0; i < num; i++)
+		int count = list_tutorial.Count;
+		for (int i = 0; i < count; i++)
 		{
 			if (list_tutorial[0] == tuto)
 			{
@@ -92,9 +92,9 @@ public class ActTutoMgr
 					if (CWebManager.Instance.CompleteLoad())
 					{
 						PRICE_TYPE pType = (PRICE_TYPE)list_tutorial[0].Reward_Type;
-						if (pType != 0)
+						if (pType != PRICE_TYPE.eNone)
 						{
-							int value = list_tutorial[0].Reward_Value;
+							int reward = list_tutorial[0].Reward_Value;
 							if (pType != PRICE_TYPE.eCOLLECTION)
 							{
 								Login_Popup login_Popup = null;
@@ -105,16 +105,16 @@ public class ActTutoMgr
 								}
 								if (login_Popup != null)
 								{
-									login_Popup.SetData(200020, value, value, pType);
+									login_Popup.SetData(200020, reward, reward, pType);
 									login_Popup.close_action = delegate
 									{
-										GameScene.Instance.AddMoney(pType, value, value);
+										GameScene.Instance.AddMoney(pType, reward, reward);
 										GameScene.Instance.InitCheckTime(0f);
 									};
 								}
 								else
 								{
-									GameScene.Instance.AddMoney(pType, value, value);
+									GameScene.Instance.AddMoney(pType, reward, reward);
 								}
 								if (list_tutorial.Count == 1)
 								{

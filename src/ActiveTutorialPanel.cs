@@ -84,10 +84,10 @@ public class ActiveTutorialPanel : MonoBehaviour
                 skip.onClick.AddListener(SkipTutorial);
             }
         }
-        Text text = Util.Find_N_Get<Text>(transform, "Exit/text");
-        if (text != null)
+        Text skipText = Util.Find_N_Get<Text>(transform, "Exit/text");
+        if (skipText != null)
         {
-            GameScene.Instance.SetText(text, 0);
+            GameScene.Instance.SetText(skipText, 0);
         }
     }
 
@@ -478,15 +478,15 @@ public class ActiveTutorialPanel : MonoBehaviour
                     break;
                 }
 
-                Animal anima2 = Table.Data_Animal.ContainsKey(cur_tuto.progress_value) ? Table.Data_Animal[cur_tuto.progress_value] : null;
-                if (anima2 == null)
+                Animal equipAnimal = Table.Data_Animal.ContainsKey(cur_tuto.progress_value) ? Table.Data_Animal[cur_tuto.progress_value] : null;
+                if (equipAnimal == null)
                 {
                     next_tuto = cur_tuto.next_num;
                     break;
                 }
 
                 //구매하면 액션 갱신하는 방식으로.
-                if (GameScene.Instance.IsSelectCollection(anima2))
+                if (GameScene.Instance.IsSelectCollection(equipAnimal))
                 {
                     next_tuto = cur_tuto.next_num;
                     break;
@@ -504,18 +504,18 @@ public class ActiveTutorialPanel : MonoBehaviour
                 {
                     CollectionMenu menu = UIControlManager.Instance.GetCollectionMenu();
 
-                    if ((int)UIControlManager.Instance.COLLECTION_INDEX == anima2.TypeID)
+                    if ((int)UIControlManager.Instance.COLLECTION_INDEX == equipAnimal.TypeID)
                     {
                         var win = WindowPanel.GetOpened<CollectionDetail>();
 
-                        if (win == null || win.gameObject.activeSelf == false || win.ANIMAL != anima2)
+                        if (win == null || win.gameObject.activeSelf == false || win.ANIMAL != equipAnimal)
                         {
                             Transform content = menu.transform.Find("Panel_List/Scroll/Content");
 
                             foreach (Transform child in content)
                             {
                                 CollectionSlot slot = child.GetComponent<CollectionSlot>();
-                                if (slot.GetAnimal() == anima2)
+                                if (slot.GetAnimal() == equipAnimal)
                                 {
                                     rect = child;
                                     break;
@@ -530,7 +530,7 @@ public class ActiveTutorialPanel : MonoBehaviour
                     }
                     else
                     {
-                        rect = menu.transform.Find(anima2.TypeID == 0 ? "Panel_Buttons/Button1" : "Panel_Buttons/Button2");
+                        rect = menu.transform.Find(equipAnimal.TypeID == 0 ? "Panel_Buttons/Button1" : "Panel_Buttons/Button2");
                     }
                 }
                 break;
