@@ -18,8 +18,8 @@ public class AudioOptionPlayer : MonoBehaviour
 				return;
 
 			sound = value;
-			foreach(var obj in map_options.Values)
-				obj.Sync();
+			foreach(var player in map_options.Values)
+				player.Sync();
 		}
 	}
 

@@ -16,8 +16,7 @@ public class BuyAutoPopup : WindowPanel
         text = Util.Find_N_Get<Text>(TR, "Info/Button/Text");
         if (text != null)
         {
-            int value = Table.Data_Quest_Tab[idx].Auto_Gem;
-            Util.SetText(text, value.ToString());
+            Util.SetText(text, Table.Data_Quest_Tab[idx].Auto_Gem.ToString());
         }
     }
 
