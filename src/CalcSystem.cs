@@ -450,7 +450,7 @@ public class CalcSystem : MonoBehaviour
 			exdata.CoolTime = CWebManager.Instance.CLIENT_T.AddSeconds ((double)Table.Data_Explore [index + 300].CoolTime);
 		}
 			
-		UpdatePoint.SetPointNone(UpdatePointType.Menu, 3, index + 300);
+		UpdatePoint.SetPointNone(UpdatePointType.Menu, (int)MenuIndex.Explore, index + 300);
 
 		return returnValue;
 	}
@@ -857,13 +857,13 @@ public class CalcSystem : MonoBehaviour
 				switch(ExpProgress.OPTION) 
                 {
 				case 9:
-					isAdd = type == 2;
+					isAdd = type == Define.CalcType.QUEST;
 					break;
 				case 8:
 					isAdd = true;
 					break;
 				case 7:
-					isAdd = type != 2;
+					isAdd = type != Define.CalcType.QUEST;
 					break;
 				case 6:
 					isAdd = type == 1 || type == 4;
