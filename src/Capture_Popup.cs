@@ -31,8 +31,8 @@ public class Capture_Popup : WindowPanel
             Logger.Log(Logger.EVENT_TYPE.SCREEN_SHOT_SHARE);
 
             //write sd permission 체크
-            PermissionCheck((bool b) => {
-                if (b && AndroidInstagramManager.Instance != null)
+            PermissionCheck((bool granted) => {
+                if (granted && AndroidInstagramManager.Instance != null)
                 {
                     AndroidInstagramManager.Instance.Share(CameraManager.Instance.texCapture, EditText.Text(100215));
                 }
@@ -49,8 +49,8 @@ public class Capture_Popup : WindowPanel
             string link = string.Format("{0}\n{1}", EditText.Text(100215), EditText.Text(100241));
 
             //write sd permission 체크
-            PermissionCheck((bool b) => {
-                if (b)
+            PermissionCheck((bool granted) => {
+                if (granted)
                     AndroidSocialGate.StartShareIntent(EditText.Text(100216), link, CameraManager.Instance.texCapture, "twi");
             });
         }
@@ -63,8 +63,8 @@ public class Capture_Popup : WindowPanel
             Logger.Log(Logger.EVENT_TYPE.SCREEN_SHOT_SHARE);
 
             //write sd permission 체크
-            PermissionCheck((bool b) => {
-                if (b)
+            PermissionCheck((bool granted) => {
+                if (granted)
                     AndroidSocialGate.StartShareIntent(EditText.Text(100216), EditText.Text(100215), CameraManager.Instance.texCapture, "");
             });
         }
@@ -96,9 +96,9 @@ public class Capture_Popup : WindowPanel
             return;
         }
 
-        bool b = PermissionsManager.IsPermissionGranted(AN_Permission.WRITE_EXTERNAL_STORAGE);
+        bool granted = PermissionsManager.IsPermissionGranted(AN_Permission.WRITE_EXTERNAL_STORAGE);
 
-        if (b == true)
+        if (granted == true)
         {
             if (permission_act != null)
                 permission_act(true);
@@ -108,55 +108,55 @@ public class Capture_Popup : WindowPanel
             AndroidMessage popup = null;
             switch (LanguageSetting.GetLang())
             {
-                case 0:     //kr
+                case (int)LanguageSetting.LANG.KR:     //kr
                     popup = AndroidMessage.Create("필수 권한 안내", "동영상 광고등의 광고와 데이터 저장 및 관리를 위해 다음과 같은 권한을 요청하고 있습니다. WRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE 권한을 수락하지 않을 경우 게임이 정상 작동하지 않을 수 있습니다.");
                     break;
 
-                case 2:     //jp
+                case (int)LanguageSetting.LANG.JP:     //jp
                     popup = AndroidMessage.Create("アプリの権限", "『My Oasis』には広告の表示やセーブデータの管理の為の追加権限が必要です：\nWRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE\n上記権限にアクセスできない場合にはアプリが正常に動作しない可能性がございます。");
                     break;
 
-                case 3:     //chinese
+                case (int)LanguageSetting.LANG.CN:     //chinese
                     popup = AndroidMessage.Create("关于授权", "为了视频广告的储存以及管理，请求以下权限。不允许WRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE权限，就可能会导致游戏无法正常运行。");
                     break;
 
-                case 4:     //chinese hk
+                case (int)LanguageSetting.LANG.TW:     //chinese hk
                     popup = AndroidMessage.Create("關於授權", "為了視頻廣告的儲存以及管理，請求以下權限。若不允許WRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE權限，就可能會導致遊戲無法正常運行。");
                     break;
 
-                case 5:     //german
+                case (int)LanguageSetting.LANG.DE:     //german
                     popup = AndroidMessage.Create("Berechtigungen Hinzufügen", "Diese App erfordert Zugang auf Folgendes, damit Werbung angezeigt und Speicherdaten verwaltet werden können:\nWRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE\nUnerwartete Fehler können auftreten, wenn diese Erlaubnis nicht erhalten wurde.");
                     break;
 
-                case 6:     //russian
+                case (int)LanguageSetting.LANG.RU:     //russian
                     popup = AndroidMessage.Create("Разрешения приложения", "Приложению необходим доступ к следующему для отображения рекламы и управления сохраненными данными:\nWRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE\nНеожиданная ошибка может возникнуть, если эти разрешения не получены.");
                     break;
 
-                case 7:     //spanish
+                case (int)LanguageSetting.LANG.ES:     //spanish
                     popup = AndroidMessage.Create("Permisos de la aplicación", "Esta aplicación requiere acceso a lo siguiente para mostrar anuncios y administrar los datos guardados:\nWRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE\nPuede ocurrir un error inesperado cuando no se obtienen esos permisos.");
                     break;
 
-                case 8:     //italian
+                case (int)LanguageSetting.LANG.IT:     //italian
                     popup = AndroidMessage.Create("Autorizzazioni delle applicazioni", "Questa applicazione richiede l'accesso ai seguenti dati per visualizzare gli annunci e gestire i dati di salvataggio:\nWRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE\nUn errore imprevisto può verificarsi quando tali autorizzazioni non vengono acquisite.");
                     break;
 
-                case 9:     //indonesian
+                case (int)LanguageSetting.LANG.id:     //indonesian
                     popup = AndroidMessage.Create("Izin Aplikasi", "Aplikasi ini memerlukan akses ke hal-hal berikut ini untuk menampilkan iklan dan mengelola data penyimpanan:\nWRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE\nKesalahan tak terduga dapat terjadi saat izin-izin tersebut tidak diperoleh.");
                     break;
-                case 10: //thai
+                case (int)LanguageSetting.LANG.th: //thai
                     popup = AndroidMessage.Create("สิทธิ์ของแอป", "แอปนี้ต้องการเข้าถึงข้อมูลดังต่อไปนี้เพื่อแสดงโฆษณาและจัดการข้อมูลที่บันทึก : \nWRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE\nข้อผิดพลาดที่ไม่คาดคิดอาจเกิดขึ้นได้หากแอปไม่ได้รับสิทธิ์เหล่านี้");
                     break;
-                case 11: //POR
+                case (int)LanguageSetting.LANG.PT: //POR
                     popup = AndroidMessage.Create("Permissões da aplicação", "Esta aplicação requer acesso aos seguintes para exibir anúncios e controlar dados guardados:\nWRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE\nErro inesperado pode ocorrer quando estas permissões não são adquiridas.");
                     break;
 
-                case 12: //FRANSE
+                case (int)LanguageSetting.LANG.FR: //FRANSE
                     popup = AndroidMessage.Create("Autorisations d'app", "Cette app nécessite l'accès suivant pour afficher les pubs et gérer les données sauvegardées : WRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE\nUne erreur inattendue peut survenir si ces autorisations ne sont pas obtenues.");
                     break;
-                case 13: //TURKISH
+                case (int)LanguageSetting.LANG.TR: //TURKISH
                     popup = AndroidMessage.Create("Uygulama İzinleri", "Bu uygulama, reklamları görüntülemek ve kaydetme verilerini yönetmek için aşağıdaki bilgilere erişimi gerektirir:\nWRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE\nBu izinler alınmadığında beklenmedik bir hata oluşabilir.");
                     break;
-                case 14: //vietnam
+                case (int)LanguageSetting.LANG.VN: //vietnam
                     popup = AndroidMessage.Create("Quyền sử dụng ứng dụng", "quyền truy cập vào các phần sau để hiển thị quảng cáo và quản lý dữ liệu lưu trữ:\nWRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, READ_PHONE_STATE\nCác lỗi không mong muốn có thể xảy ra khi bạn không cho phép những quyền truy cập này.");
                     break;
                 default:
@@ -177,14 +177,14 @@ public class Capture_Popup : WindowPanel
     void HandleActionPermissionsRequestCompleted(AN_GrantPermissionsResult res)
     {
         PermissionsManager.ActionPermissionsRequestCompleted -= HandleActionPermissionsRequestCompleted;
-        bool b = false;
+        bool granted = false;
         if (res.IsFailed)
-            b = false;
+            granted = false;
         else if (res.RequestedPermissionsState != null && res.RequestedPermissionsState.ContainsKey(AN_Permission.WRITE_EXTERNAL_STORAGE))
-            b = (res.RequestedPermissionsState[AN_Permission.WRITE_EXTERNAL_STORAGE] == AN_PermissionState.PermissionGranted) ? true : false;
+            granted = (res.RequestedPermissionsState[AN_Permission.WRITE_EXTERNAL_STORAGE] == AN_PermissionState.PermissionGranted) ? true : false;
 
         if (permission_act != null)
-            permission_act(b);
+            permission_act(granted);
         permission_act = null;
     }
 }
