@@ -229,12 +229,12 @@ public class CollectionDetail : WindowPanel
 
 		bool locked = GameScene.Instance.IsLockedCollection(animal);
 		int hint_str_id = locked ? animal.hint_str_id : animal.open_str_id;
-		if (animal.open_trigger1 == 22)
+		if (animal.open_trigger1 == (int)Logger.EVENT_TYPE.HEART_BOOSTER)
 		{
 			string _progress = locked ? string.Format("({0}/{1})", GameScene.Instance.GetCollectionProgress(animal), animal.open_value1) : string.Empty;
 			Util.Find_N_SetText(t, "Info/Text_Trigger", string.Format(EditText.Text(hint_str_id), _progress));
 		}
-		else if (animal.open_trigger2 == 22)
+		else if (animal.open_trigger2 == (int)Logger.EVENT_TYPE.HEART_BOOSTER)
 		{
 			string _progress = locked ? string.Format("({0}/{1})", GameScene.Instance.GetCollectionProgress(animal), animal.open_value2) : string.Empty;
 			Util.Find_N_SetText(t, "Info/Text_Trigger", string.Format(EditText.Text(hint_str_id), _progress));
@@ -250,15 +250,15 @@ public class CollectionDetail : WindowPanel
 		if (pos != null && string.IsNullOrEmpty(animal.prefabs) == false)
 		{
 			Util.DestroyAllChild(pos);
-			GameObject obj = Resources.Load("Prefabs/" + animal.prefabs) as GameObject;
-			if (obj != null)
+			GameObject prefab = Resources.Load("Prefabs/" + animal.prefabs) as GameObject;
+			if (prefab != null)
 			{
-				loaded_animal = (GameObject)Instantiate(obj);
+				loaded_animal = (GameObject)Instantiate(prefab);
 				loaded_animal.tag = "Untagged";
 
-                CustomPathMover CustomPathMover = loaded_animal.transform.GetComponent<CustomPathMover>();
-                if (CustomPathMover != null)
-                    CustomPathMover.enabled = false;
+                CustomPathMover mover = loaded_animal.transform.GetComponent<CustomPathMover>();
+                if (mover != null)
+                    mover.enabled = false;
 
                 Util.AttachNInit(pos, loaded_animal.transform);
 				Util.ChangeLayer(loaded_animal, LayerMask.NameToLayer("Preview"));
