@@ -284,9 +284,9 @@ public class CollectEachData
 	public void CalcEffect()
 	{
 		effect = 0;
-		foreach (Animal value in has_animals.Values)
+		foreach (Animal animal in has_animals.Values)
         {
-			effect += value.Effect_Value;
+			effect += animal.Effect_Value;
         }
 	}
 }

@@ -55,18 +55,18 @@ public class CustomGameService
 
 	public void ShowAchievementUI()
 	{
-		SignIn((bool b) =>
+		SignIn((bool signedIn) =>
 		{
-			if (b)
+			if (signedIn)
 				Social.ShowAchievementsUI();
 		});
 	}
 
 	public virtual void ShowLeaderboardUI()
 	{
-		SignIn((bool b) =>
+		SignIn((bool signedIn) =>
 		{
-			if (b)
+			if (signedIn)
 				Social.ShowLeaderboardUI();
 		});
 	}
@@ -221,9 +221,9 @@ public class CustomGameService_Android : CustomGameService
 	{
 		base.SaveCloud();
 
-		SignIn((b) =>
+		SignIn((signedIn) =>
 		{
-			if (!b)
+			if (!signedIn)
 			{
 				UIControlManager.Instance.ShowCenterMessage(EditText.Text(100287), 0);
 				return;
@@ -249,9 +249,9 @@ public class CustomGameService_Android : CustomGameService
 		// The cover stays up until LoadCloudComplete runs on one of the later paths.
 		UIControlManager.Instance.ShowPurchaseCover(150);
 
-		SignIn((b) =>
+		SignIn((signedIn) =>
 		{
-			if (!b)
+			if (!signedIn)
 			{
 				UIControlManager.Instance.ShowCenterMessage(EditText.Text(100287), 0);
 				LoadCloudComplete();
