@@ -243,7 +243,7 @@ public class CollectionDatas
 
 	public void UpdateNewPoint()
 	{
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < (int)CollectionIndex.Max; i++)
 		{
 			CollectEachData data = GetData(i);
 			if (data == null)
@@ -261,7 +261,7 @@ public class CollectionDatas
 	public void LoadAnimals()
 	{
 		loaded_animal.Clear();
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < (int)CollectionIndex.Max; i++)
 		{
 			CollectEachData data = GetData(i);
 			if (data == null)

@@ -230,7 +230,7 @@ public class GameDataManager {
                 checkIndex += MAX_INDEX;
                 for ( int i = 0 ; i < MAX_INDEX - 1 ; i++ ) {
                     checkIndex--;
-                    ES2EX.HEADER_TAIL = (checkIndex % 3).ToString();
+                    ES2EX.HEADER_TAIL = (checkIndex % MAX_INDEX).ToString();
                     if ( CheckLoadRightFile( true ) ) {
                         loadSuccess = true;
                         break;

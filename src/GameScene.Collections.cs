@@ -73,7 +73,7 @@ public partial class GameScene
     /// </summary>
     public int GetCollectionEffectPercent()
     {
-        return (int)((collections.GetEffect(0) + collections.GetEffect(1)) * 0.01);
+        return (int)((collections.GetEffect((int)CollectionIndex.Land) + collections.GetEffect((int)CollectionIndex.Air)) * 0.01);
     }
 
     public int GetCollectionProgress(Animal a)
@@ -221,10 +221,10 @@ public partial class GameScene
             case Logger.EVENT_TYPE.OASIS_RESET: return ACH_RESET;
             case Logger.EVENT_TYPE.LAND_HAS: return has_land.Count;
             case Logger.EVENT_TYPE.LAND_CUR: return SELECT_LAND;
-            case Logger.EVENT_TYPE.CLOUD_LEVEL: return GetLevel(102);
-            case Logger.EVENT_TYPE.WATERHOLE_LEVEL: return GetLevel(103);
-            case Logger.EVENT_TYPE.RAIN_LEVEL: return GetLevel(104);
-            case Logger.EVENT_TYPE.WIND_LEVEL: return GetLevel(105);
+            case Logger.EVENT_TYPE.CLOUD_LEVEL: return GetLevel((int)OasisTapIndex.Cloud);
+            case Logger.EVENT_TYPE.WATERHOLE_LEVEL: return GetLevel((int)OasisTapIndex.Waterhole);
+            case Logger.EVENT_TYPE.RAIN_LEVEL: return GetLevel((int)OasisTapIndex.Rain);
+            case Logger.EVENT_TYPE.WIND_LEVEL: return GetLevel((int)OasisTapIndex.Wind);
             case Logger.EVENT_TYPE.COLLECT_LAND_CNT: return GetCollectionHasCount((int)CollectionIndex.Land);
             case Logger.EVENT_TYPE.COLLECT_AIR_CNT: return GetCollectionHasCount((int)CollectionIndex.Air);
         }
